@@ -1,0 +1,6 @@
+namespace VelleTra
+{
+    public partial class WebSync
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Email_System
+{
+    public class Program
+    {
+        static void Main(string[] args)
+        {
+
+        }
+
+    }
+}

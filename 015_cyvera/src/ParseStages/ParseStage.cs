@@ -1,0 +1,9 @@
+namespace ParseStages
+{
+    internal enum ParseStage
+    {
+        OnProgress = 0,
+        Parse = 1,
+        ReadPages = 2
+    }
+}

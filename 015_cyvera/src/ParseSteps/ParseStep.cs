@@ -1,0 +1,10 @@
+namespace ParseSteps
+{
+    internal enum ParseStep
+    {
+        OnProgress,
+        Parse,
+        ReadPages,
+        FindReference
+    }
+}
