@@ -12,42 +12,8 @@ namespace VelleTra
     /// AutoDual together with ComVisible exposes the public fields and methods to COM callers under
     /// the ProgId "WebSync". Callers set the fields first, then call a method.
     /// </summary>
-    [ClassInterface(ClassInterfaceType.AutoDual)]
-    [ComVisible(true)]
-    [ProgId("WebSync")]
-    public class WebSync
+    public partial class WebSync
     {
-        public string password;
-        public string storeid;
-        public string emailid;
-        public string mobileno;
-        public string cardno;
-        public string firstname;
-        public string lastname;
-        public string IloyalityUrl;
-        public string address1;
-        public string address2;
-        public string pin;
-        public string city;
-        public string mpassword;
-        public string State;
-        public string country;
-        public string createdby;
-        public string DOB;
-        public string userid;
-        public string merchantid;
-        public string rewardpoints;
-        public string receiptno;
-        public string receiptval;
-        public string totalpoints;
-        public string transactiontype;
-        public string PurchaseValue;
-        public string token;
-        public string transactionvalue;
-        public string redeempoints;
-        public string otp;
-        public string recieptnumber;
-        public string recieptvalue;
         /// <summary>
         /// Enrols a member and returns the new member id, or "" if any step fails.
         /// </summary>
@@ -67,7 +33,7 @@ namespace VelleTra
                 values.Add("lastname", lastname);
                 values.Add("mobileno", mobileno);
                 values.Add("emailid", emailid);
-                values.Add("password", password);
+                values.Add("password", mpassword);
                 values.Add("address1", address1);
                 values.Add("address2", address2);
                 values.Add("city", city);

@@ -35,7 +35,7 @@ namespace VelleTra
                         // The service is sent responsetype "xml", but the body is parsed as JSON,
                         // so the reply must be a JSON array whose first element holds
                         // "merchantid".
-                        byte[] responsebytes = w.UploadValues(ValdavelUrl + "/ch_login", "POST", reqparm);
+                        byte[] responsebytes = w.UploadValues(IloyalityUrl + "/ch_login", "POST", reqparm);
                         // ASCII decoding turns any non-ASCII byte into '?', which is harmless only
                         // while the fields read here are numeric.
                         string responsebody = Encoding.ASCII.GetString(responsebytes);
@@ -57,19 +57,19 @@ namespace VelleTra
                     try
                     {
                         // The id from the login is also stored in merchantid, so the field changes
-                        // as a side effect even though this request does not send it.
+                        // as a side effect; it is sent below as the storeid.
                         merchantid = mainMerchantId.ToString();
                         using (WebClient w = new WebClient())
                         {
                             var reqparm = new System.Collections.Specialized.NameValueCollection();
-                            reqparm.Add("storeid", storeid);
+                            reqparm.Add("storeid", merchantid);
                             reqparm.Add("mobileno", mobileno);
                             reqparm.Add("cardno", cardno);
                             reqparm.Add("action", "ch_getmemberpoints/");
                             reqparm.Add("responsetype", "xml");
                             // The trailing slash on the endpoint and on the action value is part
                             // of the path the service expects, so keep it.
-                            byte[] responsebytes = w.UploadValues(ValdavelUrl + "/ch_getmemberpoints/", "POST", reqparm);
+                            byte[] responsebytes = w.UploadValues(IloyalityUrl + "/ch_getmemberpoints/", "POST", reqparm);
                             string responsebody = Encoding.ASCII.GetString(responsebytes);
                             JavaScriptSerializer js = new JavaScriptSerializer();
                             var objText = js.Deserialize<dynamic>(responsebody); ;
@@ -110,7 +110,7 @@ namespace VelleTra
                         reqparm.Add("password", password);
                         reqparm.Add("action", "ch_login");
                         reqparm.Add("responsetype", "xml");
-                        byte[] responsebytes = w.UploadValues(ValdavelUrl + "/ch_login", "POST", reqparm);
+                        byte[] responsebytes = w.UploadValues(IloyalityUrl + "/ch_login", "POST", reqparm);
                         string responsebody = Encoding.ASCII.GetString(responsebytes);
                         JavaScriptSerializer js = new JavaScriptSerializer();
                         var objText1 = js.Deserialize<dynamic>(responsebody); ;
@@ -135,7 +135,7 @@ namespace VelleTra
                             reqparm.Add("purchasevalue", PurchaseValue);
                             reqparm.Add("action", "ch_get_rewardpoints_new/");
                             reqparm.Add("responsetype", "xml");
-                            byte[] responsebytes = w.UploadValues(ValdavelUrl + "/ch_get_rewardpoints_new/", "POST", reqparm);
+                            byte[] responsebytes = w.UploadValues(IloyalityUrl + "/ch_get_rewardpoints_new/", "POST", reqparm);
                             objText = Encoding.ASCII.GetString(responsebytes);
                             JavaScriptSerializer js = new JavaScriptSerializer();
                             var objText2 = js.Deserialize<dynamic>(objText); ;

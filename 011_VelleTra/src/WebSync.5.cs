@@ -13,18 +13,8 @@ namespace VelleTra
     /// Exposed to COM under the ProgId "WebSync"; callers set the public fields before calling a
     /// method.
     /// </summary>
-    [ClassInterface(ClassInterfaceType.AutoDual)]
-    [ComVisible(true)]
-    [ProgId("WebSync")]
-    public class WebSync
+    public partial class WebSync
     {
-        public string username;
-        public string password;
-        public string storeid;
-        public string IloyalityUrl;
-        public string merchantid;
-        public string receiptno;
-        public string redeempoints;
         public int ReverseTransaction()
         {
             int storeid = 0;

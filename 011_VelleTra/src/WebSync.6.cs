@@ -22,24 +22,18 @@ namespace VelleTra
     /// AutoDual exposes these public fields and methods to COM clients, which create the object by
     /// the ProgId "WebSync".
     /// </summary>
-    [ClassInterface(ClassInterfaceType.AutoDual)]
 
-    [ComVisible(true)]
-    [ProgId("WebSync")]
 
-    public class WebSync
+    public partial class WebSync
     {
-        public string IloyalityUrl; 
 
-        public string merchantid ;
        
-        public string recieptnumber ;
        
         public string loylity()
         {
             WebClient client = new WebClient();
-            string merchant_id = "180";
-            string reciept_number = "LCI-85";
+            string merchant_id = merchantid;
+            string reciept_number = recieptnumber;
 
             NameValueCollection vals = new NameValueCollection();
 

@@ -11,16 +11,8 @@ namespace VelleTra
     /// AutoDual exposes the public fields and this method to COM callers, who set the fields before
     /// calling.
     /// </summary>
-    [ClassInterface(ClassInterfaceType.AutoDual)]
-    [ComVisible(true)]
-    [ProgId("WebSync")]
-    public class WebSync
+    public partial class WebSync
     {
-        public String username;
-        public String password;
-        public String IloyalityUrl;
-        public String merchantid;
-        public String receiptno;
         public int ReverseRedeemTransaction()
         {
             int success = 0;

@@ -27,8 +27,8 @@ namespace VelleTra
                 engageNameValues.Add("responsetype", "xml");
 
                 // Sign-in posts the stored credentials as form fields to "/ch_login/" under
-                // ValdavelUrl.
-                byte[] responsebytes = engageClient.UploadValues(this.ValdavelUrl + "/ch_login/", engageNameValues);
+                // IloyalityUrl.
+                byte[] responsebytes = engageClient.UploadValues(this.IloyalityUrl + "/ch_login/", engageNameValues);
                 string outpus = System.Text.Encoding.ASCII.GetString(responsebytes);
                 result = outpus;
                 System.Web.Script.Serialization.JavaScriptSerializer jss1 = new System.Web.Script.Serialization.JavaScriptSerializer();
@@ -62,7 +62,7 @@ namespace VelleTra
                     engageNameValues1.Add("cardno", this.cardno);
                     engageNameValues1.Add("action", "ch_getmemberpoints/");
                     engageNameValues1.Add("responsetype", "xml");
-                    byte[] responsebytes1 = engageClient1.UploadValues(this.ValdavelUrl + "/ch_getmemberpoints/", engageNameValues1);
+                    byte[] responsebytes1 = engageClient1.UploadValues(this.IloyalityUrl + "/ch_getmemberpoints/", engageNameValues1);
                     string outpus1 = System.Text.Encoding.ASCII.GetString(responsebytes1);
                     result = outpus1;
                     System.Web.Script.Serialization.JavaScriptSerializer jss = new System.Web.Script.Serialization.JavaScriptSerializer();
@@ -89,7 +89,7 @@ namespace VelleTra
                         engageNameValues1.Add("mobile", this.mobileno);
                         engageNameValues1.Add("action", "ch_getmemberotp/");
                         engageNameValues1.Add("responsetype", "xml");
-                        byte[] responsebytes1 = engageClient1.UploadValues(this.ValdavelUrl + "/ch_getmemberotp/", engageNameValues1);
+                        byte[] responsebytes1 = engageClient1.UploadValues(this.IloyalityUrl + "/ch_getmemberotp/", engageNameValues1);
                         string outpus1 = System.Text.Encoding.ASCII.GetString(responsebytes1);
                         result = outpus1;
                         System.Web.Script.Serialization.JavaScriptSerializer jss = new System.Web.Script.Serialization.JavaScriptSerializer();
