@@ -248,6 +248,7 @@ namespace FtpUploadDownloader
                     catch (Exception ex)
                     {
                         MessageBox.Show("Error while uploading file: " + ex.Message, "Error while uploading file.", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        AppMessage = "Error while uploading file: " + ex.Message;
                         return 1;
                     }
                     return 0;
@@ -402,6 +403,7 @@ namespace FtpUploadDownloader
                 catch (Exception ex)
                 {
                     MessageBox.Show("Error while uploading file: " + ex.Message, "Error while uploading file.", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    AppMessage = "Error while uploading file: " + ex.Message;
                     return false;
                 }
 
@@ -469,6 +471,7 @@ namespace FtpUploadDownloader
                 catch (Exception ex)
                 {
                     MessageBox.Show("Error while uploading file: " + ex.Message, "Error while uploading file.", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    AppMessage = "Error while downloading file: " + ex.Message;
                     return false;
                 }
 
@@ -1013,7 +1016,7 @@ namespace FtpUploadDownloader
             {
                 StringBuilder result = new StringBuilder();
 
-                FtpRequest = (FtpWebRequest)WebRequest.Create(new Uri(FtpServerIp));
+                FtpRequest = (FtpWebRequest)WebRequest.Create(new Uri("ftp://" + FtpServerIp + ":" + Port + "/" + OperationPath + "//"));
                 if (UseCredentials)
                 {
                     FtpRequest.Credentials = new NetworkCredential(FtpServerUsername, FtpServerPassword);
@@ -1182,6 +1185,7 @@ namespace FtpUploadDownloader
         public long[] getInfo(String[] array)
         {
             MessageBox.Show("Inside");
+            data = new long[array.Length];
             for (int i = 0; i < array.Length; i++)
             {
                 data[i] = GetFileSize(array[i]);
