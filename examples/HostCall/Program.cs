@@ -5,7 +5,9 @@
 // Name=value sets a public field or property of that name before the call; new:arg is handed to
 // the constructor; the other arguments go to the member, converted to its parameter types (ref and
 // out parameters take one argument each and are printed after the call). A control or a form is
-// then shown (a control on a plain Form); HOSTCALL_SECONDS closes it after that many seconds.
+// then shown (a control on a plain Form); HOSTCALL_SECONDS closes it after that many seconds, and
+// closes each message box or dialog that a call opens after as many seconds (printing its text).
+// then:Member calls a further member on the same instance, with the arguments that follow it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,16 +33,22 @@ namespace HostCall
             var settings = new List<KeyValuePair<string, string>>();
             var ctorArgs = new List<string>();
             var callArgs = new List<string>();
+            var argsTo = callArgs;
+            var thenCalls = new List<KeyValuePair<string, List<string>>>();
             foreach (string arg in args.Skip(3))
             {
                 int eq = arg.IndexOf('=');
-                if (arg.StartsWith("new:"))
+                if (arg.StartsWith("then:"))
+                    thenCalls.Add(new KeyValuePair<string, List<string>>(arg.Substring(5), argsTo = new List<string>()));
+                else if (arg.StartsWith("new:"))
                     ctorArgs.Add(arg.Substring(4));
                 else if (eq > 0 && FindSettable(type, arg.Substring(0, eq)) != null)
                     settings.Add(new KeyValuePair<string, string>(arg.Substring(0, eq), arg.Substring(eq + 1)));
                 else
-                    callArgs.Add(arg);
+                    argsTo.Add(arg);
             }
+            if (int.TryParse(Environment.GetEnvironmentVariable("HOSTCALL_SECONDS"), out int wait))
+                CloseDialogs(wait);
             try
             {
                 MethodInfo method = member == "-" ? null : FindMethod(type, member, callArgs.Count);
@@ -64,20 +72,16 @@ namespace HostCall
                     }
                 }
                 if (method != null)
-                {
-                    ParameterInfo[] parameters = method.GetParameters();
-                    object[] values = Convert(callArgs, parameters);
-                    object result = method.Invoke(instance, values);
-                    if (method.ReturnType != typeof(void))
-                        Console.WriteLine("return: " + Show(result));
-                    for (int i = 0; i < parameters.Length; i++)
-                        if (parameters[i].ParameterType.IsByRef)
-                            Console.WriteLine(parameters[i].Name + ": " + Show(values[i]));
-                }
+                    Call(method, instance, callArgs);
                 else if (member != "-")
                 {
                     MemberInfo value = FindSettable(type, member) ?? throw new MissingMemberException(type.FullName, member);
                     Console.WriteLine(member + ": " + Show(value is FieldInfo f ? f.GetValue(instance) : ((PropertyInfo)value).GetValue(instance)));
+                }
+                foreach (var call in thenCalls)
+                {
+                    Console.WriteLine("then " + call.Key);
+                    Call(FindMethod(type, call.Key, call.Value.Count) ?? throw new MissingMethodException(type.FullName, call.Key), instance, call.Value);
                 }
                 foreach (var setting in settings)
                 {
@@ -93,6 +97,34 @@ namespace HostCall
                 Console.WriteLine("exception: " + ex.InnerException);
                 return 1;
             }
+        }
+
+        static void Call(MethodInfo method, object instance, List<string> args)
+        {
+            ParameterInfo[] parameters = method.GetParameters();
+            object[] values = Convert(args, parameters);
+            object result = method.Invoke(instance, values);
+            if (method.ReturnType != typeof(void))
+                Console.WriteLine("return: " + Show(result));
+            for (int i = 0; i < parameters.Length; i++)
+                if (parameters[i].ParameterType.IsByRef)
+                    Console.WriteLine(parameters[i].Name + ": " + Show(values[i]));
+        }
+
+        // A message box or dialog has its own modal loop, so this timer ticks inside it.
+        static void CloseDialogs(int seconds)
+        {
+            var timer = new Timer { Interval = seconds * 1000 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    Console.WriteLine("message: " + (text != null ? text.GetValue(form) : form.Text));
+                    form.Close();
+                }
+            };
+            timer.Start();
         }
 
         static MemberInfo FindSettable(Type type, string name)
