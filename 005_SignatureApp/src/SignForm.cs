@@ -704,8 +704,8 @@ namespace SignatureApp
                 cmd.Parameters.Add("SignaturePathB", MySqlDbType.VarChar, 100);
                 cmd.Parameters.Add("ImagePathB", MySqlDbType.VarChar, 100);
                 //
-                cmd.Parameters.Add("CreationDate", MySqlDbType.Int16);
-                cmd.Parameters.Add("CreationTime", MySqlDbType.Int16);
+                cmd.Parameters.Add("CreationDate", MySqlDbType.Int32);
+                cmd.Parameters.Add("CreationTime", MySqlDbType.Int32);
                 cmd.Parameters.Add("UserCode", MySqlDbType.Int16);
                 cmd.Parameters["DocumentOwnCode"].Value = DocumentOwnCode;
                 //person A
