@@ -1203,7 +1203,7 @@ namespace DorteNex
                 {
                     errCode = 16;
 
-                    string mess = me.error;
+                    var mess = me.error;
                     DownloadData dData = me.downloadData;
 
                     errCode = 17;
@@ -2502,7 +2502,7 @@ namespace DorteNex
                         // the first one.
                         if (reqType == 3 && !errormsg.Equals("|||||||"))
                         {
-                            string messages = me.log;
+                            var messages = me.log;
                             foreach (var detailMess in me.messages)
                             {
                                 // Messages flagged "1" are private and are left out. Each

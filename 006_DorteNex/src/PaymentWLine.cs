@@ -331,6 +331,16 @@ namespace DorteNex
         public string app_code { get; set; }
         public string actionId { get; set; }
     }
+
+    /// <summary>
+    /// Status check reply: response_code 1 is a failure, otherwise status names the state
+    /// ("Success", "EXPIRED", ...).
+    /// </summary>
+    public class CheckStatus
+    {
+        public int response_code { get; set; }
+        public string status { get; set; }
+    }
 }
 
 namespace DorteNex
@@ -641,6 +651,8 @@ namespace DorteNex
     }
 }
 
+// WebCamClass stands twice; 013_DorteNex/src/DorteNex/WebCamClass.cs is the copy that is built.
+#if WEBCAMCLASS_006
 namespace DorteNex
 {
   public  class WebCamClass
@@ -677,3 +689,4 @@ namespace DorteNex
         }
     }
 }
+#endif

@@ -17,11 +17,13 @@ public class BOLOYALTY
     public string CounterID { get; set; }
 }
 
+namespace DorteNex
+{
 /// <summary>
 /// Container for the JSON shapes of loyalty card, scheme, sales-return and document operation
 /// replies.
 /// </summary>
-public class DeserializeSellatoLoyalty
+public class DeserializeSellatoLoyaltyViewModel
 {
     public class getLoyaltyCardDetails
     {
@@ -164,6 +166,8 @@ public class DeserializeSellatoLoyalty
 
             public int itemCode { get; set; }
 
+            public string itemName { get; set; }
+
             public int points { get; set; }
         }
     }
@@ -214,4 +218,40 @@ public class DeserializeSellatoLoyalty
             public bool familyCardUsed { get; set; }
         }
     }
+
+    public class LoyaltyUnitConversion
+    {
+        public data5 data { get; set; }
+
+        public class data5
+        {
+            public double unitConvertedValue { get; set; }
+        }
+    }
+
+    public class LoyaltyotpGeneration
+    {
+        public data6 data { get; set; }
+
+        public class data6
+        {
+            public long otpTxnId { get; set; }
+        }
+    }
+
+    /// <summary>
+    /// Shape of a reply without data: the error flag and the service's messages.
+    /// </summary>
+    public class DeserializeErrorResponse
+    {
+        public bool error { get; set; }
+
+        public List<errorType> resCol { get; set; }
+
+        public class errorType
+        {
+            public string message { get; set; }
+        }
+    }
+}
 }
