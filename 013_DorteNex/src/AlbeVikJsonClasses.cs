@@ -159,6 +159,8 @@ public class Example
     public string response { get; set; }
 }
 
+// DSerlization stands twice; 006's DorteNex.DSerlization (the fuller) is the copy that is built.
+#if DSERLIZATION_013
 /// <summary>
 /// Rate and token reply held as strings only; numeric rates need parsing by the caller.
 /// </summary>
@@ -315,3 +317,4 @@ public class DSerlization
 
 
 } 
+#endif

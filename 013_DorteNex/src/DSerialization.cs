@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 
+// BOLOYALTY stands twice; 006's LoyaltyViewModels.BOLOYALTY (the fuller) is the copy that is built.
+#if BOLOYALTY_013
 /// <summary>
 /// Shape for a loyalty reply read from XML, so element names must match the reply exactly, case
 /// included.
@@ -16,6 +18,7 @@ public class BOLOYALTY
     [System.Xml.Serialization.XmlElement(ElementName = "CounterID")]
     public string CounterID { get; set; }
 }
+#endif
 
 namespace DorteNex
 {
