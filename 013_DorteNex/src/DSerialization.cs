@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 
+// BOLOYALTY stands twice; 006's LoyaltyViewModels.BOLOYALTY (the fuller) is the copy that is built.
+#if BOLOYALTY_013
 /// <summary>
 /// Shape for a loyalty reply read from XML, so element names must match the reply exactly, case
 /// included.
@@ -16,12 +18,15 @@ public class BOLOYALTY
     [System.Xml.Serialization.XmlElement(ElementName = "CounterID")]
     public string CounterID { get; set; }
 }
+#endif
 
+namespace DorteNex
+{
 /// <summary>
 /// Container for the JSON shapes of loyalty card, scheme, sales-return and document operation
 /// replies.
 /// </summary>
-public class DeserializeSellatoLoyalty
+public class DeserializeSellatoLoyaltyViewModel
 {
     public class getLoyaltyCardDetails
     {
@@ -164,6 +169,8 @@ public class DeserializeSellatoLoyalty
 
             public int itemCode { get; set; }
 
+            public string itemName { get; set; }
+
             public int points { get; set; }
         }
     }
@@ -214,4 +221,40 @@ public class DeserializeSellatoLoyalty
             public bool familyCardUsed { get; set; }
         }
     }
+
+    public class LoyaltyUnitConversion
+    {
+        public data5 data { get; set; }
+
+        public class data5
+        {
+            public double unitConvertedValue { get; set; }
+        }
+    }
+
+    public class LoyaltyotpGeneration
+    {
+        public data6 data { get; set; }
+
+        public class data6
+        {
+            public long otpTxnId { get; set; }
+        }
+    }
+
+    /// <summary>
+    /// Shape of a reply without data: the error flag and the service's messages.
+    /// </summary>
+    public class DeserializeErrorResponse
+    {
+        public bool error { get; set; }
+
+        public List<errorType> resCol { get; set; }
+
+        public class errorType
+        {
+            public string message { get; set; }
+        }
+    }
+}
 }
