@@ -105,6 +105,7 @@ namespace Email_System
                 }
                 mail.From = new MailAddress(SenderEmailID);
                 mail.Subject = Subject;
+                mail.IsBodyHtml = IsBodyHtml;
                 foreach (string toaddress in mailids)
                 {
                     try

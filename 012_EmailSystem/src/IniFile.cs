@@ -46,10 +46,17 @@ namespace Email_System
             string s = Section;
             s = s.Replace("[", "-");
             s = s.Replace("]", "-");
-            System.Text.StringBuilder temp = new System.Text.StringBuilder(255);
-            int i = GetPrivateProfileString(s, Key, "", temp,
-                                            255, path);
-            return temp.ToString();
+            string section = null;
+            foreach (string line in File.Exists(path) ? File.ReadAllLines(path) : new string[0])
+            {
+                string l = line.Trim();
+                if (l.StartsWith("[") && l.EndsWith("]"))
+                    section = l.Substring(1, l.Length - 2).Trim();
+                else if (string.Equals(section, s, StringComparison.OrdinalIgnoreCase) && l.IndexOf('=') > 0
+                    && string.Equals(l.Substring(0, l.IndexOf('=')).Trim(), Key, StringComparison.OrdinalIgnoreCase))
+                    return l.Substring(l.IndexOf('=') + 1).Trim();
+            }
+            return "";
         }
     }
 }
