@@ -88,9 +88,9 @@ namespace notificationDll
         {
             m_Access_Token = f_access_token;
             Api_DominName = "";
-            if (File.Exists(Strings.Replace(Assembly.GetExecutingAssembly().Location, "\\notificationDll.dll", "", 1, -1, CompareMethod.Text) + "\\Notify.Lib"))
+            if (File.Exists(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Notify.Lib")))
             {
-                var APIInfo = File.ReadAllLines(Strings.Replace(Assembly.GetExecutingAssembly().Location, "\\notificationDll.dll", "", 1, -1, CompareMethod.Text) + "\\Notify.Lib");
+                var APIInfo = File.ReadAllLines(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Notify.Lib"));
                 foreach (var LocalAPI_Info_Loopvar in APIInfo)
                 {
                     var LocalAPI_Info = LocalAPI_Info_Loopvar;
@@ -153,9 +153,9 @@ namespace notificationDll
                         m_WriteLogFilePath = Strings.Mid(LocalAPI_Info, 18);
                         if ((m_WriteLogFilePath ?? "") != "" ? true : false)
                         {
-                            if ((Strings.Right(m_WriteLogFilePath, 1) ?? "") != "\\" ? true : false)
+                            if ((Strings.Right(m_WriteLogFilePath, 1) ?? "") != Path.DirectorySeparatorChar.ToString() ? true : false)
                             {
-                                m_WriteLogFilePath += "\\";
+                                m_WriteLogFilePath += Path.DirectorySeparatorChar;
                             }
                         }
                     }
@@ -322,7 +322,7 @@ namespace notificationDll
             {
                 string strSMSMsg;
 
-                if ((f_Message ?? "") == "")
+                if ((f_Message ?? "") != "")
                 {
                     strSMSMsg = f_Message;
                 }
@@ -335,7 +335,7 @@ namespace notificationDll
                 if ((f_FileFullPath ?? "") != "")
                 {
                     var objRandom = new Random();
-                    var FileName1 = Strings.Split(f_FileFullPath, "\\", -1, CompareMethod.Binary)[Strings.Split(f_FileFullPath, "\\", -1, CompareMethod.Binary).Length - 1];
+                    var FileName1 = Path.GetFileName(f_FileFullPath);
                     FileName1 = Strings.Replace(FileName1, " ", "_", 1, -1, CompareMethod.Text);
                     FileName1 = Strings.Replace(FileName1, "." + Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary)[Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary).Length - 1], "_" + Conversions.ToString(objRandom.Next(100000, 999999)) + "." + Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary)[Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary).Length - 1], 1, -1, CompareMethod.Text);
 
@@ -403,7 +403,7 @@ namespace notificationDll
 
 
                 var objRandom = new Random();
-                var FileName = Strings.Split(f_FileFullPath, "\\", -1, CompareMethod.Binary)[Strings.Split(f_FileFullPath, "\\", -1, CompareMethod.Binary).Length - 1];
+                var FileName = Path.GetFileName(f_FileFullPath);
                 FileName = Strings.Replace(FileName, " ", "_", 1, -1, CompareMethod.Text);
                 FileName = Strings.Replace(FileName, "." + Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary)[Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary).Length - 1], "_" + Conversions.ToString(objRandom.Next(100000, 999999)) + "." + Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary)[Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary).Length - 1], 1, -1, CompareMethod.Text);
 
@@ -463,7 +463,7 @@ namespace notificationDll
 
 
                 var objRandom = new Random();
-                var FileName = Strings.Split(f_FileFullPath, "\\", -1, CompareMethod.Binary)[Strings.Split(f_FileFullPath, "\\", -1, CompareMethod.Binary).Length - 1];
+                var FileName = Path.GetFileName(f_FileFullPath);
                 FileName = Strings.Replace(FileName, " ", "_", 1, -1, CompareMethod.Text);
                 FileName = Strings.Replace(FileName, "." + Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary)[Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary).Length - 1], "_" + Conversions.ToString(objRandom.Next(100000, 999999)) + "." + Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary)[Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary).Length - 1], 1, -1, CompareMethod.Text);
 
@@ -558,7 +558,7 @@ namespace notificationDll
                 foreach (System.Data.DataRow DtFileRow_loop in f_DtFiles.Rows)
                 {
                     var DtFileRow = DtFileRow_loop;
-                    var FileName = Strings.Split(DtFileRow["FileNameWithPath"].ToString(), "\\", -1, CompareMethod.Binary)[Strings.Split(DtFileRow["FileNameWithPath"].ToString(), "\\", -1, CompareMethod.Binary).Length - 1];
+                    var FileName = Path.GetFileName(DtFileRow["FileNameWithPath"].ToString());
                     FileName = Strings.Replace(FileName, " ", "_", 1, -1, CompareMethod.Text);
                     FileName = Strings.Replace(FileName, "." + Strings.Split(DtFileRow["FileNameWithPath"].ToString(), ".", -1, CompareMethod.Binary)[Strings.Split(DtFileRow["FileNameWithPath"].ToString(), ".", -1, CompareMethod.Binary).Length - 1], "_" + Conversions.ToString(objRandom.Next(100000, 999999)) + "." + Strings.Split(DtFileRow["FileNameWithPath"].ToString(), ".", -1, CompareMethod.Binary)[Strings.Split(DtFileRow["FileNameWithPath"].ToString(), ".", -1, CompareMethod.Binary).Length - 1], 1, -1, CompareMethod.Text);
 
@@ -712,7 +712,7 @@ namespace notificationDll
                 }
 
                 var objRandom = new Random();
-                var FileName = Strings.Split(f_FileFullPath, "\\", -1, CompareMethod.Binary)[Strings.Split(f_FileFullPath, "\\", -1, CompareMethod.Binary).Length - 1];
+                var FileName = Path.GetFileName(f_FileFullPath);
                 FileName = Strings.Replace(FileName, " ", "_", 1, -1, CompareMethod.Text);
                 FileName = Strings.Replace(FileName, "." + Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary)[Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary).Length - 1], "_" + Conversions.ToString(objRandom.Next(100000, 999999)) + "." + Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary)[Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary).Length - 1], 1, -1, CompareMethod.Text);
 
@@ -802,7 +802,7 @@ namespace notificationDll
 
 
                 var objRandom = new Random();
-                var FileName = Strings.Split(f_FileFullPath, "\\", -1, CompareMethod.Binary)[Strings.Split(f_FileFullPath, "\\", -1, CompareMethod.Binary).Length - 1];
+                var FileName = Path.GetFileName(f_FileFullPath);
                 FileName = Strings.Replace(FileName, " ", "_", 1, -1, CompareMethod.Text);
                 FileName = Strings.Replace(FileName, "." + Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary)[Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary).Length - 1], "_" + Conversions.ToString(objRandom.Next(100000, 999999)) + "." + Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary)[Strings.Split(f_FileFullPath, ".", -1, CompareMethod.Binary).Length - 1], 1, -1, CompareMethod.Text);
 
