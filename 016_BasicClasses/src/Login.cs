@@ -85,7 +85,7 @@ namespace BasicClasses
         /// </summary>
         /// <param name="PUserName">User Name</param>
         /// <param name="PPassword">Password</param>
-        private bool CheckLogin(string PUserName, string PPassword)
+        public bool CheckLogin(string PUserName, string PPassword)
         {
             try
             {
@@ -95,7 +95,7 @@ namespace BasicClasses
                     MySQL_Helper.conn.Open();
                 }
 
-				string AcmePwd = EncryptPassword(txtpwd.Text, 20);
+				string AcmePwd = EncryptPassword(PPassword, 20);
                 string sqlstr = "select UserCode from UserMst where Upper(Login)= @Login" +
 							" And pwd=@Pwd And Cancelflag <> 2";
 
@@ -116,7 +116,6 @@ namespace BasicClasses
                 }
 
                 LoggedUser = new User(UserCode);
-                RalleTor.Login.LoggedUser = new RalleTor.User(UserCode); 
                 _IsLogged = true;
                 AttemptoLoginCount = 0;
                 

@@ -48,8 +48,8 @@ namespace BasicClasses
         }
 
         public Role UserRole { get; set; }
-        public List<RalleTor.MasterAccess> UserMasterAccess { get; set; }
-        public List<RalleTor.DocumentAccess> UserDocumentAccess { get; set; }
+        public List<MasterAccess> UserMasterAccess { get; set; }
+        public List<DocumentAccess> UserDocumentAccess { get; set; }
 
         #region Methods
 
@@ -85,9 +85,9 @@ namespace BasicClasses
             }
         }
 
-        private List<RalleTor.MasterAccess>  FillMasterAccess(Role PRoleMst)
+        private List<MasterAccess>  FillMasterAccess(Role PRoleMst)
         {
-            List<RalleTor.MasterAccess> AccessList = new List<RalleTor.MasterAccess>();
+            List<MasterAccess> AccessList = new List<MasterAccess>();
 
             string SqlString = " select DocumentMastercode,Allowinsert,AllowChange,AllowDelete," +
                 " AllowPrint,'Y','Y' from DocumentMasterAccessTable where RoleCode=" +
@@ -98,7 +98,7 @@ namespace BasicClasses
             {
                 while (rdr.Read())
                 {
-                    AccessList.Add   (new RalleTor.MasterAccess(
+                    AccessList.Add   (new MasterAccess(
                               rdr.GetInt32(0),
                               rdr.GetChar(1),
                               rdr.GetChar(2),
@@ -120,9 +120,9 @@ namespace BasicClasses
             return AccessList;
         }
 
-        private List<RalleTor.DocumentAccess> FillDocumentAccess(User PUser)
+        private List<DocumentAccess> FillDocumentAccess(User PUser)
         {
-            List<RalleTor.DocumentAccess> AccessList = new List<RalleTor.DocumentAccess>();
+            List<DocumentAccess> AccessList = new List<DocumentAccess>();
 
             string SqlString = " select DocumentMastercode,Allowinsert,AllowChange," +
                 "AllowDelete,AllowPrint," +"AllowCancel from DocumentMasterAccessTable where "+
@@ -134,7 +134,7 @@ namespace BasicClasses
             {
                 while (rdr.Read())
                 {
-                    AccessList.Add(new RalleTor.DocumentAccess(
+                    AccessList.Add(new DocumentAccess(
                               rdr.GetInt32(0),
                               rdr.GetChar(1),
                               rdr.GetChar(2),

@@ -7,6 +7,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using RenraVex;
+using Email_System;
 
 namespace RalleTor
 {

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Windows;
 using System.ComponentModel;
 using System.Drawing;
+using BasicClasses;
 
 namespace RalleTor
 {

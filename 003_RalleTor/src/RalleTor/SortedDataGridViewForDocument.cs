@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using BasicClasses;
 
 namespace RalleTor
 {

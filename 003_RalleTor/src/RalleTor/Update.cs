@@ -111,7 +111,7 @@ namespace RalleTor
                 }
                 if (c.GetType() == typeof(ComboBox) || c.GetType() == typeof(PickListBox) || c.GetType() == typeof(PickListForMaster) )
                 {
-                    if (this.Request == RenraVex.FormRequest.InsertRecord)
+                    if (this.Request == FormRequest.InsertRecord)
                     {
                         ComboBox combo = (ComboBox)c;
                         // Insert mode starts pick lists with empty text instead of the previous
