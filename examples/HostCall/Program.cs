@@ -10,6 +10,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -26,6 +27,13 @@ namespace HostCall
                 Console.Error.WriteLine("usage: HostCall.exe <assembly> <Namespace.Class> <Member|-> [Name=value] [new:arg] [args...]");
                 return 2;
             }
+            // Dependencies that are looked up by name (e.g. a resource reader type) load from the assembly's folder.
+            string folder = Path.GetDirectoryName(Path.GetFullPath(args[0]));
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+            {
+                string path = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(path) ? Assembly.LoadFrom(path) : null;
+            };
             Type type = Assembly.LoadFrom(args[0]).GetType(args[1], true);
             string member = args[2];
             var settings = new List<KeyValuePair<string, string>>();
