@@ -35,6 +35,7 @@ namespace Fensanix
         private String host;
         private LLRPMessageTypePair response;
         List<RfidEventListener> listeners = new List<RfidEventListener>();
+        private MemoryBank targetMemory = MemoryBank.EPC;
 
         internal ImpinjRfidWriter(String hostname)
         {
@@ -80,6 +81,19 @@ namespace Fensanix
         public void removeListener(RfidEventListener listener)
         {
             listeners.Remove(listener);
+        }
+
+        /// <summary>
+        /// The transmit power comes from setReaderConfigWriting.xml, which every write sends.
+        /// </summary>
+        public void setPower(int power)
+        {
+            return;
+        }
+
+        public void setTargetMemoryBank(MemoryBank targetMemory)
+        {
+            this.targetMemory = targetMemory;
         }
         
         /// <summary>
@@ -210,7 +224,7 @@ namespace Fensanix
             addACCESSSPEC.AccessSpec.AccessCommand.AccessCommandOpSpec = new UNION_AccessCommandOpSpec();
             PARAM_C1G2Write writeOp = new PARAM_C1G2Write();
             writeOp.AccessPassword = 0; // pwd for the tag (if it is password protected)
-            writeOp.MB = new TwoBits(1); // 01 -> EPC
+            writeOp.MB = new TwoBits((ushort)targetMemory); // 01 -> EPC unless setTargetMemoryBank chose another bank
             writeOp.OpSpecID = 2222; // ID for this operation
             // In Gen2 EPC memory, words 0 and 1 hold the CRC and PC bits, so the EPC itself starts
             // at word 2.

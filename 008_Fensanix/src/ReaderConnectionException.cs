@@ -2,11 +2,13 @@ using System;
 
 namespace Fensanix
 {
+#if FENSANIX_FIRST_INTERFACES // repeat: ReaderConnectionException stands in APIException.cs
     public class ReaderConnectionException : System.Exception
     {
         public ReaderConnectionException() { }
         public ReaderConnectionException(string message) : base(message) { }
     }
+#endif
 
     public class PrinterConnectionException : System.Exception
     {
