@@ -1,6 +1,6 @@
 namespace GarvaBex
 {
-    partial class GarrivelDevices
+    partial class TagitDevices
     {
         private System.ComponentModel.IContainer components = null;
 

@@ -4,10 +4,11 @@ using System.Drawing.Printing;
 using System.IO.Ports;
 using GarvaBex;
 using System.Data;
+using RawPrinterHelper = Fensanix.clsRawPrinterHelper;
 
 namespace GarvaBex
 {
-    public partial class GarrivelDevices : UserControl
+    public partial class TagitDevices : UserControl
     {
         private const string gs_RandomNo = "RandomNo";
         /// <summary>
@@ -47,7 +48,7 @@ namespace GarvaBex
         /// Each DataTable gets its single column before any use. EncodeTheTag and AddSPC read
         /// column 0 by index.
         /// </summary>
-        public GarrivelDevices()
+        public TagitDevices()
         {
             InitializeComponent();
             ScannedData = "";

@@ -699,5 +699,63 @@ namespace Fensanix
         {
             throw new NotImplementedException();
         }
+
+        // Carried over from ImpinjRfidReader.2.cs, the repeat left out of the build.
+        public string hostName { get { return host; } }
+
+        /// <summary>
+        /// Event handler for incoming tag data. 
+        /// </summary>
+        /// <param name="tagEPCCode">read tag epc</param>
+        public void handleData(string tagEPCCode, int antennaID, int scanDistance, String hostName)
+        {
+            foreach (RfidEventListener listener in this.listeners)
+            {
+                listener.handleData(tagEPCCode, antennaID, scanDistance, hostName);
+            }
+        }
+
+        /// <summary>
+        /// Event handler for all exceptions faced by the RFID readers.
+        /// </summary>
+        /// <param name="error">exception object</param>
+        public void handleError(string error)
+        {
+            foreach (RfidEventListener listener in listeners)
+            {
+                listener.handleError(error);
+            }
+        }
+
+        /// <summary>
+        /// Handles write status
+        /// </summary>
+        /// <param name="writeStatus">true if write status is passed else false</param>
+        public void handleWriteStatus(Boolean writeStatus)
+        {
+            foreach (RfidEventListener listener in this.listeners)
+            {
+                listener.handleWriteStatus(writeStatus);
+            }
+        }
+
+        public void setEnabled(bool isEnabled)
+        {
+            foreach (RfidEventListener listener in this.listeners)
+            {
+                listener.setEnabled(isEnabled);
+            }
+        }
+
+        public String getVirtualReaderState()
+        {
+            // Always returns "up".
+            return "up";
+        }
+
+        public String getName()
+        {
+            return this.host;
+        }
     }
 }

@@ -122,5 +122,52 @@ namespace Fensanix{
     {
         throw new NotImplementedException();
     }
+
+    // Carried over from UsbDotrRfidReader.2.cs, the repeat left out of the build.
+    public void setEnabled(bool isEnabled)
+    {
+        foreach (RfidEventListener listener in listeners)
+        {
+            listener.setEnabled(isEnabled);
+        }
+    }
+
+    /// <summary>
+    /// Event handler for incoming tag data. Implement this method to extract the read tag EPC
+    /// code.
+    /// </summary>
+    /// <param name="tagEpcCode">read tag epc</param>
+    public void handleData(string tagEpcCode, int antennaID, int scanDistance, String hostName)
+    {
+        foreach (RfidEventListener listener in listeners)
+        {
+            listener.handleData(tagEpcCode, antennaID, scanDistance, hostName);
+        }
+    }
+
+    /// <summary>
+    /// Event handler for all exceptions faced by the RFID readers. Client applications should implement this
+    /// method to handle errors that may come.
+    /// </summary>
+    /// <param name="error">exception object</param>
+    public void handleError(string error)
+    {
+        foreach (RfidEventListener listener in listeners)
+        {
+            listener.handleError(error);
+        }
+    }
+
+    /// <summary>
+    /// Handles write status
+    /// </summary>
+    /// <param name="writeStatus">true if write status is passed else false</param>
+    public void handleWriteStatus(Boolean writeStatus)
+    {
+        foreach (RfidEventListener listener in listeners)
+        {
+            listener.handleWriteStatus(writeStatus);
+        }
+    }
 }
 }

@@ -82,6 +82,19 @@ namespace Fensanix
 			
 			return bSuccess;
 		}
+		// SendStringToPrinter()
+		// When the function is given a printer name and a string, it sends the
+		// string to the printer as ANSI bytes (GarvaBex's ZPL labels).
+		// Returns true on success, false on failure.
+		public static bool SendStringToPrinter( string szPrinterName, string szString)
+		{
+			Int32 dwCount = szString.Length;
+			// Copy the string into unmanaged memory as ANSI text.
+			IntPtr pBytes = Marshal.StringToCoTaskMemAnsi(szString);
+			bool bSuccess = SendBytesToPrinter( szPrinterName, pBytes, dwCount, "");
+			Marshal.FreeCoTaskMem(pBytes);
+			return bSuccess;
+		}
 		// When the function is given a file name, it opens the file and sends
 		// the contents of the file to the printer.
 		// Returns true on success, false on failure.

@@ -1,10 +1,13 @@
 // Stand-in for the DOT-R900 reader SDK's Dotr900Reader (a reader is a device; see README "Stand-ins").
 // It drives the reader over its virtual serial port with the reader's text commands, each ending in a
 // carriage return (the same commands the Bluetooth model takes). Port number n is "COMn"; the setting
-// DOTR900_PORT_DIR puts it in a folder instead (e.g. a socat link /tmp/rfid/COM7 on Linux).
+// DOTR900_PORT_DIR puts it in a folder instead (e.g. a socat link /tmp/rfid/COM7 on Linux, opened as a
+// file there: Mono's SerialPort cannot open a pseudo-terminal).
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.IO.Ports;
+using System.Text;
 using System.Threading;
 
 namespace DOTR900
@@ -19,10 +22,11 @@ namespace DOTR900
         /// <summary>Raised with the data written after a successful writeTag.</summary>
         public event AccessDataHandler eventAccessData;
 
+        const int ReplyTimeout = 2000;
         readonly string portName;
-        readonly object sending = new object();
-        SerialPort port;
-        Thread readingThread;
+        Stream port;
+        volatile Stream input;
+        BlockingCollection<string> replies;
         volatile bool reading;
         ushort power;
 
@@ -32,16 +36,28 @@ namespace DOTR900
             portName = string.IsNullOrEmpty(folder) ? "COM" + comPort : Path.Combine(folder, "COM" + comPort);
         }
 
-        public bool isConnected() { return port != null && port.IsOpen; }
+        public bool isConnected() { return port != null; }
 
         /// <summary>Opens the port and wakes the reader; false when it does not answer.</summary>
         public bool connect()
         {
             try
             {
-                port = new SerialPort(portName, 115200) { ReadTimeout = 2000, WriteTimeout = 2000, NewLine = "\r" };
-                port.Open();
-                port.DiscardInBuffer();
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                {
+                    var serial = new SerialPort(portName, 115200);
+                    serial.Open();
+                    port = input = serial.BaseStream;
+                }
+                else
+                {
+                    port = new FileStream(portName, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
+                    input = new FileStream(portName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
+                }
+                replies = new BlockingCollection<string>();
+                Stream stream = input;
+                BlockingCollection<string> queue = replies;
+                new Thread(() => receive(stream, queue)) { IsBackground = true }.Start();
                 command("");
                 command("Ireport,0,0");
                 if (power > 0)
@@ -55,43 +71,76 @@ namespace DOTR900
             }
         }
 
+        /// <summary>Tag lines (PC word, EPC, CRC in hex) go to eventScannedData while reading; other lines are replies.</summary>
+        void receive(Stream stream, BlockingCollection<string> queue)
+        {
+            var line = new StringBuilder();
+            try
+            {
+                int b;
+                while ((b = stream.ReadByte()) >= 0)
+                {
+                    if (b != '\r')
+                    {
+                        line.Append((char)b);
+                        continue;
+                    }
+                    string text = line.ToString();
+                    line.Clear();
+                    if ((text.Length == 32 || text.Length == 40) && !text.Contains("ok"))
+                    {
+                        if (reading && eventScannedData != null)
+                            eventScannedData(text.Substring(4, text.Length - 8));
+                    }
+                    else
+                    {
+                        queue.Add(text);
+                    }
+                    if (stream != input)
+                        return;
+                }
+            }
+            catch (Exception)
+            {
+                // The port was closed (Mono's FileStream may fail in odd ways when closed under a read).
+            }
+        }
+
+        void send(string text)
+        {
+            byte[] bytes = Encoding.ASCII.GetBytes(text + "\r");
+            port.Write(bytes, 0, bytes.Length);
+            port.Flush();
+        }
+
+        string reply()
+        {
+            string text;
+            if (!replies.TryTake(out text, ReplyTimeout))
+                throw new TimeoutException("The reader did not answer on " + portName);
+            return text;
+        }
+
         string command(string text)
         {
-            lock (sending)
-            {
-                port.Write(text + "\r");
-                return port.ReadLine();
-            }
+            send(text);
+            return reply();
         }
 
         public void setPowerControl(ushort value)
         {
             power = value;
-            if (isConnected() && !reading)
+            if (isConnected())
                 command("Txp," + value);
         }
 
         /// <summary>Starts an inventory; tags come back through eventScannedData until stop.</summary>
         public void startReading(byte memoryBank)
         {
-            command("I,0,0,0");
+            if (!isConnected())
+                throw new IOException("Reader on " + portName + " is not connected");
             reading = true;
-            readingThread = new Thread(readTags) { IsBackground = true };
-            readingThread.Start();
-        }
-
-        void readTags()
-        {
-            while (reading)
-            {
-                string line;
-                try { line = port.ReadLine(); }
-                catch (TimeoutException) { continue; }
-                catch (Exception) { return; }
-                // A tag line is its PC word, the EPC and its CRC, all hex.
-                if ((line.Length == 32 || line.Length == 40) && !line.Contains("ok") && eventScannedData != null)
-                    eventScannedData(line.Substring(4, line.Length - 8));
-            }
+            command("I,0,0,0");
         }
 
         public void stop()
@@ -99,11 +148,7 @@ namespace DOTR900
             if (!isConnected())
                 return;
             reading = false;
-            if (readingThread != null)
-                readingThread.Join();
-            port.Write("s\r");
-            Thread.Sleep(200);
-            port.DiscardInBuffer();
+            command("s");
         }
 
         /// <summary>Writes hex data to the tag in the field from word 2 of the bank; 0 when the reader confirms it, -1 otherwise.</summary>
@@ -111,13 +156,10 @@ namespace DOTR900
         {
             if (!isConnected())
                 return -1;
-            lock (sending)
-            {
-                port.Write("W,6," + memoryBank + ",2," + data + ",0,1,0,5000\r");
-                port.ReadLine();
-                if (!port.ReadLine().Contains("ok,e="))
-                    return -1;
-            }
+            send("W,6," + memoryBank + ",2," + data + ",0,1,0,5000");
+            reply();
+            if (!reply().Contains("ok,e="))
+                return -1;
             eventAccessData?.Invoke(data);
             return 0;
         }
@@ -126,14 +168,17 @@ namespace DOTR900
         {
             if (port == null)
                 return;
+            reading = false;
+            Stream closing = input;
+            input = null;
             try
             {
-                reading = false;
-                if (port.IsOpen)
-                    port.Write("bye\r");
-                port.Close();
+                // The reader's answer also ends the receiving thread's pending read.
+                command("bye");
             }
-            catch (IOException) { }
+            catch (Exception ex) when (ex is IOException || ex is TimeoutException) { }
+            port.Close();
+            closing?.Close();
             port = null;
         }
     }

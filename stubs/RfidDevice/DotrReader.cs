@@ -2,7 +2,6 @@
 // port or on TCP (the Bluetooth serial link of stubs/InTheHand.Net.Personal).
 using System;
 using System.IO;
-using System.IO.Ports;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -28,7 +27,7 @@ namespace RfidDevice
                     while (true)
                     {
                         TcpClient client = listener.AcceptTcpClient();
-                        new Thread(() => { using (client) Serve(client.GetStream()); }) { IsBackground = true }.Start();
+                        new Thread(() => { using (client) Serve(client.GetStream(), client.GetStream()); }) { IsBackground = true }.Start();
                     }
                 }
                 catch (SocketException) { }
@@ -37,18 +36,20 @@ namespace RfidDevice
             return new Closer(listener.Stop);
         }
 
+        /// <summary>Serves the device end of a serial line, e.g. one end of a socat pty pair (opened as a file:
+        /// a pty has no modem lines for SerialPort to set).</summary>
         public IDisposable OpenSerial(string path)
         {
-            var port = new SerialPort(path, 115200) { ReadTimeout = SerialPort.InfiniteTimeout };
-            port.Open();
-            new Thread(() => Serve(port.BaseStream)) { IsBackground = true }.Start();
-            return new Closer(port.Close);
+            var input = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
+            var output = new FileStream(path, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
+            new Thread(() => Serve(input, output)) { IsBackground = true }.Start();
+            return new Closer(() => { input.Close(); output.Close(); });
         }
 
         /// <summary>Serves one link until it closes.</summary>
-        public void Serve(Stream link)
+        public void Serve(Stream link, Stream output)
         {
-            var session = new Session { Link = link };
+            var session = new Session { Link = output };
             var line = new StringBuilder();
             try
             {
@@ -66,21 +67,26 @@ namespace RfidDevice
                     line.Clear();
                 }
             }
-            catch (IOException) { }
-            catch (ObjectDisposedException) { }
+            catch (Exception)
+            {
+                // The link was closed.
+            }
             session.Inventory = false;
         }
 
         class Session
         {
             public Stream Link;
-            public volatile bool Awake, Inventory;
+            public volatile bool LastEmpty, Inventory;
 
             public void Send(string text)
             {
                 byte[] bytes = Encoding.ASCII.GetBytes(text + "\r");
                 lock (this)
+                {
                     Link.Write(bytes, 0, bytes.Length);
+                    Link.Flush();
+                }
             }
         }
 
@@ -89,15 +95,16 @@ namespace RfidDevice
             if (command == "")
             {
                 // A run of empty lines opens the interface; it is answered once.
-                if (!session.Awake)
+                if (!session.LastEmpty)
                     session.Send("ok");
-                session.Awake = true;
+                session.LastEmpty = true;
                 return;
             }
-            session.Awake = true;
+            session.LastEmpty = false;
             if (command == "bye")
             {
-                session.Awake = session.Inventory = false;
+                session.Inventory = false;
+                session.Send("ok");
             }
             else if (command == "s")
             {

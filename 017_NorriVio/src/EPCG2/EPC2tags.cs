@@ -85,7 +85,7 @@ namespace EPCG2
         /// </summary>
         public int StartScan()
         {
-            RfidReader reader = RfidFactory.getInstance().getRfidReader(ReaderMake.UAT_REGULAR, this.PortNo);
+            RfidReader reader = RfidFactory.getInstance().getRfidReader(ReaderMake.Dotr_bluetooth, this.PortNo);
 
             if (listener != null)
             {
@@ -109,7 +109,7 @@ namespace EPCG2
 
         public int StopScan()
         {
-            RfidReader reader = RfidFactory.getInstance().getRfidReader(ReaderMake.UAT_REGULAR, this.PortNo);
+            RfidReader reader = RfidFactory.getInstance().getRfidReader(ReaderMake.Dotr_bluetooth, this.PortNo);
             reader.stopScan();
             reader.removeListener(listener);
             reader.dislink();
@@ -181,7 +181,7 @@ namespace EPCG2
                 string strBytes = BitConverter.ToString(txHexBuf);
 
                 string TagID = strBytes.Replace("-", "");
-                RfidWriter writer = RfidFactory.getInstance().getRfidWriter(WriterMake.TRACKER_PT69, portNo);
+                RfidWriter writer = RfidFactory.getInstance().getRfidWriter(WriterMake.Dotr_bluetooth, portNo);
                 writer.registerListener(listener);
                 // The write runs at power -18, and the power is set to 0 afterwards.
                 writer.setPower(-18);

@@ -156,7 +156,7 @@ namespace NorriVio
         private void cmdBatteryLife_Click(object sender, EventArgs e)
         {
             Cursor.Current = Cursors.WaitCursor;
-            RfidReader rdr = RfidFactory.getInstance().getRfidReader(ReaderMake.XCODE, txtDevMACID.Text);
+            RfidReader rdr = RfidFactory.getInstance().getRfidReader(ReaderMake.Dotr_bluetooth, txtDevMACID.Text);
 
             // Branch order decides the boundaries: 15 and 25 both match this first test and show
             // orange, so red covers 0–14 and green 26 and above.
