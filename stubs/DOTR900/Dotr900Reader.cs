@@ -134,7 +134,8 @@ namespace DOTR900
                 command("Txp," + value);
         }
 
-        /// <summary>Starts an inventory; tags come back through eventScannedData until stop.</summary>
+        /// <summary>Starts an inventory; tags come back through eventScannedData until stop (the reader
+        /// reports each tag's EPC, whichever bank is named).</summary>
         public void startReading(byte memoryBank)
         {
             if (!isConnected())
