@@ -30,10 +30,8 @@ namespace Infinity_App_Scanner
                 string path_acro =Application.StartupPath + "/AcroPDF.dll";
                 RegisterDll.registerDLL(path_acro);
 
-                // Nine arguments are read, index 0 through 8, but the check only asks for more
-                // than seven. Exactly eight arguments therefore makes args[8] throw, and the outer
-                // catch reports it.
-                if (args.Length > 7)
+                // Nine arguments are read, index 0 through 8; with fewer the defaults below are used.
+                if (args.Length > 8)
                 {
                     GlobalData.server = args[0];
                     GlobalData.Database = args[1];

@@ -52,7 +52,7 @@ namespace Infinity_App_Scanner
         /// </summary>
         public static void Get_BY_Blob(int Owncode, AxAcroPDF pdfViewer1)
         {
-            String strTempPath = "C:\\AcmeTmpFiles\\Software_Use_Data";
+            String strTempPath = Path.Combine(Path.GetTempPath(), "AcmeTmpFiles", "Software_Use_Data");
             if (GlobalData.ImageDataConn.State != ConnectionState.Open)
             {
                 GlobalData.ImageDataConn.Open();
@@ -83,7 +83,7 @@ namespace Infinity_App_Scanner
                     {
                         pdfViewer1.Visible = true;
                         pdfViewer1.BringToFront();
-                        string strPath = strTempPath +"\\BlobFile.pdf";
+                        string strPath = Path.Combine(strTempPath, "BlobFile.pdf");
                         // The temp file name is reused on every call, so the old file is deleted
                         // before CreateNew, which would otherwise throw.
                         if (File.Exists(strPath))
@@ -250,7 +250,7 @@ namespace Infinity_App_Scanner
             {
                 GetOwnCode();
             }
-            if (DataOperation(FormRequest.INSERT, FileName) == true)
+            if (DataOperation(FormRequest.InsertRecord, FileName) == true)
             {
                 
                 return true;
@@ -261,7 +261,7 @@ namespace Infinity_App_Scanner
         public bool Update(string FileName)
         {
             checkingtime();
-            if (DataOperation(FormRequest.UPDATE, FileName) == true)
+            if (DataOperation(FormRequest.UpdateRecord, FileName) == true)
             {
                 return true;
             }
@@ -312,11 +312,11 @@ namespace Infinity_App_Scanner
             MySQL_Helper.StartTransaction(GlobalData.ImageDataConn);
             try
             {
-                if (Request == FormRequest.INSERT || Request == FormRequest.UPDATE)
+                if (Request == FormRequest.InsertRecord || Request == FormRequest.UpdateRecord)
                 {
                     string sSQL;
                     string strTempPath = Settings.GetSettingsValue(700);
-                    const string Folder = "\\Documents\\";
+                    const string Folder = "/Documents/";
                     DateTime ap;
                     // DocDate is a day-count integer turned into a date, and its short date string
                     // names the folder. Under the dd/MM/yyyy culture set at startup, 5 March 2024
@@ -331,12 +331,12 @@ namespace Infinity_App_Scanner
 
 
 
-                    if (!System.IO.Directory.Exists(strTempPath + Folder + FinicialYear + "\\" + path))
+                    if (!System.IO.Directory.Exists(strTempPath + Folder + FinicialYear + "/" + path))
                     {
-                        System.IO.Directory.CreateDirectory(strTempPath + Folder + FinicialYear + "\\" + path);
+                        System.IO.Directory.CreateDirectory(strTempPath + Folder + FinicialYear + "/" + path);
                     }
 
-                    string movepath = strTempPath + Folder + FinicialYear + "\\" + path;
+                    string movepath = strTempPath + Folder + FinicialYear + "/" + path;
 
 
                     // The stored filename and the copied PDF both follow the pattern
@@ -348,7 +348,7 @@ namespace Infinity_App_Scanner
                         System.IO.Directory.CreateDirectory(strTempPath);
                     }
 
-                    if (Request == FormRequest.INSERT)
+                    if (Request == FormRequest.InsertRecord)
                     {
                         // An insert with no file stops here, before any row is written. The open
                         // transactions then stay uncommitted and ImageDataConn is not closed on
@@ -389,7 +389,7 @@ namespace Infinity_App_Scanner
 
                         // On update the image row is found by Owncode. On insert the same Owncode
                         // ties the image row to the metadata row written above.
-                        if (Request == FormRequest.UPDATE)
+                        if (Request == FormRequest.UpdateRecord)
                         {
                             sSQL = "Update ScanDocuments set description='" + SqlText(Description)
                                 + "',filename = '" + SqlText(filenamesatus) +"-OC-"+Owncode+"',documentowncode =" + DocumentOwnCode + ",fileextension='" + SqlText(ext) + "', scanimage=@DocScan,scandate=" + CreationDate + ",scantime='" + SqlText(CreationTime)
@@ -422,11 +422,11 @@ namespace Infinity_App_Scanner
                     {
                         // Any older copy under the same name is removed first, because File.Copy
                         // without overwrite throws when the target exists.
-                        if (File.Exists(movepath + "\\" + filenamesatus +"-OC-"+Owncode+".pdf"))
+                        if (File.Exists(movepath + "/" + filenamesatus +"-OC-"+Owncode+".pdf"))
                         {
-                            File.Delete(movepath + "\\" + filenamesatus+"-OC-"+Owncode + ".pdf");
+                            File.Delete(movepath + "/" + filenamesatus+"-OC-"+Owncode + ".pdf");
                         }
-                        File.Copy(FileName, movepath + "\\" + filenamesatus +"-OC-"+Owncode+".pdf");
+                        File.Copy(FileName, movepath + "/" + filenamesatus +"-OC-"+Owncode+".pdf");
                     }
 
                 }
