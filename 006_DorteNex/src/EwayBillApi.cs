@@ -268,7 +268,7 @@ namespace DorteNex
             try
             {
                 
-                string selectSql = @"SELECT ApiKey4,ApiKey2,ApiKey3 FROM APISettings WHERE owncode=71;";
+                string selectSql = @"SELECT ApiKey4,ApiKey2,ApiKey3 FROM APISettings WHERE owncode=51;";
 
                 MySqlConnection connection = new MySqlConnection(connectionString);
 
@@ -505,7 +505,7 @@ namespace DorteNex
 
             try
             {
-                string selectSql = @"SELECT ApiKey4,ApiKey2,ApiKey3 FROM APISettings WHERE owncode=71;";
+                string selectSql = @"SELECT ApiKey4,ApiKey2,ApiKey3 FROM APISettings WHERE owncode=51;";
 
                 MySqlConnection connection = new MySqlConnection(connectionString);
                 connection.Open();
@@ -613,7 +613,7 @@ namespace DorteNex
             string encrypted = EncryptBySymmetricKey(ewayjsonString, DecrypSEK);
             var ewayDaTa = "{\"Data\":\"" + encrypted + "\"}";
 
-            string url = "https://einv-apisandbox.nic.in/eiewb/v1.03/ewaybill";
+            string url = new Ini("acmesettings.ini").GetValue("EwayBillByIrn", "Urls", "https://einv-apisandbox.nic.in/eiewb/v1.03/ewaybill");
 
 
             string result = "";
@@ -816,7 +816,7 @@ namespace DorteNex
 
             }
 
-            string url = "https://einv-apisandbox.nic.in/eicore/v1.03/Invoice/irn/"+ IRN;
+            string url = new Ini("acmesettings.ini").GetValue("IrnDetails", "Urls", "https://einv-apisandbox.nic.in/eicore/v1.03/Invoice/irn/") + IRN;
 
             string result = "";
             string Decresult = "";
@@ -899,13 +899,13 @@ namespace DorteNex
             //get irp details
             try
             {
-                String selectSql = @"SELECT  j.supplyType,j.subSupplyType,j.subSupplyDesc,"" AS doctype, CONCAT(a.series,'/',a.docno) AS docNo,DATE_FORMAT(DATE_ADD('18001228', INTERVAL a.docdate DAY), '%d/%m/%Y') AS docDate,e.FieldValue AS fromGstin,d.FieldValue AS toGstin,j.transporterid,j.transporterName,j.transDocNo,j.transMode,j.transDistance,j.transDocDate,j.vehicleNo,j.vehicleType 
+                String selectSql = @"SELECT  j.supplyType,j.subSupplyType,j.subSupplyDesc,'' AS doctype, CONCAT(a.series,'/',a.docno) AS docNo,DATE_FORMAT(DATE_ADD('18001228', INTERVAL a.docdate DAY), '%d/%m/%Y') AS docDate,e.FieldValue AS fromGstin,d.FieldValue AS toGstin,j.transporterid,j.transporterName,j.transDocNo,j.transMode,j.transDistance,j.transDocDate,j.vehicleNo,j.vehicleType 
                                   FROM DocumentMainTable a 
                                   JOIN PrimeMasters b ON a.compcode = b.compcode  AND a.personcode = b.mastercode  AND b.mastertype = 7
                                   JOIN SecondaryMasterDetails d ON a.compcode = d.compcode AND a.PartyGstCode = d.mastercode   AND d.mastertype = 158 AND d.FieldNo = 50 
                                   JOIN PrimeMasterDetails e ON a.compcode = e.compcode AND a.OurGstCode = e.mastercode AND e.mastertype = 155 AND e.fieldno = 20
                                   JOIN EWayBillDetails j ON a.compcode = j.compcode AND j.Documentowncode= a.owncode
-                                  WHERE a.compcode = 11 AND a.owncode = " + OwnCode + "";
+                                  WHERE a.compcode = 1 AND a.owncode = " + OwnCode + "";
                 
                 selectSql = selectSql == null ? "" : selectSql;
                 MySqlConnection connection = new MySqlConnection(connectionString);
@@ -973,7 +973,7 @@ namespace DorteNex
                     itemCount = itemCount + 1;
 
                     productName = dr4.GetString("ProName");
-                    productDesc = dr4.GetString("des");
+                    productDesc = dr4.GetString("description");
                     HsnCode = dr4.GetInt64("HsnCode");
                     qty = dr4.GetInt16("qty");
                     qtyUnit = dr4.GetString("QUCCode");
@@ -985,7 +985,7 @@ namespace DorteNex
                     igstRate = dr4.GetDecimal("igstRate");
                     cessRate = dr4.GetDecimal("cessRate");
                     cessNonadvol = 0;
-                    taxableAmount = dr4.GetDecimal("amount");
+                    taxableAmount = dr4.GetDecimal("taxableAmount");
 
                     if (itemCount == 1)
                     {
@@ -1002,7 +1002,7 @@ namespace DorteNex
                             ",\"quantity\":" + qty + ",\"qtyUnit\":\"" + qtyUnit + "\",\"cgstRate\":" + cgstRate + ",\"sgstRate\":" + sgstRate + ",\"igstRate\":" + igstRate +
                             ",\"cessRate\":" + cessRate + ",\"cessNonadvol\":" + cessNonadvol + ",\"taxableAmount\":" + taxableAmount + "}";
                     }
-                    assTAX = assTAX + dr4.GetDecimal("assamt");
+                    assTAX = assTAX + dr4.GetDecimal("taxableAmount");
                     CGST = CGST + dr4.GetDecimal("cgstamt");
                     SGST = SGST + dr4.GetDecimal("sgstamt");
                     IGST = IGST + dr4.GetDecimal("igstamt");
@@ -1074,7 +1074,7 @@ namespace DorteNex
                 }
                 connection.Close();
 
-                String selectSql1 = @" Select ApiKey2 FROM APISettings WHERE owncode=71;";
+                String selectSql1 = @" Select ApiKey2 FROM APISettings WHERE owncode=51;";
                 
                 MySqlConnection connection1 = new MySqlConnection(connectionString);
                 connection1.Open();

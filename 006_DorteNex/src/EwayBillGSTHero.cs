@@ -169,7 +169,7 @@ namespace DorteNex
                 DateTime ExpireTime2 = Convert.ToDateTime(TokenExpiryDate2, System.Globalization.CultureInfo.InvariantCulture);
                 if (sCurrenttime > ExpireTime2)
                 {
-                    string response1 = EwayBillAuthentication(connectionString, "{\"action\":\"ACCESSTOKEN\",\"username\":\"YOUR_EWAY_USERNAME\",\"password\":\"YOUR_EWAY_PASSWORD\"}");
+                    string response1 = EwayBillAuthentication(connectionString, "{\"action\":\"ACCESSTOKEN\",\"username\":\"" + EwayUserName + "\",\"password\":\"" + EwayPass + "\"}");
 
                     if (response1 != "Eway Token Generated")
                     {
@@ -301,7 +301,7 @@ namespace DorteNex
                 DateTime ExpireTime2 = Convert.ToDateTime(TokenExpiryDate2, System.Globalization.CultureInfo.InvariantCulture);
                 if (sCurrenttime > ExpireTime2)
                 {
-                    string response1 = EwayBillAuthentication(connectionString, "{\"action\":\"ACCESSTOKEN\",\"username\":\"YOUR_EWAY_USERNAME\",\"password\":\"YOUR_EWAY_PASSWORD\"}");
+                    string response1 = EwayBillAuthentication(connectionString, "{\"action\":\"ACCESSTOKEN\",\"username\":\"" + EwayUserName + "\",\"password\":\"" + EwayPass + "\"}");
 
                     if (response1 != "Eway Token Generated")
                     {
@@ -325,7 +325,7 @@ namespace DorteNex
                 request.Method = "POST";
                 request.ContentType = "application/json";
                 WebHeaderCollection coleection = request.Headers;
-                request.Headers["gstin"] = "YOUR_GSTIN";
+                request.Headers["gstin"] = GstIn;
                 request.Headers["X-Connector-Auth-Token"] = "YOUR_CONNECTOR_AUTH_TOKEN";
                 request.Headers["action"] = "CANEWB";
                 request.Headers["Authorization"] = "Bearer " + EAuthToken;
@@ -576,6 +576,10 @@ namespace DorteNex
                 while (rdr.Read())
                 {
                     EndPoint = rdr.GetString("EndPoint");
+                    GstHeroAuthUrl = rdr.GetString("HeaderKey1");
+                    EwayBillAuthUrl = rdr.GetString("HeaderKey2");
+                    GenerateEwayUrl = rdr.GetString("HeaderKey3");
+                    CancelEwayUrl = rdr.GetString("HeaderKey4");
                     TokenExpiryDate = rdr.GetString("TokenExpiryDate");
                     TokenExpiryDate2 = rdr.GetString("TokenExpiryTime");
                     HAuthToken = rdr.GetString("ApiKey3");

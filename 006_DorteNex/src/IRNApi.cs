@@ -608,7 +608,7 @@ namespace DorteNex
             string raw_request = EncryptBySymmetricKey(ewayjsonString, DecrypSEK);            
             string json = "{\"Data\":\"" + raw_request + "\"}";
 
-            string url = "https://einv-apisandbox.nic.in/eiewb/v1.03/ewaybill";
+            string url = new Ini("acmesettings.ini").GetValue("EwayBillByIrn", "Urls", "https://einv-apisandbox.nic.in/eiewb/v1.03/ewaybill");
             string response = "";
             string responseraw = "";
 
@@ -786,7 +786,7 @@ namespace DorteNex
             {
 
             }
-            string url = "https://einv-apisandbox.nic.in/eicore/v1.03/Invoice/irn/"+ IRN;
+            string url = new Ini("acmesettings.ini").GetValue("IrnDetails", "Urls", "https://einv-apisandbox.nic.in/eicore/v1.03/Invoice/irn/") + IRN;
             string response = "";
             string responseraw = "";
 
@@ -973,7 +973,7 @@ namespace DorteNex
             try
             {
                 string query2 = "" +
-                      "SELECT c.description AS ProName,b.rate,b.amount - (b.Studedamount + b.Multimetalamount - b.addoncharges) AS amount,b.amount - (b.Studedamount + b.Multimetalamount - b.addoncharges)  AS assamt, f.fieldvalue,d.FieldValue AS HsnCode,\r\n" +
+                      "SELECT a.NetAmount,c.description AS ProName,b.rate,b.amount - (b.Studedamount + b.Multimetalamount - b.addoncharges) AS amount,b.amount - (b.Studedamount + b.Multimetalamount - b.addoncharges)  AS assamt, f.fieldvalue,d.FieldValue AS HsnCode,\r\n" +
 "e.fieldvalue AS hsndesc, IF(MID(f1.FieldValue, 1, 1) = 'S', 'Y', 'N') AS IsService, b.qty2 AS qty,g.FieldValue AS QUCCode,\r\n" +
 "b.hsncode, c.description, b.hsncode, b.cgstamt AS cgst,b.sgstamt AS sgst,b.igstamt AS igst,b.cgstper + b.sgstper + b.igstper AS GstRate, b.amount + b.cgstamt + b.sgstper AS TotitemVal,b.cessamt as CessAmt,b.cessper AS CessPer\r\n" +
 
@@ -1161,7 +1161,7 @@ namespace DorteNex
                 RawCancelJsonstr = "{\"Irn\":'"+ IRN + "',\"Distance\": 0,\"TransMode\": \"1\",\"TransId\": \"12AWGPV7107B1Z1\",\"TransName\": \"trans name\",\"TrnDocDt\": \"05/08/2020\",\"TrnDocNo\": \"TRAN/DOC/11\",\"VehNo\": \"KA12ER1234\",\"VehType\": \"R\"}";
 
                 String raw_request = EncryptBySymmetricKey(RawCancelJsonstr, UsedSEK1);                
-                ewayreqjson = "{\"Data\":\"" + RawCancelJsonstr + "\"}";               
+                ewayreqjson = "{\"Data\":\"" + raw_request + "\"}";               
             }
             catch (Exception e7)
             {

@@ -658,7 +658,7 @@ namespace DorteNex
             string base64 = "";
             base64 = EncryptBySymmetricKey(ewayjsonString, DecrypSEK);
             var ewayjsonstring = "{\"Data\":\"" + base64 + "\"}";
-            string Url = "https://einv-apisandbox.nic.in/eiewb/v1.03/ewaybill";
+            string Url = new Ini("acmesettings.ini").GetValue("EwayBillByIrn", "Urls", "https://einv-apisandbox.nic.in/eiewb/v1.03/ewaybill");
             var ewayresponsedecode = "";
             string responce = "";
             try
@@ -880,7 +880,7 @@ namespace DorteNex
                 con.Close();
             }
             catch (Exception Ex) { }
-            string EinvoiceURL = "https://einv-apisandbox.nic.in/eicore/v1.03/Invoice/irn/" + IRN;
+            string EinvoiceURL = new Ini("acmesettings.ini").GetValue("IrnDetails", "Urls", "https://einv-apisandbox.nic.in/eicore/v1.03/Invoice/irn/") + IRN;
             var result = "";
             string json = "";
             try

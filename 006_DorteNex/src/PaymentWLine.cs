@@ -53,7 +53,7 @@ namespace DorteNex
 
         private static string Urn = "";
 
-        private static string EndPointForStatus = "https://esbuat.in.worldline-solutions.com:8443/retail/statusCheckType4?urn=";
+        private static string EndPointForStatus = new Ini("acmesettings.ini").GetValue("WorldLineStatusCheck", "Urls", "https://esbuat.in.worldline-solutions.com:8443/retail/statusCheckType4?urn=");
 
         static string EndPointUrl = "";
         private static int Flag = 0;

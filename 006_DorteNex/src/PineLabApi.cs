@@ -15,7 +15,7 @@ namespace DorteNex
     {
         static string isDebugModeEnable = "";
         static string Urn = "";
-        static string EndPointForStatus = "https://esbuat.in.worldline-solutions.com:8443/retail/statusCheckType4?urn=";
+        static string EndPointForStatus = new Ini("acmesettings.ini").GetValue("WorldLineStatusCheck", "Urls", "https://esbuat.in.worldline-solutions.com:8443/retail/statusCheckType4?urn=");
         static string EndPointUrl = "" ;
         static int Flag = 0;
         static string Owncode = "";

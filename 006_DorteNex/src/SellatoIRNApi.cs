@@ -936,7 +936,7 @@ namespace DorteNex
             }
             var EncrySAPIp = EncryptBySymmetricKey(ewayjsonString, DecrypSEK);
             string json = "{\"Data\":\"" + EncrySAPIp + "\"}";
-            string url = "https://einv-apisandbox.nic.in/eiewb/v1.03/ewaybill";
+            string url = new Ini("acmesettings.ini").GetValue("EwayBillByIrn", "Urls", "https://einv-apisandbox.nic.in/eiewb/v1.03/ewaybill");
 
             try
             {
@@ -1217,7 +1217,7 @@ namespace DorteNex
 
 
 
-            string url = "https://einv-apisandbox.nic.in/eicore/v1.03/Invoice/irn/" + IRN;
+            string url = new Ini("acmesettings.ini").GetValue("IrnDetails", "Urls", "https://einv-apisandbox.nic.in/eicore/v1.03/Invoice/irn/") + IRN;
 
             try
             {
@@ -1771,7 +1771,7 @@ namespace DorteNex
                 RawCancelJsonstr = "{\"Irn\":'" + IRN + "',\"Distance\": 0,\"TransMode\": \"1\",\"TransId\": \"12AWGPV7107B1Z1\",\"TransName\": \"trans name\",\"TrnDocDt\": \"05/08/2020\",\"TrnDocNo\": \"TRAN/DOC/11\",\"VehNo\": \"KA12ER1234\",\"VehType\": \"R\"}";
                 var EncrySAPIp = EncryptBySymmetricKey(RawCancelJsonstr, usedDecrypt);
 
-                _Json_string = "{\"Data\":\"" + RawCancelJsonstr + "\"}";
+                _Json_string = "{\"Data\":\"" + EncrySAPIp + "\"}";
             }
             catch (Exception ex)
             {
@@ -1997,7 +1997,7 @@ namespace DorteNex
         //HSNCODE Detail Get
         public static string GetHSNCode(string connectionString, string HSNCode, string TenantCode)
         {
-            string url = "https://crmbackend.example/api/get_hsn//" + HSNCode;
+            string url = new Ini("acmesettings.ini").GetValue("HsnDetails", "Urls", "https://crmbackend.example/api/get_hsn//") + HSNCode;
 
             string responseContent = "";
             string Status = "";
