@@ -55,6 +55,9 @@ namespace HostCall
                 else
                     argsTo.Add(arg);
             }
+            // Mono keeps a web request's connection until its response is closed (.NET frees it once read
+            // to the end); host calls that read responses without closing them would wait after two.
+            System.Net.ServicePointManager.DefaultConnectionLimit = 64;
             if (int.TryParse(Environment.GetEnvironmentVariable("HOSTCALL_SECONDS"), out int wait))
                 CloseDialogs(wait);
             try

@@ -134,7 +134,7 @@ namespace ApiServer
             {
                 if (Invoices.Any(i => i.Irn == irn && i.Status == "ACT")) throw new GstError("2150", "Duplicate IRN");
                 var now = DateTime.Now;
-                string ackDt = now.ToString("yyyy-MM-dd HH:mm:ss");
+                string ackDt = now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
                 var qr = new { SellerGstin = seller, BuyerGstin = buyer, DocNo = no, DocTyp = typ, DocDt = S(doc, "Dt"), TotInvVal = S(G(inv, "ValDtls"), "TotInvVal"), ItemCnt = items.Length, MainHsnCode = S(items[0], "HsnCd"), Irn = irn, IrnDt = ackDt };
                 inv["Irn"] = irn;
                 var result = new Dictionary<string, object> { ["AckNo"] = ++lastAck, ["AckDt"] = ackDt, ["Irn"] = irn, ["SignedInvoice"] = Sign(Json.Serialize(inv)), ["SignedQRCode"] = Sign(Json.Serialize(qr)), ["Status"] = "ACT", ["EwbNo"] = null, ["EwbDt"] = null, ["EwbValidTill"] = null };
@@ -159,7 +159,7 @@ namespace ApiServer
                 if (!new[] { "1", "2", "3", "4" }.Contains(S(req, "CnlRsn"))) throw new GstError("2270", "CnlRsn must be 1, 2, 3 or 4");
                 if (invoice.AckDt.AddHours(24) < DateTime.Now) throw new GstError("2230", "An IRN can only be cancelled within 24 hours");
                 invoice.Status = "CNL";
-                return new Dictionary<string, object> { ["Irn"] = invoice.Irn, ["CancelDate"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
+                return new Dictionary<string, object> { ["Irn"] = invoice.Irn, ["CancelDate"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) };
             }
         }
 
@@ -271,7 +271,7 @@ namespace ApiServer
             if (GstSystem.S(data, "UserName") != User || password != Password) throw new GstError("1002", "Invalid login credentials");
             byte[] sek = GstSystem.NewKey();
             var session = Gst.Open(User, Gstin, sek);
-            return new { Status = 1, Data = new { ClientId, UserName = User, AuthToken = session.Token, Sek = Convert.ToBase64String(GstSystem.Aes(appKey, sek, true)), TokenExpiry = session.Expiry.ToString("yyyy-MM-dd HH:mm:ss") } };
+            return new { Status = 1, Data = new { ClientId, UserName = User, AuthToken = session.Token, Sek = Convert.ToBase64String(GstSystem.Aes(appKey, sek, true)), TokenExpiry = session.Expiry.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) } };
         }
 
         object EwayBill(Dictionary<string, object> req, string gstin)
@@ -279,8 +279,8 @@ namespace ApiServer
             var invoice = Gst.Active(GstSystem.S(req, "Irn"), gstin);
             var bill = Gst.NewEwayBill(gstin, invoice.DocTyp + "/" + invoice.DocNo, GstSystem.S(req, "Distance"), GstSystem.S(req, "TransMode"), GstSystem.S(req, "VehNo"), GstSystem.S(req, "TransId"));
             invoice.Result["EwbNo"] = bill.No;
-            invoice.Result["EwbDt"] = bill.Date.ToString("yyyy-MM-dd HH:mm:ss");
-            invoice.Result["EwbValidTill"] = bill.ValidUpto.ToString("yyyy-MM-dd HH:mm:ss");
+            invoice.Result["EwbDt"] = bill.Date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            invoice.Result["EwbValidTill"] = bill.ValidUpto.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             return new { EwbNo = bill.No, EwbDt = invoice.Result["EwbDt"], EwbValidTill = invoice.Result["EwbValidTill"] };
         }
     }

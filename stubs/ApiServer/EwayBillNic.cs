@@ -4,9 +4,10 @@
 // Paths: GET /ewaybillapi/v1.03/publickey, POST /ewaybillapi/v1.03/auth, GET /ewaybillapi/v1.03/GetGSTINDetails/<gstin>,
 // POST /ewaybillapi/v1.03/genewaybill ({"Data": e-way bill JSON}), POST /ewaybillapi/v1.03/canewb
 // ({"Data": {"ewbNo","cancelRsnCode","cancelRmrk"}}). Replies {status, Data} or {status 0, ErrorDetails}
-// as the client reads them. API user: client id ACMEEWBCLIENT / ewb-secret, user acme_ewb / Ewb@123.
+// as the client reads them. API user (the GSTIN's GST API login): client id ACMEDEMOCLIENT / acme-secret, user acme_api / Acme@123.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net;
 using System.Text;
 
@@ -15,7 +16,7 @@ namespace ApiServer
     public class EwayBillNic : IApiHandler
     {
         public readonly GstSystem Gst = new GstSystem();
-        public string ClientId = "ACMEEWBCLIENT", ClientSecret = "ewb-secret", User = "acme_ewb", Password = "Ewb@123", Gstin = "27AAACA1234A1ZK";
+        public string ClientId = "ACMEDEMOCLIENT", ClientSecret = "acme-secret", User = "acme_api", Password = "Acme@123", Gstin = "27AAACA1234A1ZK";
         const string Prefix = "/ewaybillapi/v1.03/";
 
         public bool Handle(HttpListenerContext context, string body)
@@ -47,10 +48,10 @@ namespace ApiServer
                         else if (op == "genewaybill")
                         {
                             var bill = Gst.GenerateEwayBill(data, session.Gstin);
-                            result = new { ewayBillNo = bill.No, ewayBillDate = bill.Date.ToString("dd/MM/yyyy hh:mm:ss tt"), validUpto = bill.ValidUpto.ToString("dd/MM/yyyy hh:mm:ss tt"), alert = "" };
+                            result = new { ewayBillNo = bill.No, ewayBillDate = bill.Date.ToString("dd/MM/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture), validUpto = bill.ValidUpto.ToString("dd/MM/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture), alert = "" };
                         }
                         else if (op == "canewb")
-                            result = new { ewayBillNo = Gst.CancelEwayBill(session.Gstin, GstSystem.S(data, "ewbNo")).No, cancelDate = DateTime.Now.ToString("dd/MM/yyyy hh:mm:ss tt") };
+                            result = new { ewayBillNo = Gst.CancelEwayBill(session.Gstin, GstSystem.S(data, "ewbNo")).No, cancelDate = DateTime.Now.ToString("dd/MM/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture) };
                         else return false;
                     }
                     reply = new { status = 1, Data = GstSystem.Encrypt(session.Sek, GstSystem.Json.Serialize(result)) };
@@ -77,7 +78,7 @@ namespace ApiServer
             if (appKey.Length != 32 || GstSystem.S(data, "UserName") != User || password != Password) throw new GstError("106", "Invalid login credentials");
             byte[] sek = GstSystem.NewKey();
             var session = Gst.Open(User, Gstin, sek);
-            return new { Status = 1, Data = new { ClientId, UserName = User, AuthToken = session.Token, Sek = Convert.ToBase64String(GstSystem.Aes(appKey, sek, true)), TokenExpiry = session.Expiry.ToString("yyyy-MM-dd HH:mm:ss") } };
+            return new { Status = 1, Data = new { ClientId, UserName = User, AuthToken = session.Token, Sek = Convert.ToBase64String(GstSystem.Aes(appKey, sek, true)), TokenExpiry = session.Expiry.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) } };
         }
     }
 }

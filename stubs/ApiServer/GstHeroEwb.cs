@@ -8,6 +8,7 @@
 // acme_hero / Hero@123; e-way bill login acme_ewb / Ewb@123 for GSTIN 27AAACA1234A1ZK (shared master).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net;
 using System.Text;
 
@@ -59,10 +60,10 @@ namespace ApiServer
                     if (h["action"] == "GENEWAYBILL")
                     {
                         var bill = Gst.GenerateEwayBill(data, session.Gstin);
-                        reply = new { status = "1", data = new { ewayBillNo = bill.No, ewayBillDate = bill.Date.ToString("dd/MM/yyyy hh:mm:ss tt"), validUpto = bill.ValidUpto.ToString("dd/MM/yyyy hh:mm:ss tt"), alert = "" } };
+                        reply = new { status = "1", data = new { ewayBillNo = bill.No, ewayBillDate = bill.Date.ToString("dd/MM/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture), validUpto = bill.ValidUpto.ToString("dd/MM/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture), alert = "" } };
                     }
                     else if (h["action"] == "CANEWB")
-                        reply = new { status = "1", data = new { ewayBillNo = Gst.CancelEwayBill(session.Gstin, GstSystem.S(data, "ewbNo")).No.ToString(), cancelDate = DateTime.Now.ToString("dd/MM/yyyy hh:mm:ss tt") } };
+                        reply = new { status = "1", data = new { ewayBillNo = Gst.CancelEwayBill(session.Gstin, GstSystem.S(data, "ewbNo")).No.ToString(), cancelDate = DateTime.Now.ToString("dd/MM/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture) } };
                     else return false;
                 }
                 catch (GstError e)

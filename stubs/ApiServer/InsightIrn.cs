@@ -4,7 +4,7 @@
 // X-key insight-xkey, user acme_api / Acme@123 for GSTIN 27AAACA1234A1ZK.
 namespace ApiServer
 {
-    public class InsightIrn : SellatoIrn
+    public class InsightIrn : GspIrn
     {
         public InsightIrn() { Authorization = "Bearer acme-insight"; XKey = "insight-xkey"; }
         protected override string Prefix => "/insight/einv/";

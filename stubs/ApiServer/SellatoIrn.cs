@@ -7,12 +7,16 @@
 // user acme_api / Acme@123 for GSTIN 27AAACA1234A1ZK. Replies {Status/status 1, Data} or {status 0, ErrorDetails}.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 
 namespace ApiServer
 {
-    public class SellatoIrn : IApiHandler
+    public class SellatoIrn : GspIrn { }
+
+    /// <summary>An e-invoice GSP's calls (SellatoIrn and InsightIrn differ in their address and keys).</summary>
+    public abstract class GspIrn : IApiHandler
     {
         public readonly GstSystem Gst = new GstSystem();
         public string Authorization = "Bearer acme-gsp", XKey = "acme-xkey", User = "acme_api", Password = "Acme@123", Gstin = "27AAACA1234A1ZK";
@@ -39,7 +43,7 @@ namespace ApiServer
                     if (Unshift(GstSystem.S(req, "password")) != Password) throw new GstError("1002", "Invalid login credentials");
                     byte[] appKey = GstSystem.NewKey(), sek = GstSystem.NewKey();
                     var s = Gst.Open(User, Gstin, sek);
-                    reply = new { Status = 1, Data = new { AppKey = Convert.ToBase64String(appKey), ClientId = "GSP" + Gstin, UserName = User, AuthToken = s.Token, Sek = Convert.ToBase64String(GstSystem.Aes(appKey, sek, true)), TokenExpiry = s.Expiry.ToString("yyyy-MM-dd HH:mm:ss") } };
+                    reply = new { Status = 1, Data = new { AppKey = Convert.ToBase64String(appKey), ClientId = "GSP" + Gstin, UserName = User, AuthToken = s.Token, Sek = Convert.ToBase64String(GstSystem.Aes(appKey, sek, true)), TokenExpiry = s.Expiry.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) } };
                 }
                 else
                 {
