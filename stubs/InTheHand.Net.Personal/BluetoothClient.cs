@@ -2,6 +2,7 @@
 // the serial link to a device is a TCP connection to the stand-in device that the setting
 // BLUETOOTH_DEVICES names for the address, e.g. BLUETOOTH_DEVICES="00:11:22:AA:BB:CC=127.0.0.1:7001;...".
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
 
@@ -47,14 +48,22 @@ namespace InTheHand.Net.Sockets
     {
         internal static string Find(BluetoothAddress address)
         {
+            foreach (var device in All())
+                if (device.Key.Equals(address))
+                    return device.Value;
+            return null;
+        }
+
+        /// <summary>Each device's address and the endpoint of its stand-in, in the order the setting names them.</summary>
+        internal static IEnumerable<KeyValuePair<BluetoothAddress, string>> All()
+        {
             string setting = Environment.GetEnvironmentVariable("BLUETOOTH_DEVICES") ?? "";
             foreach (string entry in setting.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 int eq = entry.IndexOf('=');
-                if (eq > 0 && BluetoothAddress.Parse(entry.Substring(0, eq).Trim()).Equals(address))
-                    return entry.Substring(eq + 1).Trim();
+                if (eq > 0)
+                    yield return new KeyValuePair<BluetoothAddress, string>(BluetoothAddress.Parse(entry.Substring(0, eq).Trim()), entry.Substring(eq + 1).Trim());
             }
-            return null;
         }
     }
 }

@@ -124,10 +124,11 @@ namespace EPCG2
         }
 
         /// <summary>
-        /// Throws if no scan has been started yet, since the listener is still null.
+        /// Does nothing when no scan has been started yet (no listener).
         /// </summary>
         public int ClearData()
         {
+            if (listener != null)
             listener.clearData();
             return 1;
         }

@@ -43,7 +43,7 @@ namespace NorriVio
         {
            
             WebClient w = new WebClient();
-            string URI = "http://logs.example:30572/acme-infinity-galledor/StoreAcmeGalledorLog/1";
+            string URI = Properties.Settings.Default.AcmeAPILogServer + "/acme-infinity-galledor/StoreAcmeGalledorLog/1";
 
             w.Headers[HttpRequestHeader.Accept] = "text/plain";
             w.Headers[HttpRequestHeader.ContentType] = "text/plain";

@@ -24,7 +24,7 @@ namespace NorriVio
 
             ErrorFlag = "";
             WebClient w = new WebClient();
-            string URI = "http://172.16.2.21:8080/acme-email-web/StoreAcmeLog/1";
+            string URI = Properties.Settings.Default.ExportJsonStringServer + "/acme-email-web/StoreAcmeLog/1";
 
             w.Headers[HttpRequestHeader.Accept] = "text/plain";
             w.Headers[HttpRequestHeader.ContentType] = "text/plain";

@@ -5,6 +5,7 @@ using Tve.AcmeIce.Tagit;
 using InTheHand.Net;
 using InTheHand.Net.Sockets;
 using InTheHand.Windows.Forms;
+using FtpUploadDownloader;
 
 namespace NorriVio
 {
@@ -26,13 +27,13 @@ namespace NorriVio
             //Common
             galleDor.APIKey = "YOUR_API_KEY";
             galleDor.APIValue = "YOUR_API_VALUE";
-            galleDor.GalleDorBaseURL = "http://testapi.olockr.in";
+            galleDor.GalleDorBaseURL = Properties.Settings.Default.GalleDorBaseURL;
 
             //Additional
             galleDor.OrnamentString = @",    ""id"": ""NS0012"",    ""name"": ""Necklace"",    ""grosswt"": ""25.500"",    ""metaldetails"": [    {        ""wt"": ""21.000"",        ""unitofwt"": ""gms"",        ""type"": ""Gold"",        ""purity"": ""22k""    },    {        ""wt"": ""2.000"",        ""unitofwt"": ""gms"",        ""type"": ""Gold"",        ""purity"": ""18k""    }    ],    ""hallmarked"": ""yes"",  ""stonedetails"": [    {      ""name"": ""Ruby"",      ""properties"": ""colour : red"",      ""wt"": ""2.000"",      ""unitofwt"": ""gms"",      ""stonecnt"": ""3"",      ""certified"": ""yes"",      ""cert_by"": ""IGI, Mumbai"",      ""cert_no"": ""STONE00001"",      ""cert_dt"": ""2016-03-16""    },     {      ""name"": ""Diamonds"",      ""properties"": ""colour : white, cut : Excellent, clarity : vvs2"",      ""wt"": ""2.500"",      ""unitofwt"": ""cts"",      ""stonecnt"": ""0"",      ""certified"": ""no"",      ""cert_by"": """",      ""cert_no"": """",      ""cert_dt"": """"    }  ],    ""decovativeitem"": [    {        ""name"": ""thread"",        ""wt"": ""2.000"",        ""unitofwt"": ""gms""    }    ],    ""jewellerycertificatedetails"": [    {        ""certified"": ""yes"",        ""number"": ""IGIM00001"",        ""dt"": ""2016-04-25"",        ""by"": ""IGI, Mumbai, IN""    }    ],    ""inv_no"": ""INV#12345"",    ""inv_dt"": ""2018-10-22"",    ""inv_itemsrno"": ""1"",    ""cust_name"": ""Customer Name here"",    ""cust_email"": ""customer@email.com"",    ""cust_mobile"": ""9876543210"",    ""inv_amt"": ""10000"",    ""insurance"": ""10000""";
             // A local image file is attached to the ornament, so this path has to exist on the
-            // test machine.
-            galleDor.OrnamentImagePath = @"C:\Users\Public\Pictures\Sample Pictures\Tulips.jpg";
+            // test machine (C:\Users\Public\Pictures\Sample Pictures\Tulips.jpg on Windows).
+            galleDor.OrnamentImagePath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonPictures), "Sample Pictures", "Tulips.jpg");
 
 
             galleDor.GalleDorSendOrnamentDetails();
@@ -90,10 +91,10 @@ namespace NorriVio
             GalleDor galleDor = new GalleDor();
 
             //Common
-            galleDor.GalleDorBaseURL = "http://www.jewelassure.com/app/api/cmaster?merchant_id=YOUR_MERCHANT_ID&invoice_no=xxINV-001&invoice_date=18/07/2019&insured_name=Test Customer&insured_mobile=0000000000&insured_email=NA&insured_add=Sample Town&type_of_base=1&weights=8.12&coverage_value=25582.12&premium=0.001&premium_show=Yes&item_desc=BABY BRACELET";
+            galleDor.GalleDorBaseURL = Properties.Settings.Default.KatariaServer + "/app/api/cmaster?merchant_id=YOUR_MERCHANT_ID&invoice_no=xxINV-001&invoice_date=18/07/2019&insured_name=Test Customer&insured_mobile=0000000000&insured_email=NA&insured_add=Sample Town&type_of_base=1&weights=8.12&coverage_value=25582.12&premium=0.001&premium_show=Yes&item_desc=BABY BRACELET";
 
             //Additional
-            galleDor.KatariaSendOrnamentDetails();
+            galleDor.SyretiaSendOrnamentDetails();
             MessageBox.Show("RetVal : " + galleDor.RetVal + " ,  ReturnString: " + galleDor.ReturnString);
 
 

@@ -138,6 +138,7 @@ namespace NorriVio
         private void cmdStopScan_Click(object sender, EventArgs e)
         {
             EPC2tags irysRFIDReader = new EPC2tags();
+            irysRFIDReader.PortNo = txtDevMACID.Text;
             irysRFIDReader.StopScan();
             this.cmdStartScan.Enabled = false;
             this.cmdClear.Enabled = true;

@@ -19,14 +19,14 @@ namespace NorriVio {
         }
 
         /// <summary>
-        /// Returns false on any printer exception and does not report the cause.
+        /// Returns the printer's result (false when it refuses, e.g. past its expiry date) and false
+        /// on any printer exception, without reporting the cause.
         /// </summary>
         public bool TagItPrintTagsT2()
         {
             try
             {
-                lobjTagitICE.PrintTagsT2(dataToPrint);
-                return true;
+                return lobjTagitICE.PrintTagsT2(dataToPrint);
             }
             catch
             {
@@ -39,8 +39,7 @@ namespace NorriVio {
         public bool TagItPrintTagsT18() {
             try
             {
-                lobjTagitICE.PrintTagsT18(dataToPrint);
-                return true;
+                return lobjTagitICE.PrintTagsT18(dataToPrint);
             }
             catch
             {

@@ -11,5 +11,37 @@ namespace NorriVio.Properties {
                 return defaultInstance;
             }
         }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://testapi.olockr.in")]
+        public string GalleDorBaseURL {
+            get {
+                return ((string)(this["GalleDorBaseURL"]));
+            }
+        }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://www.jewelassure.com")]
+        public string KatariaServer {
+            get {
+                return ((string)(this["KatariaServer"]));
+            }
+        }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://logs.example:30572")]
+        public string AcmeAPILogServer {
+            get {
+                return ((string)(this["AcmeAPILogServer"]));
+            }
+        }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://172.16.2.21:8080")]
+        public string ExportJsonStringServer {
+            get {
+                return ((string)(this["ExportJsonStringServer"]));
+            }
+        }
     }
 }
