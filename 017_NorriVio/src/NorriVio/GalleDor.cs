@@ -230,6 +230,7 @@ namespace NorriVio {
             WebResponse response = request.GetResponse();
             StreamReader sr = new StreamReader(response.GetResponseStream());
             string data = sr.ReadToEnd();
+            response.Close();
             IDictionary<string, object> getImage_dict_temp = (IDictionary<string, object>)js.DeserializeObject(data);
             ReturnString = ReturnString.Trim() + data.ToString()+"\r\n";
             return 0; }
