@@ -187,11 +187,11 @@ namespace FrontEnd.Tests
         }
 
         [Fact]
-        public void ListenerDecodesEachTagOnceDroppingZeroPadding()
+        public void ListenerDecodesEachTagOnceDroppingZeroPaddingAndSpaces()
         {
             var listener = new RfidEventListenerImpl1();
             listener.handleData("41423132000000000000", 1, 0, "");
-            listener.handleData("41423132000000000000", 1, 0, "");
+            listener.handleData("4142313220200000", 1, 0, "");
             listener.handleData("4344", 1, 0, "");
             Assert.Equal(new[] { "AB12", "CD" }, listener.ReturnTags());
             Assert.Equal(new byte[] { 0x41, 0x42 }, RfidEventListenerImpl1.FromHex("41-42"));

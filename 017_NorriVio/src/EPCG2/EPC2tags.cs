@@ -281,7 +281,7 @@ namespace EPCG2
                     }
                 }
                 TagID = strTag;
-                TagID.Trim();
+                TagID = TagID.Trim();
                 return true;
             }
             catch (Exception)
