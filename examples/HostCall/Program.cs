@@ -37,6 +37,9 @@ namespace HostCall
             Type type = Assembly.LoadFrom(args[0]).GetType(args[1], true);
             string member = args[2];
             var settings = new List<KeyValuePair<string, string>>();
+            // Namespace.Class.Member=value sets a static of another class first, as a host program does
+            // (e.g. a shared connection).
+            var statics = new List<KeyValuePair<MemberInfo, string>>();
             var ctorArgs = new List<string>();
             var callArgs = new List<string>();
             foreach (string arg in args.Skip(3))
@@ -46,11 +49,20 @@ namespace HostCall
                     ctorArgs.Add(arg.Substring(4));
                 else if (eq > 0 && FindSettable(type, arg.Substring(0, eq)) != null)
                     settings.Add(new KeyValuePair<string, string>(arg.Substring(0, eq), arg.Substring(eq + 1)));
+                else if (eq > 0 && FindStatic(type.Assembly, arg.Substring(0, eq)) != null)
+                    statics.Add(new KeyValuePair<MemberInfo, string>(FindStatic(type.Assembly, arg.Substring(0, eq)), arg.Substring(eq + 1)));
                 else
                     callArgs.Add(arg);
             }
             try
             {
+                foreach (var setting in statics)
+                {
+                    if (setting.Key is FieldInfo field)
+                        field.SetValue(null, ConvertTo(setting.Value, field.FieldType));
+                    else
+                        ((PropertyInfo)setting.Key).SetValue(null, ConvertTo(setting.Value, ((PropertyInfo)setting.Key).PropertyType));
+                }
                 MethodInfo method = member == "-" ? null : FindMethod(type, member, callArgs.Count);
                 object instance = null;
                 if (method == null || !method.IsStatic)
@@ -109,6 +121,20 @@ namespace HostCall
             return (MemberInfo)type.GetField(name, flags) ?? type.GetProperties(flags).FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
         }
 
+        static MemberInfo FindStatic(Assembly assembly, string name)
+        {
+            int dot = name.LastIndexOf('.');
+            if (dot < 0)
+                return null;
+            Type type = assembly.GetType(name.Substring(0, dot));
+            foreach (AssemblyName reference in assembly.GetReferencedAssemblies())
+            {
+                try { type = type ?? Assembly.Load(reference).GetType(name.Substring(0, dot)); }
+                catch (IOException) { }
+            }
+            return type == null ? null : FindSettable(type, name.Substring(dot + 1));
+        }
+
         static MethodInfo FindMethod(Type type, string name, int count)
         {
             var methods = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
@@ -139,6 +165,9 @@ namespace HostCall
                 return text.Length == 0 ? Array.CreateInstance(type.GetElementType(), 0) : ToArray(text.Split(','), type.GetElementType());
             if (type == typeof(DateTime))
                 return DateTime.Parse(text, CultureInfo.InvariantCulture);
+            ConstructorInfo fromText = type.GetConstructor(new[] { typeof(string) });
+            if (fromText != null)
+                return fromText.Invoke(new object[] { text });
             return System.Convert.ChangeType(text, Nullable.GetUnderlyingType(type) ?? type, CultureInfo.InvariantCulture);
         }
 

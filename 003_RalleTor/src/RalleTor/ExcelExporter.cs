@@ -29,8 +29,9 @@ namespace RalleTor
                     xml.WriteStartDocument();
                     xml.WriteProcessingInstruction("mso-application", "progid=\"Excel.Sheet\"");
                     xml.WriteStartElement("Workbook", SpreadsheetNs);
+                    xml.WriteAttributeString("xmlns", "ss", null, SpreadsheetNs);
                     xml.WriteStartElement("Worksheet", SpreadsheetNs);
-                    xml.WriteAttributeString("Name", SpreadsheetNs, "Sheet1");
+                    xml.WriteAttributeString("ss", "Name", SpreadsheetNs, "Sheet1");
                     xml.WriteStartElement("Table", SpreadsheetNs);
                     WriteRow(xml, columns.Select(c => (object)c.HeaderText));
                     foreach (DataGridViewRow row in grid.Rows)
@@ -48,7 +49,7 @@ namespace RalleTor
             {
                 xml.WriteStartElement("Cell", SpreadsheetNs);
                 xml.WriteStartElement("Data", SpreadsheetNs);
-                xml.WriteAttributeString("Type", SpreadsheetNs, IsNumber(value) ? "Number" : "String");
+                xml.WriteAttributeString("ss", "Type", SpreadsheetNs, IsNumber(value) ? "Number" : "String");
                 xml.WriteString(IsNumber(value) ? Convert.ToString(value, CultureInfo.InvariantCulture) : Convert.ToString(value));
                 xml.WriteEndElement();
                 xml.WriteEndElement();

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using BasicClasses;
 
 
 
@@ -24,7 +25,7 @@ namespace RalleTor
         private void BtnWPFOk_Click(object sender, RoutedEventArgs e)
         {
            // Only accepted credentials close the form; otherwise it stays open for another try.
-           if  (Login.CheckLogin(txtuserName.Text, 
+           if  (frmlogin.CheckLogin(txtuserName.Text, 
                 txtpwd.Password.ToString())==true)
            {
                 frmlogin.Close();

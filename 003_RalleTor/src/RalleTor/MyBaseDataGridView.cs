@@ -45,9 +45,9 @@ namespace RalleTor
 			// A right click on the header row (RowIndex -1) shows no menu.
 			if (e.Button == System.Windows.Forms.MouseButtons.Right && e.RowIndex >=0 ) {				
 				
-				// The menu is rebuilt on each right click; the old one is disposed first so its
-				// items are not added twice.
-				if (this.cmenu == null || (this.cmenu.MenuItems.Count > 0)) {
+				// The menu is rebuilt on each right click; one already shown is disposed first so its
+				// items are not added twice, while one a derived grid has just filled is kept.
+				if (this.cmenu == null || this.cmenu.SourceControl != null) {
 					if (this.cmenu != null)
 						this.cmenu.Dispose();
 					this.cmenu = new ContextMenu();

@@ -490,7 +490,7 @@ namespace RalleTor
             try
             {
                 applicationPath = Application.ExecutablePath;
-                int pos = applicationPath.LastIndexOf('\\');
+                int pos = applicationPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                 applicationPath = applicationPath.Substring(0, pos);
                 foreach (Series series in this.Series)
                 {

@@ -817,11 +817,6 @@ namespace RalleTor
             ColumnHeadersDefaultCellStyle.ForeColor = Color.Purple;
              this.ColumnHeadersDefaultCellStyle.Font = FontForFocus;
 
-            // This reads the colour after it was set to purple, so OnLeave restores purple instead
-            // of the original header colour.
-            OrgColor = ColumnHeadersDefaultCellStyle.ForeColor;
-            ColumnHeadersDefaultCellStyle.ForeColor = Color.Purple;
-
 
             DefaultCellStyle.SelectionBackColor = Color.DarkOrchid;
             DefaultCellStyle.SelectionForeColor = Color.Snow;
