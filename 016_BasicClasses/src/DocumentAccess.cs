@@ -113,6 +113,7 @@ namespace BasicClasses
                     _AllowView = true;
 
                 }
+                SQLReader.Close();
             }
             catch (Exception ex)
             {
