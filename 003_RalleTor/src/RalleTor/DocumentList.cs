@@ -58,7 +58,7 @@ namespace RalleTor
             foreach (Document c in Documents)
             {
                 // DocumentType goes into the hidden first column. Only Description is visible.
-                GridDocuments.Rows.Add(c.DocumentType, c.Description, c.AssemblyName, c.BrowseForm);
+                GridDocuments.Rows.Add(c.DocumentType, c.Description);
             }
             // With an empty list the form keeps its designer size.
             if (GridDocuments.Rows.Count > 0)

@@ -41,6 +41,13 @@ namespace RalleTor
             grid.UpdateFormConstructorParam = box.UpdateFormConstructorParam;
             if (box.UpdateForm != null) grid.SetUpdateForm(box.UpdateForm);
             grid.CellDoubleClick += (sender, e) => { if (e.RowIndex >= 0) Pick(); };
+            // The row that find-as-you-type selected becomes the current row, the one Enter takes.
+            grid.KeyPress += (sender, e) =>
+            {
+                int row = grid.GetMatchRecordFromGrid();
+                if (row < grid.Rows.Count && grid.Rows[row].Cells[grid.currentSortedColumnIndex].Selected)
+                    grid.CurrentCell = grid.Rows[row].Cells[grid.currentSortedColumnIndex];
+            };
             // After an insert or change through the Update form the list is read again.
             grid.PropertyChanged += (sender, e) => FillList();
             tracer.TextChanged += (sender, e) => { if (box.FillAfterTyping && tracer.Text.Length == box.LengthtoFill) FillList(); };

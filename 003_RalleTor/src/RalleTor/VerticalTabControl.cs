@@ -124,12 +124,15 @@ namespace RalleTor
                 textArea.Y += ImageList.ImageSize.Height + 4;
                 textArea.Height -= ImageList.ImageSize.Height + 4;
             }
-            using (StringFormat format = new StringFormat(StringFormatFlags.DirectionVertical))
+            using (StringFormat format = new StringFormat())
             using (Brush brush = new SolidBrush(ForeColor))
             {
                 format.Alignment = StringAlignment.Center;
                 format.LineAlignment = StringAlignment.Center;
-                e.Graphics.DrawString(Text, Font, brush, textArea, format);
+                e.Graphics.TranslateTransform(textArea.Right, textArea.Top);
+                e.Graphics.RotateTransform(90);
+                e.Graphics.DrawString(Text, Font, brush, new RectangleF(0, 0, textArea.Height, textArea.Width), format);
+                e.Graphics.ResetTransform();
             }
         }
     }
