@@ -176,10 +176,22 @@ namespace FrontEnd.Tests
                     pick.SelectedIndex = 2;
                     Assert.False(pick.Refused());
                     Assert.Equal(1, Convert.ToInt32(pick.SelectedValue));
+                    pick.Entered();
+                    Assert.Equal("Iron", pick.Text);
 
                     pick.Filter = "Code > 1";
                     pick.FillPickList();
                     Assert.Equal(new[] { "-select-", "Gold", "Zinc" }, pick.Items.Cast<object>().Select(pick.GetItemText));
+
+                    // Insert through the Update form: the list is read again and shows the new record.
+                    pick.SetUpdateForm(new RecordForm());
+                    RecordForm.NewId = 4;
+                    RecordForm.Save = () => MySQL_Helper.ExecuteNonQuery("insert into PickTest values (4, 'Brass')");
+                    try { pick.AddRecord(); }
+                    finally { RecordForm.Save = null; }
+                    Assert.Equal(FormRequest.InsertRecord, RecordForm.Asked);
+                    Assert.Equal(new[] { "-select-", "Brass", "Gold", "Zinc" }, pick.Items.Cast<object>().Select(pick.GetItemText));
+                    Assert.Equal("Brass", pick.Text);
                 }
             });
         }
@@ -187,6 +199,7 @@ namespace FrontEnd.Tests
         class CheckedPickList : PickListBox
         {
             public bool Refused() { var e = new CancelEventArgs(); OnValidating(e); return e.Cancel; }
+            public void Entered() { OnGotFocus(EventArgs.Empty); }
         }
 
         [Fact]
@@ -332,6 +345,10 @@ namespace FrontEnd.Tests
         public static FormRequest Asked;
         public static int AskedId;
         public static int NewId;
+        /// <summary>
+        /// What a real form's Save writes, run when the form is shown.
+        /// </summary>
+        public static Action Save;
 
         public RecordForm()
         {
@@ -344,6 +361,7 @@ namespace FrontEnd.Tests
             Asked = Request;
             AskedId = RecordID;
             if (Request == FormRequest.InsertRecord) RecordID = NewId;
+            if (Save != null) Save();
             Response = FormResponse.Complete;
             DialogResult = DialogResult.OK;
         }

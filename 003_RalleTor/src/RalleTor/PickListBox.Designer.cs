@@ -221,7 +221,8 @@ namespace RalleTor
         {
             int MyValue = Convert.ToInt32(this.SelectedValue);
             this.FillPickList();
-            this.SelectedValue = MyValue;
+            // The list's value column is text (the union with '0'), so the value is matched as text.
+            this.SelectedValue = MyValue.ToString();
             if (this.SelectedIndex == -1 && this.Items.Count > 0)
             {
                 this.SelectedIndex = 0;
@@ -395,7 +396,7 @@ namespace RalleTor
             {
                 this.FillPickList();
             }
-            this.SelectedValue = this.UpdateForm.RecordID;
+            this.SelectedValue = this.UpdateForm.RecordID.ToString();
             this.DroppedDown = true;
         }
 
