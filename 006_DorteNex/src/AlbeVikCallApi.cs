@@ -45,7 +45,8 @@ namespace DorteNex
         /// that take an endpoint argument do not use it, and albeVikPostReq uses it only when
         /// the mapped path is relative.
         /// </summary>
-        private static String url = "http://dashboard.infinity.example:8080/InfinityAlbeVikrmationModule/";
+        private static String url = new Ini("acmesettings.ini").GetValue("AlbeVikUrl", "Urls", "http://dashboard.infinity.example:8080/InfinityAlbeVikrmationModule/");
+        private static string helpdesk = new Ini("acmesettings.ini").GetValue("Helpdesk", "Urls", "https://www.helpdesk.example/api/");
 
         /// <summary>
         /// Exported with StdCall so the desktop program can call it as a plain DLL function. The
@@ -349,7 +350,7 @@ namespace DorteNex
         [DllExport("TestResponse", CallingConvention = CallingConvention.StdCall)]
         public static string TestResponse(string jsonString)
         {
-            string IKotlin = "http://dashboard.infinity.example:8080/InfinityAlbeVikrmationModule/";
+            string IKotlin = new Ini("acmesettings.ini").GetValue("IKotlin", "Urls", "http://dashboard.infinity.example:8080/InfinityAlbeVikrmationModule/");
 
             string errorMsg = "";
             string errorCode = "";
@@ -586,7 +587,7 @@ namespace DorteNex
 
             try
             {
-                HttpWebRequest webrequest = (HttpWebRequest)WebRequest.Create("http://www.shop.example/opencart/index.php?route=export/order");
+                HttpWebRequest webrequest = (HttpWebRequest)WebRequest.Create(new Ini("acmesettings.ini").GetValue("ShopOrders", "Urls", "http://www.shop.example/opencart/index.php?route=export/order"));
                 webrequest.KeepAlive = false;
                 webrequest.Method = "GET";
                 webrequest.ContentType = "application/json";
@@ -595,8 +596,6 @@ namespace DorteNex
                 StreamReader reader = new StreamReader(dataStream);
                 string getToken = reader.ReadToEnd();
 
-                
-                getToken = "[{\"order_id\":\"12\",\"invoice_no\":\"0\",\"invoice_prefix\":\"INV-2018-00\",\"store_id\":\"0\",\"store_name\":\"Your Store\",\"store_url\":\"www\",\"customer_id\":\"0\",\"customer_group_id\":\"1\",\"firstname\":\"john\",\"lastname\":\"doe\",\"email\":\"john.doe@mail.example\",\"telephone\":\"0000000000\",\"fax\":\"\",\"custom_field\":\"[]\",\"payment_firstname\":\"john\",\"payment_lastname\":\"doe\",\"payment_company\":\"Acme\",\"payment_address_1\":\"12 Sample Road,\",\"payment_address_2\":\"Sampletown\",\"payment_city\":\"sampletown\",\"payment_postcode\":\"000000\",\"payment_country\":\"India\",\"payment_country_id\":\"99\",\"payment_zone\":\"Maharashtra\",\"payment_zone_id\":\"1493\",\"payment_address_format\":\"\",\"payment_custom_field\":\"[]\",\"payment_method\":\"Cash On Delivery\",\"payment_code\":\"cod\",\"shipping_firstname\":\"john\",\"shipping_lastname\":\"doe\",\"shipping_company\":\"Acme\",\"shipping_address_1\":\"12 Sample Road,\",\"shipping_address_2\":\"Sampletown\",\"shipping_city\":\"sampletown\",\"shipping_postcode\":\"000000\",\"shipping_country\":\"India\",\"shipping_country_id\":\"99\",\"shipping_zone\":\"Maharashtra\",\"shipping_zone_id\":\"1493\",\"shipping_address_format\":\"\",\"shipping_custom_field\":\"[]\",\"shipping_method\":\"Free Shipping\",\"shipping_code\":\"free.free\",\"comment\":\"hi\",\"total\":\"114210.0000\",\"order_status_id\":\"15\",\"affiliate_id\":\"0\",\"commission\":\"0.0000\",\"marketing_id\":\"0\",\"tracking\":\"\",\"language_id\":\"1\",\"currency_id\":\"4\",\"currency_code\":\"INR\",\"currency_value\":\"1.00000000\",\"ip\":\"203.0.113.10\",\"forwarded_ip\":\"\",\"user_agent\":\"Mozilla5.0 (Windows NT 6.1; rv:61.0) Gecko20100101 Firefox61.0\",\"accept_language\":\"en-US,en;q=0.5\",\"date_added\":\"2018-08-10 16:05:44\",\"date_modified\":\"2018-08-10 16:05:50\",\"products\":[{\"order_product_id\":\"15\",\"order_id\":\"12\",\"product_id\":\"714\",\"name\":\"G BANGLE\",\"model\":\"G BANGLE\",\"quantity\":\"1\",\"price\":\"114210.0000\",\"total\":\"114210.0000\",\"tax\":\"0.0000\",\"reward\":\"0\",\"sku\":\"GBG-37\"},{\"order_product_id\":\"16\",\"order_id\":\"16\",\"product_id\":\"744\",\"name\":\"Chain\",\"model\":\"Chain\",\"quantity\":\"10\",\"price\":\"350000\",\"total\":\"350000\",\"tax\":\"1523\",\"reward\":\"22\",\"sku\":\"GBG-40\"}]}]";
    
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
                 List<RootObject> RootObjectVal = serializer.Deserialize<List<RootObject>>(getToken);
@@ -2436,13 +2435,13 @@ namespace DorteNex
                     pathUrl = "c9/changeOfDevice";
                     break;
                 case 2:
-                    pathUrl = "https://www.helpdesk.example/api/createticketsoftware.php";
+                    pathUrl = helpdesk + "createticketsoftware.php";
                     break;
                 case 3:
-                    pathUrl = "https://www.helpdesk.example/api/createticketsoftware.php";
+                    pathUrl = helpdesk + "createticketsoftware.php";
                     break;
                 case 4:
-                    pathUrl = "https://www.helpdesk.example/api/createticketsoftware.php";
+                    pathUrl = helpdesk + "createticketsoftware.php";
                     break;
                 default:
                     pathUrl = "Invalid Choice";
@@ -2531,10 +2530,10 @@ namespace DorteNex
             switch (choice)
             {
                 case 3:
-                    pathUrl = "https://www.helpdesk.example/api/ticketdetails.php?";
+                    pathUrl = helpdesk + "ticketdetails.php?";
                     break;
                 case 4:
-                    pathUrl = "https://www.helpdesk.example/api/ticketlist.php?";
+                    pathUrl = helpdesk + "ticketlist.php?";
                     break;
                 default:
                     pathUrl = "Invalid Choice";

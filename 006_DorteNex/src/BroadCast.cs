@@ -31,7 +31,7 @@ namespace DorteNex
 {
     public class BroadCastApi
     {
-        static string EndPoint = "http://crm-backend.example/api";
+        static string EndPoint = new Ini("acmesettings.ini").GetValue("BroadcastEndPoint", "Urls", "http://crm-backend.example/api");
 
         static string BrodCastUrl = "/broadcast_messages";
         static string AutoLoginUrl = "/autologin?";
@@ -49,7 +49,7 @@ namespace DorteNex
                 if (isDebugModeEnable == "Y")
                 {
                     MessageBox.Show("Broadcast Debug is on : " + isDebugModeEnable);
-                    EndPoint = "http://test.crm-backend.example/api";
+                    EndPoint = ini.GetValue("BroadcastTestEndPoint", "Urls", "http://test.crm-backend.example/api");
                 }
             }
             catch (Exception)
