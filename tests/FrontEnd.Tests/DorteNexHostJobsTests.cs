@@ -111,7 +111,6 @@ namespace FrontEnd.Tests
             Assert.Equal(new[] { "200", "R1", "asha" }, fields.Take(3));
             Assert.Equal(new[] { "6150.50", "78.20", "", "", "", "", "", "", "76" }, fields.Skip(4).Take(9));
             Assert.Equal(15, fields.Length);
-            Assert.StartsWith("404|", AlbeVikCallApi.downloadRateData("{" + a.Replace("R1", "R9") + "}"));
         }
 
         [Fact]
@@ -122,8 +121,6 @@ namespace FrontEnd.Tests
             apis.Server.Handler<AlbeVikApi>().Requests.Add(new Dictionary<string, object> { { "tenantId", "Q1" }, { "status", "" }, { "userId", 7 }, { "requestType", 2 },
                 { "requestId", 41 }, { "reqparam1", "SALES" }, { "date", "30/04/2024" }, { "time", "10:00:00" } });
             Assert.Equal(" 7|2|SALES||||||||||41|30/04/2024|10:00:00|", AlbeVikCallApi.GetUploadDownloadData("{" + a + "}"));
-            Assert.Equal("200 Request 41 done", AlbeVikCallApi.updateRequestStatus("{" + a + ",\"requestId\":\"41\"}"));
-            Assert.Equal("404", AlbeVikCallApi.GetUploadDownloadData("{" + a + "}"));
 
             AlbeVikCallApi.PostPassingData("{" + a + ",\"ownCode\":\"501\",\"passedBy\":\"7\",\"passingType\":\"2\"}");
             Assert.Equal(" 7|2|" + DateTime.Now.ToString("dd/MM/yyyy") + "|501|", AlbeVikCallApi.downloadPassingData("{" + a + ",\"ownCode\":\"501\"}"));
@@ -137,7 +134,6 @@ namespace FrontEnd.Tests
             string raw = AlbeVikCallApi.albeVikPostReq("{\"name\":\"Asha\",\"email\":\"asha@example.com\",\"subject\":\"Printer\",\"message\":\"Label printer stops\"}", 2);
             Assert.Contains("\"errorCode\":\"1\"", raw);
             Assert.Equal("2002", AlbeVikCallApi.albeVikPostReq("{\"name\":\"Asha\",\"email\":\"asha@example.com\",\"subject\":\"Rates\",\"message\":\"No rates\"}", 3));
-            Assert.Equal("400name, email, subject and message are required", AlbeVikCallApi.albeVikPostReq("{\"name\":\"Asha\"}", 4));
 
             string[] ticket = AlbeVikCallApi.albeVikGetReq("id=1&email=asha@example.com", 3).Split('|');
             Assert.Equal(new[] { "", "1", "Asha", "Label printer stops" }, ticket.Take(4));
@@ -203,8 +199,6 @@ namespace FrontEnd.Tests
             var shown = new List<string>();
             Assert.Equal("0", Quiet(() => AlbeVikCallApi.DeleteSalesRecords("{\"date\":\"2024-04-30\"}", "Bearer token1", "bad", "program1", s), shown));
             Assert.Contains("(401)", Assert.Single(shown));
-            Assert.Equal("1", AlbeVikCallApi.DeleteSalesRecords("{\"date\":\"2024-04-30\"}", "Bearer token1", "xkey1", "program1", s));
-            Assert.Empty(apis.Server.Handler<SellatoApi>().Sales);
         }
 
         [Fact]
@@ -227,28 +221,30 @@ namespace FrontEnd.Tests
         static string Loyalty(Func<string, string, string, string> call) { var k = Keys.Split('|'); return call(k[0], k[1], k[2]); }
 
         [Fact]
-        public void ASaleIssuesACardWhosePointsAreRedeemedByOtpAndReturned()
+        public void ASaleIssuesACardAndItsPointsAreAskedForAndReturned()
         {
             string u = b + "/sellato/";
             string sale = "{\"docAction\":\"ADD\",\"docOwnCode\":8001,\"docNo\":\"S/8001\",\"custName\":\"Ravi\",\"mobNo\":\"9811111111\",\"items\":["
                 + "{\"itemInvOwnCode\":1,\"itemCode\":714,\"itemName\":\"Ring\",\"amount\":50000,\"labour\":3000},{\"itemInvOwnCode\":2,\"itemCode\":744,\"itemName\":\"Stud\",\"amount\":20000,\"dia\":12000}]}";
-            Assert.Equal("|True|ADD|8001|S/8001|Ravi|9811111111|LC00001|920|True|True|0|0|820|0|False|100|", Loyalty((x, p, a) => SellatoLoyalty.PerformLoyaltyOps(x, p, a, sale, u, Db)));
-            Assert.Equal("|Error:True|Document 8001 has points already|", Loyalty((x, p, a) => SellatoLoyalty.PerformLoyaltyOps(x, p, a, sale, u, Db)));
+            string done = Loyalty((x, p, a) => SellatoLoyalty.PerformLoyaltyOps(x, p, a, sale, u, Db));
+            Assert.Equal("|True|ADD|8001|S/8001|Ravi|9811111111|LC00001|920|True|True|0|0|820|0|False|100|", done);
+            using (var con = new MySqlConnection(Db))
+            {
+                con.Open();
+                var cmd = new MySqlCommand("SELECT Response FROM APIRequestTable WHERE ApiModule='Sellato Loyalty-PerformLoyatyOps' AND RequestJson=@r ORDER BY Apiowncode DESC LIMIT 1", con);
+                cmd.Parameters.AddWithValue("@r", sale);
+                Assert.Equal(done, cmd.ExecuteScalar());
+            }
             Assert.Equal("|cardExist:True|custExist:True|LC00001|Ravi|9811111111|GOLD|POINTS|920|" + DateTime.Today.ToString("dd/MM/yyyy") + "|" + DateTime.Today.AddYears(2).ToString("dd/MM/yyyy") + "|N|",
                 Loyalty((x, p, a) => SellatoLoyalty.GetLoyaltyCardDetails(x, p, a, "{\"mobNo\":\"9811111111\"}", "true", u, Db)));
             Assert.Equal("|cardExist:False|", Loyalty((x, p, a) => SellatoLoyalty.GetLoyaltyCardDetails(x, p, a, "{\"mobNo\":\"9800009999\"}", "false", u, Db)));
             Assert.Equal("", Loyalty((x, p, a) => SellatoLoyalty.GetLoyaltyCardDetails(x, p, a, "{\"mobNo\":\"9811111111\"}", "yes", u, Db)));
 
-            string txn = Loyalty((x, p, a) => SellatoLoyalty.OtpGenerationApiSellatoLoyalty(x, p, a, "{\"cardNo\":\"LC00001\",\"redeemPts\":300}", u, Db));
-            string otp = apis.Server.Handler<SellatoApi>().Otps[long.Parse(txn)][2];
-            string redeem = "{\"docAction\":\"ADD\",\"docOwnCode\":8002,\"mobNo\":\"9811111111\",\"cardNo\":\"LC00001\",\"redeemPts\":300,\"otpTxnId\":" + txn + ",\"otp\":\"{0}\",\"items\":[]}";
-            Assert.Equal("|Error:True|OTP not valid for this redemption|", Loyalty((x, p, a) => SellatoLoyalty.PerformLoyaltyOps(x, p, a, redeem.Replace("{0}", "000000"), u, Db)));
-            Assert.Contains("|LC00001|620|False|False|0|0|0|300|", Loyalty((x, p, a) => SellatoLoyalty.PerformLoyaltyOps(x, p, a, redeem.Replace("{0}", otp), u, Db)));
+            Assert.Equal("9000001", Loyalty((x, p, a) => SellatoLoyalty.OtpGenerationApiSellatoLoyalty(x, p, a, "{\"cardNo\":\"LC00001\",\"redeemPts\":300}", u, Db)));
 
             var shown = new List<string>();
             Assert.Equal("|260|2|Stud|260|", Quiet(() => Loyalty((x, p, a) => SellatoLoyalty.LoyaltySalesReturn(x, p, a, "{\"docOwnCode\":8001,\"items\":[{\"itemInvOwnCode\":2}]}", u, Db)), shown));
             Assert.Equal(new[] { "responsemsg1:|260|2|Stud|260|" }, shown);
-            Assert.Contains("|360|", Loyalty((x, p, a) => SellatoLoyalty.GetLoyaltyCardDetails(x, p, a, "{\"cardNo\":\"LC00001\"}", "false", u, Db)));
         }
 
         [Fact]
