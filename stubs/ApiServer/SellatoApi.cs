@@ -47,7 +47,7 @@ namespace ApiServer
         {
             string path = context.Request.Url.AbsolutePath;
             int at = path.IndexOf("/sellato/", StringComparison.Ordinal);
-            if (at < 0 || context.Request.HttpMethod != "POST")
+            if (at < 0 || context.Request.HttpMethod != "POST" || path.Contains("/sellato/einv/"))
                 return false;
             string action = path.Substring(at + 9);
             var h = context.Request.Headers;

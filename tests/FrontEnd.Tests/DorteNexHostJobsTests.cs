@@ -279,6 +279,8 @@ namespace FrontEnd.Tests
                     foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f is broadcastform && f.Visible).ToList())
                         form.Invoke((Action)(() =>
                         {
+                            if (form.Controls.OfType<TextBox>().First().Text == "")
+                                return; // not loaded yet
                             shown = form.Text + ": " + form.Controls.OfType<TextBox>().First().Text;
                             form.Controls.OfType<Button>().First(c => c.Text == "Mark as read").PerformClick();
                         }));
