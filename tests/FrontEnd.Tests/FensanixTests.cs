@@ -23,7 +23,7 @@ namespace FrontEnd.Tests
             public override void handleWriteStatus(bool writeStatus) { lock (Writes) Writes.Add(writeStatus); }
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();

@@ -64,14 +64,6 @@ namespace FrontEnd.Tests
 
         static T Field<T>(Form form, string name) => (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 
-        static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
 
         static void PickFirstDevice(Form dialog)
         {
@@ -173,7 +165,7 @@ namespace FrontEnd.Tests
         public void EpcTagsWritesTheLabelAsAsciiHexAndRefusesAMissingPortOrAScanWithoutLicence()
         {
             var field = new TagField(new[] { "3008000000000000000000AA" });
-            int port = FreePort();
+            int port = FensanixTests.FreePort();
             using (new DotrReader(field).ListenTcp(port))
             {
                 Environment.SetEnvironmentVariable("BLUETOOTH_DEVICES", "00:11:22:AA:BB:17=127.0.0.1:" + port);

@@ -13,46 +13,19 @@ using Xunit;
 
 namespace FrontEnd.Tests
 {
-    /// <summary>The local FTP server (pyftpdlib) that ClsNotificationApp uploads files to.</summary>
-    public sealed class FtpServerFixture : IDisposable
+    public class NotificationAppTests : IClassFixture<LocalFtpServer>, IDisposable
     {
-        public readonly string Folder = Path.Combine(Path.GetTempPath(), "ftp" + Guid.NewGuid().ToString("N"));
-        public readonly int Port;
-        readonly Process server;
-
-        public FtpServerFixture()
-        {
-            Directory.CreateDirectory(Folder);
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"-m pyftpdlib -i 127.0.0.1 -p {Port} -w -u notify -P notifypass -d {Folder}")
-            { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
-            for (int i = 0; i < 100; i++, Thread.Sleep(100))
-                try { new TcpClient("127.0.0.1", Port).Close(); break; } catch (SocketException) { }
-        }
-
-        public void Dispose()
-        {
-            server.Kill();
-            Directory.Delete(Folder, true);
-        }
-    }
-
-    public class NotificationAppTests : IClassFixture<FtpServerFixture>, IDisposable
-    {
-        readonly FtpServerFixture ftp;
+        readonly LocalFtpServer ftp;
         readonly Server api = Server.Start();
         readonly string lib = Path.Combine(Path.GetDirectoryName(typeof(ClsNotificationApp).Assembly.Location), "Notify.Lib");
         readonly string file = Path.Combine(Path.GetTempPath(), "bill 7.pdf");
         MessagingApi Messages => api.Handler<MessagingApi>();
         SmsGateway Sms => api.Handler<SmsGateway>();
 
-        public NotificationAppTests(FtpServerFixture ftp)
+        public NotificationAppTests(LocalFtpServer ftp)
         {
             this.ftp = ftp;
-            foreach (string uploaded in Directory.GetFiles(ftp.Folder))
+            foreach (string uploaded in Directory.GetFiles(ftp.Root))
                 File.Delete(uploaded);
             File.WriteAllText(file, "%PDF bill");
         }
@@ -65,11 +38,11 @@ namespace FrontEnd.Tests
         }
 
         /// <summary>Writes Notify.Lib beside the dll (the shipped form, pointed at the local servers) and creates the class as a host does.</summary>
-        ClsNotificationApp App(bool smsAllowed = true, string ftpPassword = "notifypass", string token = "token1")
+        ClsNotificationApp App(bool smsAllowed = true, string ftpPassword = "secret", string token = "token1")
         {
             File.WriteAllLines(lib, File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../010_notificationDll/Notify.Lib"))
                 .Where(line => smsAllowed || !line.StartsWith("SMS_"))
-                .Select(line => line.Replace("127.0.0.1:8085", "127.0.0.1:" + api.Port).Replace("127.0.0.1:2121", "127.0.0.1:" + ftp.Port).Replace("notifypass", ftpPassword)));
+                .Select(line => line.Replace("127.0.0.1:8085", "127.0.0.1:" + api.Port).Replace("127.0.0.1:2121", "127.0.0.1:" + ftp.Port).Replace("FTPUSERNAME-notify", "FTPUSERNAME-ftpuser").Replace("notifypass", ftpPassword)));
             return new ClsNotificationApp(token, "127.0.0.1:" + api.Port);
         }
 
@@ -92,8 +65,8 @@ namespace FrontEnd.Tests
         {
             string errors = "x";
             Assert.True(App().SendFile(new[] { "919800000001", "919800000002" }, file, ref errors));
-            string uploaded = Path.GetFileName(Directory.GetFiles(ftp.Folder, "bill_7_*.pdf").Single());
-            Assert.Equal("%PDF bill", File.ReadAllText(Path.Combine(ftp.Folder, uploaded)));
+            string uploaded = Path.GetFileName(Directory.GetFiles(ftp.Root, "bill_7_*.pdf").Single());
+            Assert.Equal("%PDF bill", File.ReadAllText(Path.Combine(ftp.Root, uploaded)));
             Assert.All(Messages.Sent, m => Assert.Equal($"http://127.0.0.1:{api.Port}/files/{uploaded}", m.Link));
             Assert.Equal(new[] { "919800000001", "919800000002" }, Messages.Sent.Select(m => m.Phone));
         }
@@ -228,7 +201,7 @@ namespace FrontEnd.Tests
             Assert.Equal("Success: message 2 sent to 919800000001", App().SendText("919800000001", "No credit"));
 
             Assert.Equal("Success: message 3 sent to 123", App().SendFile("123", file));
-            string uploaded = Path.GetFileName(Directory.GetFiles(ftp.Folder, "bill_7_*.pdf").Single());
+            string uploaded = Path.GetFileName(Directory.GetFiles(ftp.Root, "bill_7_*.pdf").Single());
             Assert.Equal($"Your document from ACME:\r\nhttp://127.0.0.1:{api.Port}/files/{uploaded}", Sms.Sent.Last().Value);
 
             Assert.Contains("(400) Bad Request", Assert.Throws<WebException>(() => App(smsAllowed: false).SendText("123", "x")).Message);
