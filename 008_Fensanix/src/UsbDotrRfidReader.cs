@@ -8,6 +8,7 @@ namespace Fensanix{
         private String hostname;
         private System.Collections.Generic.List<RfidEventListener> listeners = new System.Collections.Generic.List<RfidEventListener>();
         private MemoryBank targetMemory = MemoryBank.EPC;
+        private bool scanning = false;
 
     public UsbDotrRfidReader(String hostname)
     {
@@ -33,12 +34,14 @@ namespace Fensanix{
 
         // Reads from the memory bank chosen by setTargetMemoryBank, EPC by default.
         dotrReader.startReading((byte)targetMemory);
+        scanning = true;
         return true;
     }
 
     public Boolean stopScan()
     {
         dotrReader.stop();
+        scanning = false;
         return true;
     }
 
@@ -49,9 +52,10 @@ namespace Fensanix{
        return;
     }
 
+    // Carried over from UsbDotrRfidReader.2.cs.
     public Boolean isScanning()
     {
-        throw new NotImplementedException();
+        return scanning;
     }
 
     public Boolean connect()

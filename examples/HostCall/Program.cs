@@ -7,7 +7,11 @@
 // out parameters take one argument each and are printed after the call). A control or a form is
 // then shown (a control on a plain Form); HOSTCALL_SECONDS closes it after that many seconds, and
 // closes each message box or dialog that a call opens after as many seconds (printing its text).
-// then:Member calls a further member on the same instance, with the arguments that follow it.
+// then:Member calls a further member on the same instance, with the arguments that follow it; once a
+// call returns an object of the called library (a factory's product), the then: calls after it go to
+// that object. With HOSTCALL_SECONDS each then: call waits that long first, and the last one after it
+// (e.g. while a reader scans, or for a result reported later).
+// An argument for an interface or abstract parameter names the class of that library to create.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -94,18 +98,30 @@ namespace HostCall
                         property.SetValue(instance, ConvertTo(setting.Value, property.PropertyType));
                     }
                 }
+                object result = null;
                 if (method != null)
-                    Call(method, instance, callArgs);
+                    result = Call(method, instance, callArgs);
                 else if (member != "-")
                 {
                     MemberInfo value = FindSettable(type, member) ?? throw new MissingMemberException(type.FullName, member);
                     Console.WriteLine(member + ": " + Show(value is FieldInfo f ? f.GetValue(instance) : ((PropertyInfo)value).GetValue(instance)));
                 }
+                object callee = instance;
+                Type calleeType = type;
                 foreach (var call in thenCalls)
                 {
+                    if (result != null && result.GetType().Assembly == type.Assembly)
+                    {
+                        callee = result;
+                        calleeType = result.GetType();
+                    }
                     Console.WriteLine("then " + call.Key);
-                    Call(FindMethod(type, call.Key, call.Value.Count) ?? throw new MissingMethodException(type.FullName, call.Key), instance, call.Value);
+                    if (wait > 0)
+                        System.Threading.Thread.Sleep(wait * 1000);
+                    result = Call(FindMethod(calleeType, call.Key, call.Value.Count) ?? throw new MissingMethodException(calleeType.FullName, call.Key), callee, call.Value);
                 }
+                if (wait > 0 && thenCalls.Count > 0)
+                    System.Threading.Thread.Sleep(wait * 1000);
                 foreach (var setting in settings)
                 {
                     MemberInfo target = FindSettable(type, setting.Key);
@@ -122,7 +138,7 @@ namespace HostCall
             }
         }
 
-        static void Call(MethodInfo method, object instance, List<string> args)
+        static object Call(MethodInfo method, object instance, List<string> args)
         {
             ParameterInfo[] parameters = method.GetParameters();
             object[] values = Convert(args, parameters);
@@ -132,6 +148,7 @@ namespace HostCall
             for (int i = 0; i < parameters.Length; i++)
                 if (parameters[i].ParameterType.IsByRef)
                     Console.WriteLine(parameters[i].Name + ": " + Show(values[i]));
+            return result;
         }
 
         // A message box or dialog has its own modal loop, so this timer ticks inside it.
@@ -198,6 +215,8 @@ namespace HostCall
                 return Enum.Parse(type, text, true);
             if (type.IsArray)
                 return text.Length == 0 ? Array.CreateInstance(type.GetElementType(), 0) : ToArray(text.Split(','), type.GetElementType());
+            if (type.IsInterface || type.IsAbstract)
+                return Activator.CreateInstance(type.Assembly.GetType(text, true));
             if (type == typeof(DateTime))
                 return DateTime.Parse(text, CultureInfo.InvariantCulture);
             ConstructorInfo fromText = type.GetConstructor(new[] { typeof(string) });

@@ -76,7 +76,7 @@ namespace FrontEnd.Tests
             }
         }
 
-        static string RepoFile(string path)
+        internal static string RepoFile(string path)
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "FrontEnd.sln")))

@@ -95,14 +95,63 @@ namespace FrontEnd.Tests
                     var listener = new Listener();
                     reader.registerListener(listener);
                     Assert.True(reader.startScan());
+                    Assert.True(reader.isScanning());
                     WaitFor(() => listener.Tags.Distinct().Count() == 2);
                     Assert.True(reader.stopScan());
+                    Assert.False(reader.isScanning());
                     Assert.Equal(new[] { "3008000000000000000000AA@1/0", "E2000000000000000000BEEF@1/0" }, listener.Tags.Distinct().OrderBy(t => t));
                     reader.disconnect();
 
                     RfidWriter writer = RfidFactory.getInstance().getRfidWriter(WriterMake.Dotr_usb, "31");
                     Assert.True(writer.writeDataToTag("41424344000000000000000000000000"));
                     Assert.Equal("41424344000000000000000000000000", field.Epcs[0]);
+                }
+            }
+            finally
+            {
+                socat.Kill();
+                socat.WaitForExit();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void MicroUhfWriterFromTheFactoryWritesTheTagWithTheCommandItsVersionTakes()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "microuhf-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            // Mono's SerialPort sets modem lines, which a pty refuses: the shim answers for them (stubs/SerialDevice).
+            Process.Start(new ProcessStartInfo("gcc", "-shared -fPIC -o " + folder + "/ptyshim.so " + DorteNexHostJobsTests.RepoFile("stubs/SerialDevice/ptyshim.c") + " -ldl") { UseShellExecute = false }).WaitForExit();
+            var socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + folder + "/COM9 pty,raw,echo=0,link=" + folder + "/device") { UseShellExecute = false });
+            try
+            {
+                WaitFor(() => File.Exists(folder + "/device") && File.Exists(folder + "/COM9"));
+                var field = new TagField(new[] { "3008000000000000000000AA" });
+                var device = new MicroUhfReader(field);
+                // As a host calls it: the factory, then its writer, then the write (examples/HostCall).
+                Func<string, string> write = id =>
+                {
+                    var start = new ProcessStartInfo("mono", DorteNexHostJobsTests.RepoFile("examples/HostCall/bin/Debug/net48/HostCall.exe") + " " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fensanix.dll")
+                        + " Fensanix.RfidFactory getInstance then:getRfidWriter Microuhf " + folder + "/COM9,9600 then:writeDataToTag " + id) { UseShellExecute = false, RedirectStandardOutput = true };
+                    start.EnvironmentVariables["LD_PRELOAD"] = folder + "/ptyshim.so";
+                    using (Process host = Process.Start(start))
+                    {
+                        string output = host.StandardOutput.ReadToEnd();
+                        host.WaitForExit();
+                        return output;
+                    }
+                };
+                using (device.OpenSerial(folder + "/device"))
+                {
+                    Assert.Contains("T.\r\nWABC123000000000000000000\r\nok", write("ABC123"));
+                    Assert.Equal("ABC123000000000000000000", field.Epcs[0]);
+                    device.Version = "2.10";
+                    string older = write("E2001234");
+                    Assert.Contains("W.,E20012340000000000000000", older);
+                    Assert.EndsWith("return: True\n", older);
+                    Assert.Equal("E20012340000000000000000", field.Epcs[0]);
+                    // The reader refuses an ID that is not hex and still reports the old one: the write is not confirmed.
+                    Assert.EndsWith("return: False\n", write("XYZ"));
                 }
             }
             finally
