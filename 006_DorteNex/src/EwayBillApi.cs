@@ -136,6 +136,13 @@ namespace DorteNex
 
         }
 
+        public class generateEwayBillDATA
+        {
+            public Int64 ewayBillNo { get; set; }
+            public String ewayBillDate { get; set; }
+            public String validUpto { get; set; }
+        }
+
         public class ErrorDetail2
         {
             public string ErrorCode { get; set; }
@@ -144,6 +151,7 @@ namespace DorteNex
         public class CancelIRNData
         {
             public string Irn { get; set; }
+            public Int64 ewayBillNo { get; set; }
             public string CancelDate { get; set; }
         }
         public class CancelIRN
@@ -325,15 +333,13 @@ namespace DorteNex
                 {
                     Decresult = DecryptBySymmetricKeyjson(authParse.Data, DecrypSEK);
                     var seriserjson1 = new JavaScriptSerializer();
-                    generateIRNDATA irnPaese = seriserjson1.Deserialize<generateIRNDATA>(Decresult);
+                    generateEwayBillDATA ewbPaese = seriserjson1.Deserialize<generateEwayBillDATA>(Decresult);
 
 
-                    AckNo = irnPaese.AckNo.ToString();
-                    AckDt = irnPaese.AckDt;
-                    Irn = irnPaese.Irn;
-                    SignedInvoice = Decode(irnPaese.SignedInvoice);
-                    SignedQRCode = irnPaese.SignedQRCode;
-                    StatusIrn = irnPaese.Status;
+                    AckNo = ewbPaese.ewayBillNo.ToString();
+                    AckDt = ewbPaese.ewayBillDate;
+                    Irn = ewbPaese.ewayBillNo.ToString();
+                    StatusIrn = ewbPaese.validUpto;
 
 
                     String insertSql = @" INSERT INTO EInvoiceTable (COMPCODE,DOCUMENTOWNCODE,INVOICEACTION,ACKNO,ACKDT,IRN,SIGNEDINVOICE,SIGNEDQRCODE,STATUS,ERRORCODE,
@@ -551,7 +557,7 @@ namespace DorteNex
                     var seriserjson = new JavaScriptSerializer();
                     CancelIRNData irnPaese = seriserjson.Deserialize<CancelIRNData>(DecrResult);
 
-                    string irn = irnPaese.Irn;
+                    string irn = irnPaese.ewayBillNo.ToString();
                     string CancelDate = irnPaese.CancelDate;
 
                     String insertSql = @" INSERT INTO EInvoiceTable (COMPCODE,DOCUMENTOWNCODE,INVOICEACTION,IRN,RESPONCESTRING,USEDDECRYPTEDSEK,USEDREQUESTSTRING,CancelFlag,CancelDateTime)
@@ -998,7 +1004,7 @@ namespace DorteNex
                     else
                     {
 
-                        item = "{\"productName\":\"" + productName + "\",\"productDesc\":\"" + productDesc + "\",\"hsnCode\":" + HsnCode +
+                        item = item + ",{\"productName\":\"" + productName + "\",\"productDesc\":\"" + productDesc + "\",\"hsnCode\":" + HsnCode +
                             ",\"quantity\":" + qty + ",\"qtyUnit\":\"" + qtyUnit + "\",\"cgstRate\":" + cgstRate + ",\"sgstRate\":" + sgstRate + ",\"igstRate\":" + igstRate +
                             ",\"cessRate\":" + cessRate + ",\"cessNonadvol\":" + cessNonadvol + ",\"taxableAmount\":" + taxableAmount + "}";
                     }
@@ -1028,8 +1034,8 @@ namespace DorteNex
                       "\",\"fromAddr2\":\"" + Selleraddress2 + "\",\"fromPlace\":\"\",\"fromPincode\":" + SellerpinCode + ",\"actFromStateCode\":" + SellerstateCode +
                       ",\"fromStateCode\":" + SellerstateCode + ",\"toGstin\":\"" + buyergstin + "\",\"toTrdName\":\"" + buyertradeName + "\",\"toAddr1\":\"" + buyeraddress1 +
                       "\",\"toAddr2\":\"" + buyeraddress2 + "\",\"toPlace\":\"\",\"toPincode\":" + buyerpinCode + ",\"actToStateCode\":" + buyerstateCode + ",\"toStateCode\":" + buyerstateCode +
-                      ",\"transactionType\":" + 4 + ",\"otherValue\":\"" + -100 + "\",\"totalValue\":" + 56099 + ",\"cgstValue\":" + 0 + ",\"sgstValue\":" + 0 +
-                      ",\"igstValue\":300.67,\"cessValue\":400.56,\"cessNonAdvolValue\":400,\"totInvValue\":68358,\"transporterId\":\"" + transporterId + "\",\"transporterName\":\""
+                      ",\"transactionType\":" + 4 + ",\"otherValue\":\"" + 0 + "\",\"totalValue\":" + format_assVal + ",\"cgstValue\":" + format_cgstVal + ",\"sgstValue\":" + format_sgstVal +
+                      ",\"igstValue\":" + format_igstVal + ",\"cessValue\":" + format_cessVal + ",\"cessNonAdvolValue\":" + cessNonadvol + ",\"totInvValue\":" + total + ",\"transporterId\":\"" + transporterId + "\",\"transporterName\":\""
                       + transporterName + "\",\"transDocNo\":\"" + transDocNo + "\",\"transMode\":\"" + transMode  + "\",\"transDistance\":\"" + transDistance +
                       "\",\"transDocDate\":\"" + transDocDate + "\",\"vehicleNo\":\"" + vehicleNo + "\",\"vehicleType\":\"" + vehicleType +
                       "\",\"itemList\":[" + item + "]}";
@@ -1085,7 +1091,7 @@ namespace DorteNex
                 }
                 connection1.Close();
 
-                RawCancelJsonstr = "{\"action\":\"ACCESSTOKEN\",\"username\":\"<USERNAME>\",\"password\":\"<PASSWORD>\",\"app_key\":\"<APP_KEY>\"}";
+                RawCancelJsonstr = "{\"ewbNo\":" + idr + ",\"cancelRsnCode\":2,\"cancelRmrk\":\"Order cancelled\"}";
                 string encryptjson = EncryptBySymmetricKey(RawCancelJsonstr, Decrypt_sek);
                 ewaycancelDaTa = "{\"Data\":\"" + encryptjson + "\"}";
 

@@ -191,7 +191,7 @@ namespace ApiServer
             }
         }
 
-        /// <summary>Checks an e-way bill request in the NIC layout (fromGstin, toGstin, docNo, itemList, trans...).</summary>
+        /// <summary>Checks an e-way bill request in the NIC layout (fromGstin, toGstin, docNo, itemList, trans..., totals when given).</summary>
         public EwayBill GenerateEwayBill(Dictionary<string, object> b, string gstin)
         {
             string from = S(b, "fromGstin"), to = S(b, "toGstin");
@@ -204,6 +204,9 @@ namespace ApiServer
             Date(S(b, "docDate"), "docDate");
             var items = G(b, "itemList") as object[];
             if (items == null || items.Length == 0 || items.Any(i => S(i, "hsnCode") == "")) throw new GstError("205", "itemList needs at least one item, each with its hsnCode");
+            Func<object, string, decimal> n = (m, k) => decimal.TryParse(S(m, k), NumberStyles.Float, CultureInfo.InvariantCulture, out decimal v) ? v : 0;
+            if (S(b, "totInvValue") != "" && (n(b, "totalValue") != items.Sum(i => n(i, "taxableAmount")) || n(b, "totInvValue") != new[] { "totalValue", "cgstValue", "sgstValue", "igstValue", "cessValue", "cessNonAdvolValue", "otherValue" }.Sum(k => n(b, k))))
+                throw new GstError("206", "totalValue must be the sum of the items' taxableAmount, and totInvValue totalValue plus the tax, cess and other values");
             return NewEwayBill(from, S(b, "docType") + "/" + S(b, "docNo"), S(b, "transDistance"), S(b, "transMode"), S(b, "vehicleNo"), S(b, "transporterId"));
         }
     }

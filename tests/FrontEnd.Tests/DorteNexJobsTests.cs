@@ -137,17 +137,24 @@ namespace FrontEnd.Tests
         }
 
         [Fact]
-        public void EwayBillApiSendsTheDocumentsEwayBillAndStoresTheReply()
+        public void EwayBillApiSendsTheDocumentsEwayBillStoresItsNumberAndCancelsItOnce()
         {
             Sql("UPDATE APISettings SET EndPoint = '" + server.BaseUrl + "', HeaderKey1 = '/ewaybillapi/v1.03/auth', HeaderKey2 = '/ewaybillapi/v1.03/genewaybill', HeaderKey3 = '/ewaybillapi/v1.03/canewb', "
                 + "HeaderKey4 = '/ewaybillapi/v1.03/GetGSTINDetails/', ApiKey4 = '" + server.Handler<EwayBillNic>().Gst.PublicKey + "' WHERE owncode = 51");
-            Assert.Equal("Success", Quiet(() => EwayBillApi.GenerateEwayBillAPI(Db, "1001")));
-            var row = Row("SELECT RESPONCESTRING, USEDREQUESTSTRING FROM EInvoiceTable WHERE DOCUMENTOWNCODE = 1001");
-            Assert.StartsWith("{\"ewayBillNo\":331000000001,", row[0]);
-            Assert.Contains("\"docNo\":\"SI/101\",\"docDate\":\"" + DateTime.Today.ToString("dd/MM/yyyy") + "\",\"fromGstin\":\"27AAACA1234A1ZK\"", row[1]);
-            Assert.Contains("\"productDesc\":\"Gold ring 22K\",\"hsnCode\":711319,\"quantity\":10", row[1]);
-            Assert.Contains("\"taxableAmount\":10000.00}", row[1]);
-            Assert.Contains("\"transDistance\":\"150\"", row[1]);
+            // Both items of the invoice, and totals the stand-in finds equal to their sums.
+            Assert.Equal("Success", Quiet(() => EwayBillApi.GenerateEwayBillAPI(Db, "1004")));
+            var row = Row("SELECT IRN, STATUS, ACKDT, USEDREQUESTSTRING FROM EInvoiceTable WHERE DOCUMENTOWNCODE = 1004");
+            Assert.Equal(new[] { "331000000001", DateTime.Today.AddDays(1).ToString("dd/MM/yyyy") + " 11:59:59 PM" }, row.Take(2));
+            Assert.StartsWith(DateTime.Today.ToString("dd/MM/yyyy"), row[2]);
+            Assert.Contains("\"docNo\":\"SI/104\",\"docDate\":\"" + DateTime.Today.ToString("dd/MM/yyyy") + "\",\"fromGstin\":\"27AAACA1234A1ZK\"", row[3]);
+            Assert.Contains("\"totalValue\":15000.00,\"cgstValue\":225.00,\"sgstValue\":225.00,\"igstValue\":0.00,\"cessValue\":0.00,\"cessNonAdvolValue\":0,\"totInvValue\":15450.00", row[3]);
+            Assert.Contains("\"productDesc\":\"Gold ring 22K\",\"hsnCode\":711319,\"quantity\":10", row[3]);
+            Assert.Contains("\"productDesc\":\"Silver chain\",\"hsnCode\":711319,\"quantity\":50", row[3]);
+
+            Assert.Equal("Success", EwayBillApi.CancelEwayBillAPI(Db, "1004"));
+            Assert.Equal("CNL", server.Handler<EwayBillNic>().Gst.EwayBills.Single().Status);
+            Assert.Equal("331000000001", Row("SELECT IRN FROM EInvoiceTable WHERE DOCUMENTOWNCODE = 1004 AND INVOICEACTION = 2 AND CancelFlag = 2")[0]);
+            Assert.Equal("Failed:E-way bill 331000000001 can no longer be cancelled", EwayBillApi.CancelEwayBillAPI(Db, "1004"));
         }
 
         [Fact]
