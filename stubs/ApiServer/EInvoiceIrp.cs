@@ -13,6 +13,7 @@ using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 using System.Web.Script.Serialization;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
@@ -39,7 +40,9 @@ namespace ApiServer
             new Taxpayer { Gstin = "29AACCC9012C1Z0", LegalName = "CHANDRA GEMS LLP", TradeName = "CHANDRA GEMS", Bnm = "Gem Plaza", Bno = "44", Flno = "2nd Floor", St = "MG Road", Loc = "Bengaluru", StateCode = 29, Pin = 560001 },
         };
         public static readonly JavaScriptSerializer Json = new JavaScriptSerializer();
-        public readonly RSACryptoServiceProvider Rsa = new RSACryptoServiceProvider(2048);
+        // The key pair is made as the stand-in is created, in the background (Mono would make it on first use, one per concurrent first login).
+        readonly Task<RSACryptoServiceProvider> keyPair = Task.Run(() => { var rsa = new RSACryptoServiceProvider(2048); rsa.ExportParameters(false); return rsa; });
+        public RSACryptoServiceProvider Rsa => keyPair.Result;
         public readonly Dictionary<string, Session> Sessions = new Dictionary<string, Session>();
         public readonly List<Invoice> Invoices = new List<Invoice>();
         public readonly List<EwayBill> EwayBills = new List<EwayBill>();
