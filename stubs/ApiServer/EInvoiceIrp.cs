@@ -13,6 +13,7 @@ using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 using System.Web.Script.Serialization;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
@@ -39,7 +40,9 @@ namespace ApiServer
             new Taxpayer { Gstin = "29AACCC9012C1Z0", LegalName = "CHANDRA GEMS LLP", TradeName = "CHANDRA GEMS", Bnm = "Gem Plaza", Bno = "44", Flno = "2nd Floor", St = "MG Road", Loc = "Bengaluru", StateCode = 29, Pin = 560001 },
         };
         public static readonly JavaScriptSerializer Json = new JavaScriptSerializer();
-        public readonly RSACryptoServiceProvider Rsa = new RSACryptoServiceProvider(2048);
+        // The key pair is made as the stand-in is created, in the background (Mono would make it on first use, one per concurrent first login).
+        readonly Task<RSACryptoServiceProvider> keyPair = Task.Run(() => { var rsa = new RSACryptoServiceProvider(2048); rsa.ExportParameters(false); return rsa; });
+        public RSACryptoServiceProvider Rsa => keyPair.Result;
         public readonly Dictionary<string, Session> Sessions = new Dictionary<string, Session>();
         public readonly List<Invoice> Invoices = new List<Invoice>();
         public readonly List<EwayBill> EwayBills = new List<EwayBill>();
@@ -191,7 +194,7 @@ namespace ApiServer
             }
         }
 
-        /// <summary>Checks an e-way bill request in the NIC layout (fromGstin, toGstin, docNo, itemList, trans...).</summary>
+        /// <summary>Checks an e-way bill request in the NIC layout (fromGstin, toGstin, docNo, itemList, trans..., totals when given).</summary>
         public EwayBill GenerateEwayBill(Dictionary<string, object> b, string gstin)
         {
             string from = S(b, "fromGstin"), to = S(b, "toGstin");
@@ -204,6 +207,9 @@ namespace ApiServer
             Date(S(b, "docDate"), "docDate");
             var items = G(b, "itemList") as object[];
             if (items == null || items.Length == 0 || items.Any(i => S(i, "hsnCode") == "")) throw new GstError("205", "itemList needs at least one item, each with its hsnCode");
+            Func<object, string, decimal> n = (m, k) => decimal.TryParse(S(m, k), NumberStyles.Float, CultureInfo.InvariantCulture, out decimal v) ? v : 0;
+            if (S(b, "totInvValue") != "" && (n(b, "totalValue") != items.Sum(i => n(i, "taxableAmount")) || n(b, "totInvValue") != new[] { "totalValue", "cgstValue", "sgstValue", "igstValue", "cessValue", "cessNonAdvolValue", "otherValue" }.Sum(k => n(b, k))))
+                throw new GstError("206", "totalValue must be the sum of the items' taxableAmount, and totInvValue totalValue plus the tax, cess and other values");
             return NewEwayBill(from, S(b, "docType") + "/" + S(b, "docNo"), S(b, "transDistance"), S(b, "transMode"), S(b, "vehicleNo"), S(b, "transporterId"));
         }
     }
