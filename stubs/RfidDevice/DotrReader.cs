@@ -40,9 +40,15 @@ namespace RfidDevice
         /// a pty has no modem lines for SerialPort to set).</summary>
         public IDisposable OpenSerial(string path)
         {
+            return OpenSerial(path, Serve);
+        }
+
+        /// <summary>Opens the device end of a serial line and hands its input and output to serve, on a thread of its own.</summary>
+        internal static IDisposable OpenSerial(string path, Action<Stream, Stream> serve)
+        {
             var input = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
             var output = new FileStream(path, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
-            new Thread(() => Serve(input, output)) { IsBackground = true }.Start();
+            new Thread(() => serve(input, output)) { IsBackground = true }.Start();
             return new Closer(() => { input.Close(); output.Close(); });
         }
 

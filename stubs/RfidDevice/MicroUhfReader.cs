@@ -8,7 +8,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 
 namespace RfidDevice
 {
@@ -22,10 +21,7 @@ namespace RfidDevice
         /// <summary>Serves the device end of a serial line (one end of a socat pty pair, opened as a file).</summary>
         public IDisposable OpenSerial(string path)
         {
-            var input = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
-            var output = new FileStream(path, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
-            new Thread(() => Serve(input, output)) { IsBackground = true }.Start();
-            return new Closer(() => { input.Close(); output.Close(); });
+            return DotrReader.OpenSerial(path, Serve);
         }
 
         void Serve(Stream link, Stream output)
