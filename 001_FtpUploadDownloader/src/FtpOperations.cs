@@ -249,7 +249,7 @@ namespace FtpUploadDownloader
                         FileStream outputStream = new FileStream(DestinationPath, System.IO.FileMode.Create);
                         // Create FtpWebRequest object from the Uri provided
 
-                        FtpRequest = (FtpWebRequest)WebRequest.Create(new Uri(FtpServerIp + "/" + SourceFile));
+                        FtpRequest = (FtpWebRequest)WebRequest.Create(new Uri("ftp://" + FtpServerIp + ":" + Port + "/" + OperationPath + "/" + SourceFile));
 
                         FtpRequest.Method = WebRequestMethods.Ftp.DownloadFile;
                         FtpRequest.UseBinary = true;
@@ -601,7 +601,7 @@ namespace FtpUploadDownloader
             {
                 StringBuilder result = new StringBuilder();
                 // Create FtpWebRequest object from the Uri provided           
-                FtpRequest = (FtpWebRequest)WebRequest.Create(new Uri(FtpServerIp));
+                FtpRequest = (FtpWebRequest)WebRequest.Create(new Uri("ftp://" + FtpServerIp + ":" + Port + "/" + OperationPath + "/"));
 
                 if (UseCredentials)
                 {
@@ -779,16 +779,16 @@ namespace FtpUploadDownloader
                     return 0;
                 }
 
-                // Only runs when the listing grew; if it stayed the same size or shrank, nothing
-                // is reported but the baseline is still replaced.
-                if (OldFileslist.Count > 0 && OldFileslist.Count < allFiles.Length)
+                // Runs whenever a baseline exists, whatever the size of the new listing; the
+                // baseline is replaced afterwards.
+                if (OldFileslist.Count > 0)
                 {
                     int id = 0;
                     foreach (string FileName in allFiles)
                     {
-                        // An ordered merge: old names must appear in the same order. With old
+                        // Any name missing from the previous listing is reported. With old
                         // [a,b] and new [a,x,b,c], x and c are reported as new.
-                        if (id < OldFileslist.Count && FileName == OldFileslist[id])
+                        if (OldFileslist.Contains(FileName))
                         {
                             id++;
                         }

@@ -157,12 +157,12 @@ namespace FtpUploadDownloader
                     return 0;
                 }
 
-                if (OldFileslist.Count > 0 && OldFileslist.Count < AllFileslist.Length)
+                if (OldFileslist.Count > 0)
                 {
                     int i = 0;
                     foreach (string file in AllFileslist)
                     {
-                        if (i < OldFileslist.Count && file == OldFileslist[i])
+                        if (OldFileslist.Contains(file))
                         {
                             i = i + 1;
                             continue;
