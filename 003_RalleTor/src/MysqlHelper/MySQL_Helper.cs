@@ -201,7 +201,8 @@ namespace MysqlHelper
         {
             try
             {
-                // There is no checkConnection here, so conn must already be open.
+                // checkConnection reopens conn here if it was closed.
+                checkConnection();
                 MySqlCommand cmd = new MySqlCommand(cmdText, conn);
                 object val = cmd.ExecuteScalar();
                 cmd.Parameters.Clear();
