@@ -112,22 +112,19 @@ namespace RalleTor
         {
             switch (e.KeyCode)
             {
-                // These breaks only leave the switch, so auto-completion below runs for every key.
-                // Backspace first drops the last character.
+                // Backspace and cursor keys leave the text as edited; other keys run auto-completion below.
                 case Keys.Back:
-                    if (cbo.Text.Length > 0)
-                        cbo.Text = cbo.Text.Substring(0, cbo.Text.Length - 1);
-                    break;       // backspace 
+                    return;       // backspace 
                 case Keys.Tab:
                     break; // tab key
                 case Keys.Left:
-                    break;   // cursor keys  
+                    return;   // cursor keys  
                 case Keys.Up:
-                    break;
+                    return;
                 case Keys.Right:
-                    break;
+                    return;
                 case Keys.Down:
-                    break;
+                    return;
                 case Keys.Delete:
                     break; // delete
             }
