@@ -40,7 +40,7 @@ namespace RalleTor
             if (e.Index == -1) return;
             try
             {
-                var item = ColorInfoList[e.Index];
+                var item = e.Index < ColorInfoList.Count ? ColorInfoList[e.Index] : null;
                 var str = Items[e.Index].ToString();
                 Size ss;
                 if (item == null)
