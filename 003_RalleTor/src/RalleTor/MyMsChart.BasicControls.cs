@@ -166,7 +166,7 @@ namespace RalleTor
         {
             foreach (Series series in this.Series)
             {
-                if (seriesCount == 1)
+                if (this.Series.Count == 1)
                 {
                     series.ChartType = SingleSeriesSelectedChartType;
                     if (series.ChartType == SeriesChartType.Pie)
@@ -374,7 +374,7 @@ namespace RalleTor
         private void Print_Click(object sender, EventArgs e)
         {
             Chart origChart = this;
-            CreatePrinterFriendlyChart(origChart);
+            origChart.Printing.Print(true);
         }
         private void Save_Click(object sender, EventArgs e)
         {
@@ -767,6 +767,10 @@ namespace RalleTor
 
                 foreach (Series series in Series)
                 {
+                    if (hitresult.PointIndex >= series.Points.Count)
+                    {
+                        continue;
+                    }
                     DataPoint point = series.Points[hitresult.PointIndex];
                     point.BorderWidth = 2;
                     if (series.ChartType == SeriesChartType.Pie ||
