@@ -74,7 +74,7 @@ namespace RalleTor
                 {
                     SaveFormat = System.Drawing.Imaging.ImageFormat.Tiff;
                 }
-                Image.Save(saveFile.FileName, SaveFormat);
+                if (Image != null) Image.Save(saveFile.FileName, SaveFormat);
             }
         }
 
