@@ -69,6 +69,7 @@ namespace RalleTor
         [Category("My Properties")]
         public ContextMenu cmenu = new ContextMenu();
         private IContainer components;
+        private bool lastFillFailed;
         public PickListBox()
         {
             this.Filter = "";
@@ -139,6 +140,7 @@ namespace RalleTor
             }
             catch (Exception ex)
             {
+                this.lastFillFailed = true;
                 MessageBox.Show(ex.Message.ToString());
             }
         }
@@ -220,7 +222,14 @@ namespace RalleTor
         protected override void OnGotFocus(EventArgs e)
         {
             int MyValue = Convert.ToInt32(this.SelectedValue);
-            this.FillPickList();
+            if (this.lastFillFailed)
+            {
+                this.lastFillFailed = false;
+            }
+            else
+            {
+                this.FillPickList();
+            }
             // The list's value column is text (the union with '0'), so the value is matched as text.
             this.SelectedValue = MyValue.ToString();
             if (this.SelectedIndex == -1 && this.Items.Count > 0)
@@ -320,6 +329,12 @@ namespace RalleTor
                     DialogResult dr = MessageBox.Show("Do you realy want to Delete " + SelectedText + " ?", "Message", MessageBoxButtons.YesNo);
                     if (dr == DialogResult.Yes)
                     {
+                        CreateUpdateForm();
+                        if (this.UpdateForm == null)
+                        {
+                            MessageBox.Show("Update form is not available");
+                            return;
+                        };
                         this.UpdateForm.Request = FormRequest.DeleteRecord;
                         this.UpdateForm.RecordID = Convert.ToInt32(this.SelectedValue);
                         ProcessRequest();
@@ -482,7 +497,14 @@ namespace RalleTor
                     MessageBox.Show("Please set Update Form Name ");
                     return;
                 }
-                this.UpdateFormAssembly = Type.GetType(this.UpdateFormName).Assembly.GetName().Name;
+                Type formType = System.AppDomain.CurrentDomain.GetAssemblies()
+                    .Select(a => a.GetType(this.UpdateFormName)).FirstOrDefault(t => t != null);
+                if (formType == null)
+                {
+                    MessageBox.Show(this.UpdateFormName + " Not found");
+                    return;
+                }
+                this.UpdateFormAssembly = formType.Assembly.GetName().Name;
             }
             foreach (System.Reflection.Assembly MyAssembly in System.AppDomain.CurrentDomain.GetAssemblies())
             {
