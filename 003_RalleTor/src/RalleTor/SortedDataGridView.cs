@@ -653,8 +653,8 @@ namespace RalleTor
         void CreateUpdateForm()
         {
             
-            // When no assembly name is set, it is found from the form's type name; Type.GetType
-            // only resolves that name in the calling assembly or in mscorlib.
+            // When no assembly name is set, it is found from the form's type name; the loaded
+            // assemblies are searched when Type.GetType cannot resolve that name.
             if (this.UpdateFormAssembly.Length == 0)
             {
                 if (this.UpdateFormName.Length == 0)
@@ -664,7 +664,15 @@ namespace RalleTor
                 }
                 else
                 {
-                    this.UpdateFormAssembly =   Type.GetType(this.UpdateFormName).Assembly.GetName().Name;
+                    Type formType = Type.GetType(this.UpdateFormName);
+                    foreach (Assembly loaded in AppDomain.CurrentDomain.GetAssemblies())
+                        if (formType == null) formType = loaded.GetType(this.UpdateFormName);
+                    if (formType == null)
+                    {
+                        MessageBox.Show(this.UpdateFormName + " Not found in loaded assemblies");
+                        return;
+                    }
+                    this.UpdateFormAssembly =   formType.Assembly.GetName().Name;
                 }
             }
             
