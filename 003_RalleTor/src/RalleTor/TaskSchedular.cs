@@ -252,8 +252,23 @@ namespace RalleTor
                 t.date_startfrm_monthly.Value = RenraVex.DateFunction.GetDateValue(s.StartDate);
                 t.time_startfrm_monthly.Text = s.StartTime;
 
-                // An empty MonthList skips this block, so the month checkboxes keep whatever state
-                // they had before this call.
+                foreach (ListViewItem item in t.listView_month_monthly.Items)
+                {
+                    item.Checked = false;
+                }
+                foreach (ListViewItem item in t.listView_days_monthly.Items)
+                {
+                    item.Checked = false;
+                }
+                foreach (ListViewItem item in t.listView_onweek_mnthly.Items)
+                {
+                    item.Checked = false;
+                }
+                foreach (ListViewItem item in t.listView_week_mnthly.Items)
+                {
+                    item.Checked = false;
+                }
+                // An empty MonthList skips this block, so the month checkboxes stay cleared.
                 if (s.MonthList != "")
                 {
                     String[] months;
