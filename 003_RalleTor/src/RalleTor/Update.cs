@@ -146,7 +146,7 @@ namespace RalleTor
                 }
                 // This runs after the enable step so that in view mode tabs can still be switched
                 // and grids can still be scrolled.
-                if (c.GetType() == typeof(TabControl) || c.GetType() == typeof(DataGridView))
+                if (c.GetType() == typeof(TabControl) || c.GetType() == typeof(DataGridView) || c.GetType() == typeof(Panel) || c.GetType() == typeof(GroupBox))
                 {
                     c.Enabled = true;
                 }
