@@ -39,7 +39,13 @@ namespace RalleTor
             }
             set
             {
+                VerticalTabPage oldPage = (VerticalTabPage)List[index];
                 List[index] = value;
+                OnRemove(index, oldPage);
+                OnInsert(index, value);
+                if (tabControl.SelectedTab == oldPage)
+                    tabControl.SelectedTab = value;
+                tabControl.OnTabPagesChanged();
             }
         }
         /// <summary>
