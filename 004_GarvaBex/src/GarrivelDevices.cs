@@ -175,8 +175,12 @@ namespace GarvaBex
                     {
                         bool BHasClosedhandle = RawPrinterHelper.ClosePrinter(new IntPtr());
                     }
-                    // Returns true whenever the user confirms the dialog, even if
-                    // SendStringToPrinter returns false.
+                    else
+                    {
+                        this.ErrorMessage = "Error While Printing";
+                        return false;
+                    }
+                    // Returns true only when SendStringToPrinter succeeds.
                     return true;
                 }
                 else
@@ -283,6 +287,11 @@ namespace GarvaBex
                     if (RawPrinterHelper.SendStringToPrinter(pd.PrinterSettings.PrinterName, s_AllRids))
                     {
                         bool BHasClosedhandle = RawPrinterHelper.ClosePrinter(new IntPtr());
+                    }
+                    else
+                    {
+                        this.ErrorMessage = "Error While Printing";
+                        return false;
                     }
                     return true;
                 }
@@ -447,6 +456,11 @@ namespace GarvaBex
                     if (RawPrinterHelper.SendStringToPrinter(pd.PrinterSettings.PrinterName, s_AllRids))
                     {
                         bool BHasClosedhandle = RawPrinterHelper.ClosePrinter(new IntPtr());
+                    }
+                    else
+                    {
+                        this.ErrorMessage = "Error While Printing";
+                        return false;
                     }
                     return true;
                 }
@@ -633,6 +647,11 @@ namespace GarvaBex
                     {
                         bool BHasClosedhandle = RawPrinterHelper.ClosePrinter(new IntPtr());
                     }
+                    else
+                    {
+                        this.ErrorMessage = "Error While Printing";
+                        return false;
+                    }
                     return true;
                 }
                 else
@@ -792,6 +811,11 @@ namespace GarvaBex
                     if (RawPrinterHelper.SendStringToPrinter(pd.PrinterSettings.PrinterName, s_AllRids))
                     {
                         bool BHasClosedhandle = RawPrinterHelper.ClosePrinter(new IntPtr());
+                    }
+                    else
+                    {
+                        this.ErrorMessage = "Error While Printing";
+                        return false;
                     }
                     return true;
                 }
