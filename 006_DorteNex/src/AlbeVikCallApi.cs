@@ -1855,11 +1855,11 @@ namespace DorteNex
                     foreach (var item in resp.data)
                     {
                         string CustNameWithPad;
-                        CustNameWithPad = item.customerName + "                                                 ,";
-                        // The padded text is 49 spaces longer than the name plus one comma. Taking
+                        CustNameWithPad = item.customerName + "                                                  ,";
+                        // The padded text is 50 spaces longer than the name plus one comma. Taking
                         // 51 characters gives a fixed width. For example, "Ravi" becomes "Ravi"
-                        // plus 47 spaces. An empty name leaves only 50 characters, so Substring
-                        // throws and the "#" path is taken.
+                        // plus 47 spaces. An empty name gives 50 spaces and the comma, so the
+                        // width stays 51.
                         storeVal = storeVal + CustNameWithPad.Substring(0, 51);
                         string TokenRefWithPad;
                         TokenRefWithPad = item.token + "          ,";
