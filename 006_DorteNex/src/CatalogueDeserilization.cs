@@ -234,9 +234,9 @@ namespace DorteNex
                         }
                         catch (Exception )
                         {
-                            // A failed entry replaces everything gathered so far, not just its own
-                            // slot. Later successful entries then append after that error text.
-                            returnres = design.errorMessage.ToString();
+                            // A failed entry fills only its own slot with its error text. Later
+                            // successful entries then append after that error text.
+                            returnres += "|" + design.errorMessage.ToString();
                         }
                     }
                    // The trailing pipe is always added, so an empty designs list yields "|". If
