@@ -234,6 +234,7 @@ namespace DorteNex
                     }
                     else
                     {
+                        Errorcode = "";
                         foreach (var items in GenResp.error)
                         {
                             Errorcode = Errorcode + "{'errorCodes':" + items.errorCodes + "," + "'errorMsg':" + "'" + items.errorMsg + "'" + ",";
@@ -363,6 +364,7 @@ namespace DorteNex
                     else
                     {
 
+                        Errorcode = "";
                         foreach (var items in CanResp.error)
                         {
                             Errorcode = Errorcode + "{'errorCodes':" + items.errorCodes + "," + "'errorMsg':" + "'" + items.errorMsg + "'" + ",";
