@@ -397,6 +397,8 @@ namespace DorteNex
                     export_sales = rlist.GetDecimal("export_sales");
                     tax_exempted_sales = rlist.GetDecimal("tax_exempted_sales");
                 }
+                rlist.Close();
+                conn.Close();
 
                 /* For vat Bill */
                 if (DocumentTypeCode == 4 || DocumentTypeCode == 5 || DocumentTypeCode == 18 || DocumentTypeCode == 39 || DocumentTypeCode == 36)
