@@ -108,7 +108,9 @@ namespace DorteNex
             ConnectionString = connectionString;
             Owncode = OwnCodestr;
             PayTypestr = PayType;
-           MessageBox.Show("Json:" + Json);
+            Flag = 0;
+            Finalresponse = "";
+           if (isDebugModeEnable == "Y") MessageBox.Show("Json:" + Json);
 
             GetUrls();
             
@@ -119,21 +121,17 @@ namespace DorteNex
                 {
                     if (Flag == 0)
                     {
-                       MessageBox.Show("Init Api CAlling...");
+                       if (isDebugModeEnable == "Y") MessageBox.Show("Init Api CAlling...");
                         InitResStr = InitReq(Json,EndPointUrl+InitUrl);
-                       MessageBox.Show("Init Response..");
+                       if (isDebugModeEnable == "Y") MessageBox.Show("Init Response..");
                     }
 
                     if (InitResStr == "0")
                     {
                         Flag = 1;
-                       MessageBox.Show("Status check Api CAlling...");
+                       if (isDebugModeEnable == "Y") MessageBox.Show("Status check Api CAlling...");
                         string Statusresponse = CallStatusApi();
-                       MessageBox.Show("Status check Api response...");
-                        if (type==2)
-                        {
-                            Statusresponse = "Success";
-                        }
+                       if (isDebugModeEnable == "Y") MessageBox.Show("Status check Api response...");
 
                         if (Statusresponse == "Success" )
                         {
@@ -277,7 +275,7 @@ namespace DorteNex
                 myReader = myCmd.ExecuteReader();
                 con.Close();
             }
-            catch (Exception msg) { }
+            catch (Exception msg) { MessageBox.Show("Exception DataBase: " + msg.Message); }
         }
         public static void voidReq()
         {
@@ -395,10 +393,10 @@ namespace DorteNex
                 if (i != "")
                 {
 
-                    WmfToPng(i);
                     if(Flag!=0){ pdf.Pages.Add(); }
                     try
                     {
+                        WmfToPng(i);
                     
                         System.Drawing.Image image1 = System.Drawing.Image.FromFile(i+".jpg");
                 
