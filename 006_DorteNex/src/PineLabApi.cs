@@ -178,15 +178,16 @@ namespace DorteNex
                         }
                         else
                         {
-                            CancelReq(EndPointUrl + CancelUrl);
+                            string CancelStatus = CancelReq(EndPointUrl + CancelUrl);
                             i = 31;
-                            Finalresponse = "Transaction Canceld Successfully.....";
+                            Flag = 0;
+                            Finalresponse = CancelStatus == "0" ? "Transaction Canceld Successfully....." : "Transaction Cancel Failed : " + CancelStatus;
                             break;
                            
                         }
                     }
                     else
-                    { Finalresponse = "Transaction Allredy Completed......."; }
+                    { Finalresponse = ApiFinalResponse; break; }
                 }
             }
             catch (Exception ex)
@@ -451,9 +452,9 @@ namespace DorteNex
                     ResponseStatus = "0";
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                ResponseStatus = "Cancel exception : " + ex.Message;
             }
 
             return ResponseStatus;
