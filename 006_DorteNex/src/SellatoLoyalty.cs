@@ -397,9 +397,8 @@ namespace DorteNex
                 itemlistdata = "|" + "Exception" + "|" + ex.Message + "|";
             }
 
-            // The modal box blocks the calling thread until it is closed, and it appears on every
-            // call, including errors.
-            MessageBox.Show("responsemsg1:" + itemlistdata);
+            // The result is logged on every call, including errors.
+            log.Info("responsemsg1:" + itemlistdata);
             return itemlistdata;
         }
 

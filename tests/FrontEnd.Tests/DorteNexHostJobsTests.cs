@@ -244,7 +244,7 @@ namespace FrontEnd.Tests
 
             var shown = new List<string>();
             Assert.Equal("|260|2|Stud|260|", Quiet(() => Loyalty((x, p, a) => SellatoLoyalty.LoyaltySalesReturn(x, p, a, "{\"docOwnCode\":8001,\"items\":[{\"itemInvOwnCode\":2}]}", u, Db)), shown));
-            Assert.Equal(new[] { "responsemsg1:|260|2|Stud|260|" }, shown);
+            Assert.Empty(shown);
         }
 
         [Fact]
