@@ -330,6 +330,10 @@ namespace Fensanix
             while (b != '\r')
             {
                 b = stream.ReadByte();
+                if (b == -1)
+                {
+                    throw new IOException("Stream ended while awaiting a reply");
+                }
                 str.WriteByte((byte)b);
             }
             return str.ToArray();
@@ -423,6 +427,9 @@ namespace Fensanix
                 else
                 {
                     this.connectionInitialized = false;
+                    this.stream.Close();
+                    this.bClient.Dispose();
+                    return false;
                 }
 
                 stream.WriteTimeout = -1;
@@ -491,7 +498,7 @@ namespace Fensanix
         }
         /// <summary>
         /// Connects first if needed and waits 500 ms after a fresh connect before sending commands.
-        /// scanning becomes true whatever initiateScanning returns.
+        /// scanning becomes true only when initiateScanning succeeds.
         /// </summary>
         public bool startScan()
         {
@@ -503,14 +510,12 @@ namespace Fensanix
             {
                 if (connectionInitialized)
                 {
-                    this.initiateScanning();
-                    this.scanning = true;
+                    this.scanning = this.initiateScanning();
                 }
                 else if (connect())
                 {
                     Thread.Sleep(500);
-                    this.initiateScanning();
-                    this.scanning = true;
+                    this.scanning = this.initiateScanning();
                 }
                 else
                 {
@@ -671,12 +676,16 @@ namespace Fensanix
 
         public void registerListener(RfidEventListener listener)
         {
-            listeners.Add(listener);
+            List<RfidEventListener> updated = new List<RfidEventListener>(listeners);
+            updated.Add(listener);
+            listeners = updated;
         }
 
         public void removeListener(RfidEventListener listener)
         {
-            listeners.Remove(listener);
+            List<RfidEventListener> updated = new List<RfidEventListener>(listeners);
+            updated.Remove(listener);
+            listeners = updated;
         }
 
         private static int bytesToInt(Byte[] lengthBytes)
@@ -696,7 +705,7 @@ namespace Fensanix
             throw new InvalidOperationException("Length of byte array must be either 2 or 4");
         }
         /// <summary>
-        /// Refused during a scan and connects if needed. The reply text after the first comma, up
+        /// Refused during a scan or while linked, and connects if needed. The reply text after the first comma, up
         /// to the carriage return, is parsed as the level. The reader is disconnected afterwards.
         /// Returns -1 on any failure.
         /// </summary>
@@ -707,6 +716,10 @@ namespace Fensanix
                 if (this.isScanning())
                 {
                     throw new ReaderConnectionException("Cannot query battery life during scanning");
+                }
+                if (deviceLinked)
+                {
+                    throw new ReaderConnectionException("Cannot query battery life while the device is linked");
                 }
                 if (!connectionInitialized)
                 {

@@ -578,13 +578,17 @@ namespace Fensanix
         public void registerListener(RfidEventListener listener)
         {
             // Duplicates are allowed, so a listener added twice is called twice per tag.
-            listeners.Add(listener);
+            List<RfidEventListener> updated = new List<RfidEventListener>(listeners);
+            updated.Add(listener);
+            listeners = updated;
         }
 
         public void removeListener(RfidEventListener listener)
         {
             // Removes only the first occurrence of a listener registered more than once.
-            listeners.Remove(listener);
+            List<RfidEventListener> updated = new List<RfidEventListener>(listeners);
+            updated.Remove(listener);
+            listeners = updated;
         }
 
         private void reader_OnReaderEventNotification(MSG_READER_EVENT_NOTIFICATION msg)

@@ -82,12 +82,16 @@ namespace Fensanix{
 
     public void registerListener(RfidEventListener listener)
     {
-        listeners.Add(listener);
+        System.Collections.Generic.List<RfidEventListener> updated = new System.Collections.Generic.List<RfidEventListener>(listeners);
+        updated.Add(listener);
+        listeners = updated;
     }
 
     public void removeListener(RfidEventListener listener)
     {
-        listeners.Remove(listener);
+        System.Collections.Generic.List<RfidEventListener> updated = new System.Collections.Generic.List<RfidEventListener>(listeners);
+        updated.Remove(listener);
+        listeners = updated;
     }
 
     public Boolean isConnected()
