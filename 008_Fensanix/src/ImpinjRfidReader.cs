@@ -167,6 +167,8 @@ namespace Fensanix
 
             // Handlers are attached after the spec starts, so reports sent before this point are
             // not delivered to listeners; stopScan removes the same pair.
+            reader.OnReaderEventNotification -= new delegateReaderEventNotification(reader_OnReaderEventNotification);
+            reader.OnRoAccessReportReceived -= new delegateRoAccessReport(reader_OnRoAccessReportReceived);
             reader.OnReaderEventNotification += new delegateReaderEventNotification(reader_OnReaderEventNotification);
             reader.OnRoAccessReportReceived += new delegateRoAccessReport(reader_OnRoAccessReportReceived);
 
