@@ -120,6 +120,9 @@ namespace Fensanix
                 // Reference: EPCGlobal LLRP Specification
                 deleteRoSpec();
 
+                // A spec left by a write that met no tag would otherwise refuse this write's spec.
+                deleteAccessSpec();
+
                 enableImpinjExtensions();
 
                 // The config comes from a file and replaces reader settings, so it must be applied
@@ -245,11 +248,15 @@ namespace Fensanix
             // this yields one result per write.
             addACCESSSPEC.AccessSpec.AccessReportSpec.AccessReportTrigger = ENUM_AccessReportTriggerType.End_of_AccessSpec;
 
-            // A response is accepted without checking its LLRPStatus, unlike the ROSpec steps.
-            // Only an error message or a timeout throws here.
+            // A response whose LLRPStatus is not success throws, as do an error message and a
+            // timeout.
             MSG_ADD_ACCESSSPEC_RESPONSE response = reader.ADD_ACCESSSPEC(addACCESSSPEC, out error_msg, 2000);
             if (response != null)
             {
+                if (response.LLRPStatus.StatusCode != ENUM_StatusCode.M_Success)
+                {
+                    throw new ReaderConnectionException(response.LLRPStatus.StatusCode.ToString());
+                }
             }
             else if (error_msg != null)
             {
@@ -259,6 +266,15 @@ namespace Fensanix
             {
                 throw new ReaderConnectionException("Timeout Error.");
             }
+        }
+
+        private void deleteAccessSpec()
+        {
+            MSG_DELETE_ACCESSSPEC delete = new MSG_DELETE_ACCESSSPEC();
+            delete.AccessSpecID = ACCESS_SPEC_ID;
+            MSG_ERROR_MESSAGE error_msg;
+            // An unknown AccessSpecID, the usual case, is no error here.
+            reader.DELETE_ACCESSSPEC(delete, out error_msg, 2000);
         }
 
         private void enableAccessSpec()

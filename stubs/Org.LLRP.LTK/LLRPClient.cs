@@ -142,6 +142,7 @@ namespace Org.LLRP.LTK.LLRPV1
         public MSG_DELETE_ROSPEC_RESPONSE DELETE_ROSPEC(MSG_DELETE_ROSPEC msg, out MSG_ERROR_MESSAGE msg_err, int time_out) { return Transact<MSG_DELETE_ROSPEC_RESPONSE>(msg, out msg_err, time_out); }
         public MSG_SET_READER_CONFIG_RESPONSE SET_READER_CONFIG(MSG_SET_READER_CONFIG msg, out MSG_ERROR_MESSAGE msg_err, int time_out) { return Transact<MSG_SET_READER_CONFIG_RESPONSE>(msg, out msg_err, time_out); }
         public MSG_ADD_ACCESSSPEC_RESPONSE ADD_ACCESSSPEC(MSG_ADD_ACCESSSPEC msg, out MSG_ERROR_MESSAGE msg_err, int time_out) { return Transact<MSG_ADD_ACCESSSPEC_RESPONSE>(msg, out msg_err, time_out); }
+        public MSG_DELETE_ACCESSSPEC_RESPONSE DELETE_ACCESSSPEC(MSG_DELETE_ACCESSSPEC msg, out MSG_ERROR_MESSAGE msg_err, int time_out) { return Transact<MSG_DELETE_ACCESSSPEC_RESPONSE>(msg, out msg_err, time_out); }
         public MSG_ENABLE_ACCESSSPEC_RESPONSE ENABLE_ACCESSSPEC(MSG_ENABLE_ACCESSSPEC msg, out MSG_ERROR_MESSAGE msg_err, int time_out) { return Transact<MSG_ENABLE_ACCESSSPEC_RESPONSE>(msg, out msg_err, time_out); }
 
         /// <summary>Vendor messages: the reply comes back as the vendor's response class.</summary>

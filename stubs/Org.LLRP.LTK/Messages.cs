@@ -97,6 +97,13 @@ namespace Org.LLRP.LTK.LLRPV1
     }
     public class MSG_ENABLE_ACCESSSPEC_RESPONSE : Response { }
 
+    public class MSG_DELETE_ACCESSSPEC : Message
+    {
+        public uint AccessSpecID;
+        internal override string Line { get { return "DELETE_ACCESSSPEC " + AccessSpecID; } }
+    }
+    public class MSG_DELETE_ACCESSSPEC_RESPONSE : Response { }
+
     public class MSG_READER_EVENT_NOTIFICATION : Message
     {
         internal string Event = "";

@@ -110,6 +110,12 @@ namespace RfidDevice
                         return reply + "M_FieldError";
                     accessSpecs[id] = new AccessSpec { Bank = int.Parse(m[2]), WordPointer = int.Parse(m[3]), Data = m[4], Count = int.Parse(m[5]) };
                     return reply + "M_Success";
+                case "DELETE_ACCESSSPEC":
+                    if (id != 0 && !accessSpecs.ContainsKey(id))
+                        return reply + "M_FieldError";
+                    foreach (uint key in accessSpecs.Keys.Where(k => id == 0 || k == id).ToList())
+                        accessSpecs.Remove(key);
+                    return reply + "M_Success";
                 case "ENABLE_ACCESSSPEC":
                     if (!accessSpecs.ContainsKey(id))
                         return reply + "M_FieldError";
