@@ -118,6 +118,10 @@ namespace Fensanix
             }
             catch (Exception ex)
             {
+                if (serialPort != null && serialPort.IsOpen)
+                {
+                    serialPort.Close();
+                }
                 throw new ReaderConnectionException( ex.Message);
             }
         }
