@@ -90,7 +90,7 @@ namespace VelleTra
               values.Add("cardno", cardno);
               values.Add("action", "ch_getmemberpoints/");
             values.Add("responsetype", "xml");
-            var response = client.UploadValues(IloyalityUrl + "/testmemberpoints/", values);
+            var response = client.UploadValues(IloyalityUrl + "/ch_getmemberpoints/", values);
             var responseString = Encoding.ASCII.GetString(response);
             JavaScriptSerializer serializer = new JavaScriptSerializer();
             dynamic obj = serializer.Deserialize<object>(responseString);

@@ -1,5 +1,5 @@
 // Stand-in for the loyalty web API that 011 VelleTra's WebSync posts to: form-encoded POSTs to
-// <IloyalityUrl>/<action>/ (ch_login, ch_login2, ch_addmember, testmemberpoints, ch_getmemberpoints,
+// <IloyalityUrl>/<action>/ (ch_login, ch_login2, ch_addmember, ch_getmemberpoints,
 // ch_saverewardpoints, seg_saveredeempoints, ch_getmemberotp, ch_validateotp, ch_get_rewardpoints_new,
 // reversepoints[.php], redeempointsreverse, seg_calculateredeempointsvalue), answered in the shapes
 // WebSync parses. Merchants, members, points, OTPs and receipts are kept in memory; one merchant
@@ -24,7 +24,7 @@ namespace ApiServer
         public readonly List<Member> Members = new List<Member>();
         public readonly List<Receipt> Receipts = new List<Receipt>();
         readonly Random random = new Random();
-        static readonly string[] Actions = { "ch_login", "ch_login2", "ch_addmember", "testmemberpoints", "ch_getmemberpoints",
+        static readonly string[] Actions = { "ch_login", "ch_login2", "ch_addmember", "ch_getmemberpoints",
             "ch_saverewardpoints", "seg_saveredeempoints", "ch_getmemberotp", "ch_validateotp", "ch_get_rewardpoints_new",
             "reversepoints", "redeempointsreverse", "seg_calculateredeempointsvalue" };
         // Replies to the reverse calls end in 24 blank characters, which the callers cut off.
@@ -66,7 +66,6 @@ namespace ApiServer
                         Mobile = f["mobileno"], Email = f["emailid"], Card = f["cardno"], Password = f["password"] };
                     Members.Add(member);
                     return "Success\n" + Json(Row("id", member.Id.ToString()));
-                case "testmemberpoints":
                 case "ch_getmemberpoints":
                     member = Members.FirstOrDefault(m => merchant != null && m.MerchantId == merchant.Id
                         && (Same(m.Email, f["emailid"]) || Same(m.Mobile, f["mobileno"]) || Same(m.Card, f["cardno"])));
