@@ -172,7 +172,7 @@ namespace VelleTra
                         textResponse = textResponse.Remove(0, 28);
                         textResponse = textResponse.Substring(0, textResponse.Length - 1);
 
-                        discountValue = Convert.ToDouble(textResponse);
+                        discountValue = Convert.ToDouble(textResponse, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     catch(Exception ex)
                     {
