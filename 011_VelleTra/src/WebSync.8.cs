@@ -94,14 +94,15 @@ namespace VelleTra
                         result = outpus1;
                         System.Web.Script.Serialization.JavaScriptSerializer jss = new System.Web.Script.Serialization.JavaScriptSerializer();
                         dynamic dyn = jss.Deserialize<dynamic>(outpus1);
-                        // result ends up holding the OTP value from the reply, but the method
-                        // returns status.
+                        // result ends up holding the OTP value from the reply, and the method
+                        // returns it as status.
                         result = Convert.ToString(dyn[0]["OTP"]);
+                        long.TryParse(result, out status);
                     }
 
                     catch (Exception exeError)
                     {
-                        // Every exit returns status, and the code above never changes it from 0L.
+                        // Every exit returns status, which stays 0L unless the OTP was read.
                         return status;
                     }
 
