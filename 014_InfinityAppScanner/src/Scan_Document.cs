@@ -209,9 +209,11 @@ namespace Infinity_App_Scanner
             }
             finally
             {
-                // If ExecuteReader throws, dr is still null here and this Close call will itself
-                // throw.
-                dr.Close();
+                // If ExecuteReader throws, dr is still null here, so it is closed only when set.
+                if (dr != null)
+                {
+                    dr.Close();
+                }
             }
 
         }
@@ -351,10 +353,12 @@ namespace Infinity_App_Scanner
                     if (Request == FormRequest.InsertRecord)
                     {
                         // An insert with no file stops here, before any row is written. The open
-                        // transactions then stay uncommitted and ImageDataConn is not closed on
-                        // this path.
+                        // transactions are rolled back and ImageDataConn is closed on this path.
                         if (FileName.Length == 0)
                         {
+                            MySQL_Helper.RollbackTransaction(GlobalData.ImageDataConn);
+                            MySQL_Helper.RollbackTransaction();
+                            GlobalData.ImageDataConn.Close();
                             MessageBox.Show("Please select File");
                             return false;
                         }
