@@ -38,10 +38,10 @@ namespace BasicClasses
                     Address1 = RCompanyMaster.GetString(1);
                     Address2 = RCompanyMaster.GetString(2);
 
-                    CompanyFromDate = Convert.ToDateTime("28/12/1800");
+                    CompanyFromDate = new DateTime(1800, 12, 28);
                     CompanyFromDate = CompanyFromDate.AddDays(RCompanyMaster.GetInt32(3));
 
-                    CompanyToDate = Convert.ToDateTime("28/12/1800");
+                    CompanyToDate = new DateTime(1800, 12, 28);
                     CompanyToDate = CompanyToDate.AddDays(RCompanyMaster.GetInt32(4));
                 }
                 RCompanyMaster.Close();
