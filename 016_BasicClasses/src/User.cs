@@ -82,6 +82,7 @@ namespace BasicClasses
             catch (Exception ex)
             {
                 MessageBox.Show("Getting user Information:" + ex.Message.ToString());
+                throw;
             }
         }
 
