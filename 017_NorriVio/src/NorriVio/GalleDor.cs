@@ -58,8 +58,8 @@ namespace NorriVio {
                 ReturnString = String.Empty;
                 ReturnDataForAcme = String.Empty;
 
-                // GetToken returns 1 only when the reply's result is not "OK"; its own exceptions
-                // are caught inside it and still return 0.
+                // GetToken returns 1 when the reply's result is not "OK"; its own exceptions
+                // are caught inside it and also return 1.
                 if (GetToken()  != 0){
                    System.Windows.Forms.MessageBox.Show("Debug : 11.112 Value Return Zero From GetToken");
                    RetVal = "0";
@@ -107,6 +107,8 @@ namespace NorriVio {
             }
             catch (Exception ex) {
                 System.Windows.Forms.MessageBox.Show("O Locker GalleDorSendOrnamentDetails : "+ ex.Message);
+                RetVal = "0";
+                return 1;
             }
             return 0;
         }
@@ -140,6 +142,7 @@ namespace NorriVio {
           }
           catch (Exception ex) {
               System.Windows.Forms.MessageBox.Show("GalleDor GetToken : "+ex.Message);
+              return 1;
           }
           return 0;
         }
@@ -257,6 +260,7 @@ namespace NorriVio {
             }
             catch (Exception ex) {
             System.Windows.Forms.MessageBox.Show("GalleDor GetPolicy: "+ex.Message);
+            return 1;
             }
             return 0;
         }
