@@ -1,7 +1,7 @@
 // Stand-in for Worldline's retail terminal API that DorteNex's PaymentWLine (PaymentGateWayApi) calls:
 // POST /retail/saleType4 (the sale: tid, amount, organization_code, invoiceNumber, type SALE or VOID ...)
 // answers {response_code 0, urn}; GET /retail/statusCheckType4?urn=<urn> answers {response_code 0, status}:
-// PENDING while the terminal shows the sale, Success once it is paid (the second status call), or
+// PENDING while the terminal shows the sale, Success once it is paid (at status call PollsToPay), or
 // response_code 1 for an unknown URN. Terminal tid 0011114A (organization Retail).
 using System;
 using System.Collections.Generic;
@@ -13,6 +13,7 @@ namespace ApiServer
     public class WorldLinePos : IApiHandler
     {
         public class Sale { public string Urn, Tid, Invoice, Amount, Status = "PENDING"; public int Polls; }
+        public int PollsToPay = 2;
         public string Tid = "0011114A", Organization = "Retail";
         public readonly List<Sale> Sales = new List<Sale>();
         long lastUrn = 240000000000;
@@ -48,7 +49,7 @@ namespace ApiServer
                         reply = new { response_code = 1, status = "Fail", response_message = "INVALID URN" };
                     else
                     {
-                        if (sale.Status == "PENDING" && ++sale.Polls > 1) sale.Status = "Success";
+                        if (sale.Status == "PENDING" && ++sale.Polls >= PollsToPay) sale.Status = "Success";
                         reply = new { response_code = 0, status = sale.Status, urn = sale.Urn, tid = sale.Tid, amount = sale.Amount, invoiceNumber = sale.Invoice, rrn = sale.Status == "Success" ? sale.Urn.Substring(0, 12) : "" };
                     }
                 }

@@ -230,6 +230,12 @@ namespace FrontEnd.Tests
             Assert.Contains("\"status\":\"Success\"", row[1]);
             Assert.Equal("Failed", PaymentGateWayApi.WorldLinePaymentApi(Db, sale.Replace("0011114A", "0099999Z"), "1001", "CARD"));
             Assert.Equal("INVALID TID:Failed", Row("SELECT GateWayResponse FROM AccPaymentDetails WHERE paymenttype = 'CARD'")[0]);
+            // A sale paid only at the third status call is not reported paid before it; one never paid is not reported paid.
+            server.Handler<WorldLinePos>().PollsToPay = 3;
+            Assert.Equal("Success", PaymentGateWayApi.WorldLinePaymentApi(Db, sale.Replace("SI101", "SI102"), "1001", "WLCARD"));
+            Assert.Equal(3, server.Handler<WorldLinePos>().Sales.Last().Polls);
+            server.Handler<WorldLinePos>().PollsToPay = 100;
+            MessageBoxes.Answer(DialogResult.No, () => Assert.Equal("", PaymentGateWayApi.WorldLinePaymentApi(Db, sale.Replace("SI101", "SI103"), "1001", "WLCARD")));
         }
     }
 }
