@@ -218,6 +218,8 @@ namespace FrontEnd.Tests
             var txn = server.Handler<PineLabCloud>().Txns.Single();
             Assert.Equal("APPROVED", txn.Status);
             Assert.Equal(2, txn.Polls);
+            // A bill the terminal refuses comes back with the refusal, not as a completed transaction.
+            Assert.Equal("INVALID TRANSACTION NUMBER OR AMOUNT", PineLabApi.PineLabApiReq(Db, bill.Replace("1030000", "0"), "1001", "CARD"));
         }
 
         [Fact]

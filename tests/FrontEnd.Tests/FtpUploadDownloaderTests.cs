@@ -98,6 +98,12 @@ namespace FrontEnd.Tests
             Assert.Equal("a.txt", Quiet(() => ftp.GetFileNameAtIndex(0, false)));
             Assert.Contains("a.txt", Quiet(() => ftp.GetFilesDetailList())[0]);
             Assert.Equal(9L, Quiet(() => ftp.GetFileSize("up/a.txt")));
+
+            // Once a listing is known, a file put in place of a deleted one is reported as new.
+            Quiet(() => ftp.GetNewandUpdatedFiles());
+            File.Delete(Path.Combine(server.Root, "up", "a.txt"));
+            Assert.True(Quiet(() => ftp.UploadFile(LocalFile("b.txt", "next"))));
+            Assert.Equal(1, Quiet(() => ftp.GetNewandUpdatedFiles()));
         }
 
         [Fact]

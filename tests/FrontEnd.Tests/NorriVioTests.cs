@@ -212,6 +212,11 @@ namespace FrontEnd.Tests
             galleDor.oid = "OID999999";
             Assert.Equal(1, galleDor.getPolicy());
             Assert.Equal("8.000Unknown OID 'OID999999'", galleDor.ReturnString.Trim());
+
+            // A server that cannot be reached is a failure, not a success.
+            galleDor.GalleDorBaseURL = "http://127.0.0.1:1";
+            Shown(() => Assert.Equal(1, galleDor.GalleDorSendOrnamentDetails()));
+            Assert.Equal("0", galleDor.RetVal);
         }
 
         [Fact]

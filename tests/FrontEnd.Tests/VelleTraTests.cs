@@ -78,8 +78,9 @@ namespace FrontEnd.Tests
                 var web = Member(server);
                 web.rewardpoints = "40";
                 Assert.Equal("40", web.AddCustomerPoints());
-                web.GenerateOtpToSms();
+                long generated = web.GenerateOtpToSms();
                 string sent = server.Handler<LoyaltyApi>().Members.Single().Otp;
+                Assert.Equal(long.Parse(sent), generated);
                 web.otp = sent == "111111" ? "222222" : "111111";
                 Assert.Equal(0, web.ValidationOfOtp());
                 Assert.NotEqual("10", web.AddRedeemPoints());
