@@ -198,6 +198,13 @@ namespace FrontEnd.Tests
                 WaitFor(() => listener.Writes.Count > 0);
                 Assert.Equal(new[] { true }, listener.Writes);
                 Assert.Equal("3008ABCD000000000000000000000000", field.Epcs[0]);
+                // A spec left on the reader by a write it never carried out does not take the next write's place.
+                writer.setTargetMemoryBank(MemoryBank.User);
+                Assert.True(writer.writeDataToTag("3008EEEE"));
+                writer.setTargetMemoryBank(MemoryBank.EPC);
+                Assert.True(writer.writeDataToTag("3008BBBB"));
+                WaitFor(() => field.Epcs[0].StartsWith("3008BBBB"));
+                Assert.Equal("3008BBBB000000000000000000000000", field.Epcs[0]);
             }
         }
 
