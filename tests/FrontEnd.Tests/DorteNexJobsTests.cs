@@ -13,7 +13,7 @@ using Xunit;
 namespace FrontEnd.Tests
 {
     /// <summary>
-    /// DorteNex's e-invoice, e-way bill, IRD and card-terminal jobs (issue 12) against the stand-ins in
+    /// DorteNex's e-invoice, e-way bill, IRD and card-terminal jobs against the stand-ins in
     /// stubs/ApiServer and a database of their own (dortenex_jobs_test, db/dortenex.sql plus
     /// Data/DorteNexJobs/seed.sql), made afresh for each test; the current folder holds an
     /// acmesettings.ini whose [Urls] point at the stand-in.

@@ -1,4 +1,4 @@
--- Rows for DorteNex's e-invoice, e-way bill, IRD and card-terminal jobs (issue 12), dated today.
+-- Rows for DorteNex's e-invoice, e-way bill, IRD and card-terminal jobs, dated today.
 -- Set @base to the stand-in's address first (default http://127.0.0.1:8085). Owncode 51 holds the Sellato
 -- GSP and 61 the e-invoice IRP; switch them for the e-way bill API, Insight or Nepal's IRD (see the test file).
 SET @base = IFNULL(@base, 'http://127.0.0.1:8085');
