@@ -706,7 +706,7 @@ namespace Fensanix
             throw new NotImplementedException();
         }
 
-        // Carried over from ImpinjRfidReader.2.cs, the repeat left out of the build.
+        // Carried over from ImpinjRfidReader.Repeat.cs, the repeat left out of the build.
         public string hostName { get { return host; } }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace Fensanix
         User = 3
 
     }
-#if FENSANIX_FIRST_INTERFACES // repeats: RfidReader stands fuller in RfidReader.2.cs, RfidWriter in RfidWriter.cs
+#if FENSANIX_FIRST_INTERFACES // repeats: RfidReader stands fuller in RfidReader.Interface.cs, RfidWriter in RfidWriter.cs
     /// <summary>
     /// Interface for all implemented RFID Readers.
     /// </summary>

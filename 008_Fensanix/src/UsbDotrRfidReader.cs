@@ -52,7 +52,7 @@ namespace Fensanix{
        return;
     }
 
-    // Carried over from UsbDotrRfidReader.2.cs.
+    // Carried over from UsbDotrRfidReader.Repeat.cs.
     public Boolean isScanning()
     {
         return scanning;
@@ -131,7 +131,7 @@ namespace Fensanix{
         throw new NotImplementedException();
     }
 
-    // Carried over from UsbDotrRfidReader.2.cs, the repeat left out of the build.
+    // Carried over from UsbDotrRfidReader.Repeat.cs, the repeat left out of the build.
     public void setEnabled(bool isEnabled)
     {
         foreach (RfidEventListener listener in listeners)
