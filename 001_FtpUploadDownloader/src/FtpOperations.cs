@@ -783,16 +783,11 @@ namespace FtpUploadDownloader
                 // baseline is replaced afterwards.
                 if (OldFileslist.Count > 0)
                 {
-                    int id = 0;
                     foreach (string FileName in allFiles)
                     {
                         // Any name missing from the previous listing is reported. With old
                         // [a,b] and new [a,x,b,c], x and c are reported as new.
-                        if (OldFileslist.Contains(FileName))
-                        {
-                            id++;
-                        }
-                        else
+                        if (!OldFileslist.Contains(FileName))
                         {
                             NewFileslist.Add(FileName);
                         }

@@ -159,12 +159,10 @@ namespace FtpUploadDownloader
 
                 if (OldFileslist.Count > 0)
                 {
-                    int i = 0;
                     foreach (string file in AllFileslist)
                     {
                         if (OldFileslist.Contains(file))
                         {
-                            i = i + 1;
                             continue;
                         }
                         else
