@@ -1,4 +1,4 @@
-using dWbw5MJnuULEceVspd;
+using PdfParsing;
 using System;
 using System.Collections;
 using PdfComparison;
@@ -11,7 +11,7 @@ namespace PdfComparison
         {
             PageEntry first  = x as PageEntry;
             PageEntry second = y as PageEntry;
-            return (first.tdLOkdvQd.CompareTo(second.tdLOkdvQd));
+            return (first.offset.CompareTo(second.offset));
         }
     }
 }

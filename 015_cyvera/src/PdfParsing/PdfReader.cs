@@ -7,7 +7,6 @@ namespace PdfParsing
     using System.IO;
     using System.Runtime.CompilerServices;
     using System.Text.RegularExpressions;
-    using XNp4DgDh8LKUif5Uwy;
 
     internal class PdfReader
     {
@@ -69,7 +68,7 @@ namespace PdfParsing
                 if (match.Success) {
                     int integer = int.Parse(match.Groups[EncodedStrings.ax("MQ==")].Value);
                     if (!this.Pages.ContainsKey(integer)) {
-                        this.Pages.Add(integer, dWbw5MJnuULEceVspd.PageEntry.EfBV1xZy6(this, integer, off));
+                        this.Pages.Add(integer, PageEntry.Read(this, integer, off));
                     }
                 }
 
@@ -77,7 +76,7 @@ namespace PdfParsing
             }
         }
 
-        internal dWbw5MJnuULEceVspd.PageEntry FindReference(string data, string index)
+        internal PageEntry FindReference(string data, string index)
         {
             string pattern = EncodedStrings.ax("LwA=") + index + EncodedStrings.ax("XABzACsAKABcAGQAKwApAFwAcwArAFIAIAA7");
             Match match = Regex.Match(data, pattern, RegexOptions.ExplicitCapture);
@@ -88,17 +87,17 @@ namespace PdfParsing
             return this.GetPage(int.Parse(match.Groups[EncodedStrings.ax("MQ==")].Value));
         }
 
-        internal dWbw5MJnuULEceVspd.PageEntry GetPage(int byteId)
+        internal PageEntry GetPage(int byteId)
         {
-            return (this.Pages[byteId] as dWbw5MJnuULEceVspd.PageEntry);
+            return (this.Pages[byteId] as PageEntry);
         }
 
         [SpecialName]
         internal ArrayList GetPageRefs()
         {
-            dWbw5MJnuULEceVspd.PageEntry rootObject = this.FindReference(this.Trailer, EncodedStrings.ax("UgBvAG8AdAA="));
-            dWbw5MJnuULEceVspd.PageEntry pages = this.FindReference(rootObject.ch, EncodedStrings.ax("UABhAGcAZQBzAA=="));
-            ArrayList pageRefs = pages.EbovqtHMr();
+            PageEntry rootObject = this.FindReference(this.Trailer, EncodedStrings.ax("UgBvAG8AdAA="));
+            PageEntry pages = this.FindReference(rootObject.text, EncodedStrings.ax("UABhAGcAZQBzAA=="));
+            ArrayList pageRefs = pages.PageObjects();
             return pageRefs;
         }
 

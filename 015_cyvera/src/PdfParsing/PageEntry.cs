@@ -2,39 +2,38 @@ using System.Collections;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
-using PdfParsing;
 
-namespace dWbw5MJnuULEceVspd
+namespace PdfParsing
 {
-    // One object of the PDF that PdfReader reads: its number, where it starts (tdLOkdvQd) and its text up to its stream (ch).
+    // One object of the PDF that PdfReader reads: its number, where it starts (offset) and its text up to its stream (text).
     internal class PageEntry
     {
         internal PdfReader reader;
         internal int id;
-        internal long tdLOkdvQd;
-        internal string ch;
+        internal long offset;
+        internal string text;
 
-        internal static PageEntry EfBV1xZy6(PdfReader reader, int id, long offset)
+        internal static PageEntry Read(PdfReader reader, int id, long offset)
         {
             PageEntry entry = new PageEntry();
             entry.reader = reader;
             entry.id = id;
-            entry.tdLOkdvQd = offset;
+            entry.offset = offset;
             reader.Source.Seek(offset, SeekOrigin.Begin);
             StreamReader source = new StreamReader(reader.Source);
-            StringBuilder text = new StringBuilder();
+            StringBuilder lines = new StringBuilder();
             string line;
             while ((line = source.ReadLine()) != null && line.IndexOf("stream") == -1 && line.IndexOf("endobj") == -1)
-                text.Append(line).Append('\r');
-            entry.ch = text.ToString();
+                lines.Append(line).Append('\r');
+            entry.text = lines.ToString();
             return entry;
         }
 
         // the page objects below this page tree node, in order
-        internal ArrayList EbovqtHMr()
+        internal ArrayList PageObjects()
         {
             ArrayList pages = new ArrayList();
-            Match kids = Regex.Match(ch, @"/Kids\s*\[([^\]]*)\]");
+            Match kids = Regex.Match(text, @"/Kids\s*\[([^\]]*)\]");
             if (!kids.Success)
             {
                 pages.Add(this);
@@ -44,7 +43,7 @@ namespace dWbw5MJnuULEceVspd
             {
                 PageEntry page = reader.GetPage(int.Parse(kid.Groups[1].Value));
                 if (page != null)
-                    pages.AddRange(page.EbovqtHMr());
+                    pages.AddRange(page.PageObjects());
             }
             return pages;
         }

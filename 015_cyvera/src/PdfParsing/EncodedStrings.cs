@@ -1,4 +1,4 @@
-namespace XNp4DgDh8LKUif5Uwy
+namespace PdfParsing
 {
     // PdfReader's hidden strings: ax hands each back exactly as it is written; they are not decoded here.
     internal static class EncodedStrings
