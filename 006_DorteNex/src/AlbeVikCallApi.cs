@@ -1136,10 +1136,10 @@ namespace DorteNex
         }
 
         /// <summary>
-        /// Asks for a pending upload or download request. When the reply carries an errorMsg, that
-        /// text is returned as it is. Otherwise the request is returned as 15 "|"-terminated fields
-        /// after a leading space: userId, requestType, reqparam1 to reqparam10, requestId, date,
-        /// time.
+        /// Asks for a pending upload or download request. When the reply carries an errorMsg other
+        /// than "200", or no request, the errorMsg is returned as it is. Otherwise the request is
+        /// returned as 15 "|"-terminated fields after a leading space: userId, requestType,
+        /// reqparam1 to reqparam10, requestId, date, time.
         /// </summary>
         [DllExport("GetUploadDownloadData", CallingConvention = CallingConvention.StdCall)]
         public static string GetUploadDownloadData(string jsonString)
@@ -1207,9 +1207,9 @@ namespace DorteNex
 
                     errCode = 17;
 
-                    // A non-null errorMsg takes priority, and the download fields are then
-                    // ignored.
-                    if (!string.Equals(me.errorMsg, null))
+                    // An errorMsg other than "200" takes priority, and the download fields are
+                    // then ignored.
+                    if (!string.Equals(me.errorMsg, null) && !string.Equals(me.errorMsg, "200"))
 
                     {
                         errCode = 18;
@@ -1219,15 +1219,14 @@ namespace DorteNex
                     else
                     {
                         errCode = 19;
-                        if (string.Equals(me.errorMsg, "200"))
+                        if (dData == null)
                         {
                             errormsg = me.errorMsg;
                         }
                         else
                         {
                             // The leading space is part of the format. The caller's parser must
-                            // skip it before splitting on "|". dData must be present on this path,
-                            // or the null access lands in the catch.
+                            // skip it before splitting on "|".
                             errormsg = " " + dData.userId + "|" + dData.requestType + "|" + dData.reqparam1 + "|" + dData.reqparam2 + "|" + dData.reqparam3 + "|" + dData.reqparam4 + "|" + dData.reqparam5 + "|" + dData.reqparam6 + "|" + dData.reqparam7 + "|" + dData.reqparam8 + "|" + dData.reqparam9 + "|" + dData.reqparam10 + "|" + dData.requestId + "|" + dData.date + "|" + dData.time + "|";
                         }
                     }

@@ -130,7 +130,7 @@ namespace ApiServer
                     var pending = Requests.FirstOrDefault(r => (string)r["tenantId"] == tenant && (string)r["status"] == "");
                     if (pending == null)
                         return new Dictionary<string, object> { { "errorMsg", "404" }, { "error", Status("404", "No pending request") } };
-                    return new Dictionary<string, object> { { "downloadData", pending } };
+                    return new Dictionary<string, object> { { "errorMsg", "200" }, { "downloadData", pending } };
                 case "c9/updateRequestStatus":
                     var done = Requests.FirstOrDefault(r => (string)r["tenantId"] == tenant && r["requestId"].ToString() == Text(f, "requestId"));
                     if (done == null)
