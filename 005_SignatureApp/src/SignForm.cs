@@ -150,11 +150,11 @@ namespace SignatureApp
                     ImageBrush myBrush = new ImageBrush();
                     // The background picture is looked up in the current working directory, not
                     // the executable's folder, so it depends on how the process was started.
-                    myBrush.ImageSource = new BitmapImage(new Uri(Directory.GetCurrentDirectory() + "\\sigimg.jpg", System.UriKind.Relative));
+                    myBrush.ImageSource = new BitmapImage(new Uri(Directory.GetCurrentDirectory() + "\\sigimg.jpg", System.UriKind.Absolute));
                     myBrush.Stretch = Stretch.UniformToFill;
                 
                     ImageBrush mybrush2 = new ImageBrush();
-                    mybrush2.ImageSource = new BitmapImage(new Uri(Directory.GetCurrentDirectory() + "\\sigimg.jpg", System.UriKind.Relative));
+                    mybrush2.ImageSource = new BitmapImage(new Uri(Directory.GetCurrentDirectory() + "\\sigimg.jpg", System.UriKind.Absolute));
                     mybrush2.Stretch = Stretch.UniformToFill;
                     // The canvas and its host share one fixed size. GetJPEGbytes renders at the
                     // canvas's actual size, so the saved image frame follows these numbers.
@@ -497,12 +497,14 @@ namespace SignatureApp
                         // and update.
                         if (InsertFlag == 1)
                         {
-                            InsertSignature();
+                            if (!InsertSignature())
+                                return;
                             isLastSaved = true;
                         }
                         else
                         {
-                            UpdateSignature();
+                            if (!UpdateSignature())
+                                return;
                             isLastSaved = true;
                         }
                         this.Close();
@@ -684,7 +686,7 @@ namespace SignatureApp
         /// Inserts one row holding both persons. The modification date and time start as null and
         /// the modifying user as 0. File-name columns store only names, not the folder.
         /// </summary>
-        private void InsertSignature()
+        private bool InsertSignature()
         {
             try
             {
@@ -727,17 +729,19 @@ namespace SignatureApp
                 cmd.ExecuteNonQuery();
                 cn.Close();
                 System.Windows.MessageBox.Show("Signature Saved.");
+                return true;
             }
             catch (Exception Ex)
             {
                 System.Windows.MessageBox.Show(Ex.Message, Ex.GetType().ToString());
+                return false;
             }
         }
         /// <summary>
         /// Overwrites the names and ink for DocumentOwnCode. The creation fields of this form are
         /// reused as the modification stamp.
         /// </summary>
-        private void UpdateSignature()
+        private bool UpdateSignature()
         {
             try
             {
@@ -767,8 +771,8 @@ namespace SignatureApp
                 cmd.Parameters.Add("JPEGblobB", MySqlDbType.Blob);
                 cmd.Parameters.Add("ImagePathB", MySqlDbType.VarChar, 100);
                 //common
-                cmd.Parameters.Add("ModifiedDate", MySqlDbType.Int16);
-                cmd.Parameters.Add("ModifiedTime", MySqlDbType.Int16);
+                cmd.Parameters.Add("ModifiedDate", MySqlDbType.Int32);
+                cmd.Parameters.Add("ModifiedTime", MySqlDbType.Int32);
                 cmd.Parameters.Add("ModifiedUserCode", MySqlDbType.Int16);
                 cmd.Parameters["DocumentOwnCode"].Value = DocumentOwnCode;
                 //person A
@@ -790,10 +794,12 @@ namespace SignatureApp
                 cmd.ExecuteNonQuery();
                 cn.Close();
                 System.Windows.MessageBox.Show("Signature Updated!");
+                return true;
             }
             catch (Exception Ex)
             {
                 System.Windows.MessageBox.Show(Ex.Message, Ex.Source.ToString());
+                return false;
             }
         }
         /// <summary>
