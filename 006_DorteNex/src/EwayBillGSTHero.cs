@@ -413,6 +413,8 @@ namespace DorteNex
         {
             string getJson;
             getJson = "grant_type=password" + "&username=" + GstHeroUserName + "&password=" + GstHeroPass + "&client_id=" + GstHeroClientID + "&scope=ewbauth";
+            // The history keeps the request without the password.
+            string loggedJson = getJson.Replace("&password=" + GstHeroPass + "&", "&password=*****&");
             string post = "";
             string response = "";
             try
@@ -465,21 +467,21 @@ namespace DorteNex
                     {
                         response = "GstHero Token Generated ";
                         StoreApiHistory History = new StoreApiHistory();
-                        History.storeApiRequest(Compc, connStr, "", getJson, post, response, "GstHero Auth Api");
+                        History.storeApiRequest(Compc, connStr, "", loggedJson, post, response, "GstHero Auth Api");
                     }
                 }
                 else
                 {
                     response = "GstHero Not Token Generated : " + objText.error_description;
                     StoreApiHistory History = new StoreApiHistory();
-                    History.storeApiRequest(Compc, connStr, "", getJson, post, response, "GstHero Auth Api");
+                    History.storeApiRequest(Compc, connStr, "", loggedJson, post, response, "GstHero Auth Api");
                 }
             }
             catch (System.Exception e)
             {
                 response = "Error :" + e;
                 StoreApiHistory History = new StoreApiHistory();
-                History.storeApiRequest(Compc, connStr, "", getJson, "", response, "GstHero Auth Api");
+                History.storeApiRequest(Compc, connStr, "", loggedJson, "", response, "GstHero Auth Api");
             }
             return response;
         }
@@ -489,6 +491,8 @@ namespace DorteNex
         {
             string getJson;
             getJson = EwayAuthJson;
+            // The history keeps the request without the password.
+            string loggedJson = getJson.Replace("\"password\":\"" + EwayPass + "\"", "\"password\":\"*****\"");
             string post = "";
             string response = "";
             try
@@ -546,14 +550,14 @@ namespace DorteNex
                     {
                         response = "Eway Token Generated";
                         StoreApiHistory History = new StoreApiHistory();
-                        History.storeApiRequest(Compc, connStr, "", getJson, post, response, "Eway Auth Api");
+                        History.storeApiRequest(Compc, connStr, "", loggedJson, post, response, "Eway Auth Api");
                     }
                 }
                 else
                 {
                     response = "Eway Token Not Generated: " + objText.error_description;
                     StoreApiHistory History = new StoreApiHistory();
-                    History.storeApiRequest(Compc, connStr, "", getJson, post, response, "Eway Auth Api");
+                    History.storeApiRequest(Compc, connStr, "", loggedJson, post, response, "Eway Auth Api");
                 }
             }
             catch (System.Exception e)

@@ -1158,7 +1158,7 @@ namespace DorteNex
                 }                
                 conn1.Close();
 
-                RawCancelJsonstr = "{\"Irn\":'"+ IRN + "',\"Distance\": 0,\"TransMode\": \"1\",\"TransId\": \"12AWGPV7107B1Z1\",\"TransName\": \"trans name\",\"TrnDocDt\": \"05/08/2020\",\"TrnDocNo\": \"TRAN/DOC/11\",\"VehNo\": \"KA12ER1234\",\"VehType\": \"R\"}";
+                RawCancelJsonstr = "{\"Irn\":\"" + IRN + "\",\"Distance\": 0,\"TransMode\": \"1\",\"TransId\": \"12AWGPV7107B1Z1\",\"TransName\": \"trans name\",\"TrnDocDt\": \"05/08/2020\",\"TrnDocNo\": \"TRAN/DOC/11\",\"VehNo\": \"KA12ER1234\",\"VehType\": \"R\"}";
 
                 String raw_request = EncryptBySymmetricKey(RawCancelJsonstr, UsedSEK1);                
                 ewayreqjson = "{\"Data\":\"" + raw_request + "\"}";               

@@ -526,7 +526,7 @@ namespace DorteNex
 
             CompCode = CompCodeStr;
 
-            var CancelIRNRootObject = GetCancelIRNJson(connectionString, OWNCODE);
+            var CancelIRNRootObject = "";
 
             getApiSetiingDetail(connectionString);
             getOurInfo(connectionString, OWNCODE);
@@ -559,6 +559,7 @@ namespace DorteNex
                     AuthToken = dr.GetString("ApiKey3");
                 }
                 con.Close();
+                CancelIRNRootObject = GetCancelIRNJson(connectionString, OWNCODE);
 
 
                 System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3;
@@ -1112,7 +1113,8 @@ namespace DorteNex
                     totalSgst = totalSgst + Itemdr.GetDecimal("sgst");
                     totalIgst = totalIgst + Itemdr.GetDecimal("igst");
                     totalCess = totalCess + Itemdr.GetDecimal("CessAmt");
-                    TotalInvoiceValue = Itemdr.GetDecimal("NetAmount");
+                    // A GST form (18) holds one total per line; other documents repeat their net amount on each.
+                    TotalInvoiceValue = DocumentTypeCode == 18 ? TotalInvoiceValue + Itemdr.GetDecimal("NetAmount") : Itemdr.GetDecimal("NetAmount");
                 }
                 Itemconn.Close();
                 CgstAmount = String.Format("{0:0.00}", totalCgst);
@@ -1245,7 +1247,7 @@ namespace DorteNex
                 }
                 conn1.Close();
 
-                RawCancelJsonstr = "{\"Irn\":'" + IRN + "',\"Distance\": 0,\"TransMode\": \"1\",\"TransId\": \"12ABCDE1234F1Z5\",\"TransName\": \"trans name\",\"TrnDocDt\": \"05/08/2020\",\"TrnDocNo\": \"TRAN/DOC/11\",\"VehNo\": \"KA12ER1234\",\"VehType\": \"R\"}";
+                RawCancelJsonstr = "{\"Irn\":\"" + IRN + "\",\"Distance\": 0,\"TransMode\": \"1\",\"TransId\": \"12ABCDE1234F1Z5\",\"TransName\": \"trans name\",\"TrnDocDt\": \"05/08/2020\",\"TrnDocNo\": \"TRAN/DOC/11\",\"VehNo\": \"KA12ER1234\",\"VehType\": \"R\"}";
                 string base64 = EncryptBySymmetricKey(RawCancelJsonstr, Bseck);
 
                 EwaybillJson = "{\"Data\":\"" + base64 + "\"}";
@@ -1262,7 +1264,7 @@ namespace DorteNex
         {
             try
             {
-                string str = " SELECT a.documenttypecode AS DocTypeCode,e.fieldvalue AS ClientId,f.FieldValue AS UserName,g.FieldValue AS Pass,h.FieldValue AS SEK,i.fieldvalue AS Client_Secret,j.fieldvalue AS State,k.fieldvalue AS GstIn  \r\n                                   FROM DocumentMainTable a JOIN PrimeMasterDetails e ON a.compcode = e.compcode  AND e.mastertype = 143 AND e.fieldno = 50 \r\n                                   JOIN PrimeMasterDetails f ON a.compcode = f.compcode AND f.mastertype = 143 AND f.fieldno = 60\r\n                                   JOIN PrimeMasterDetails g ON a.compcode = g.compcode AND g.mastertype = 143 AND g.fieldno = 70 \r\n                                   JOIN PrimeMasterDetails h ON a.compcode = h.compcode AND h.mastertype = 143 AND h.fieldno = 80\r\n                                   JOIN PrimeMasterDetails i ON a.compcode = i.compcode AND i.mastertype = 143 AND i.fieldno = 90\r\n                                   JOIN PrimeMasterDetails j ON a.compcode = j.compcode AND j.mastertype = 143 AND j.fieldno = 10   \r\n                                   JOIN PrimeMasterDetails k ON a.compcode = k.compcode AND k.mastertype = 143 AND k.fieldno = 20\r\n                                   WHERE a.compcode = @CompCode AND a.owncode = @OwnCode;";
+                string str = " SELECT a.documenttypecode AS DocTypeCode,e.fieldvalue AS ClientId,f.FieldValue AS UserName,g.FieldValue AS Pass,h.FieldValue AS SEK,i.fieldvalue AS Client_Secret,j.fieldvalue AS State,k.fieldvalue AS GstIn  \r\n                                   FROM DocumentMainTable a JOIN PrimeMasterDetails e ON a.compcode = e.compcode AND a.OurGstCode = e.mastercode AND e.mastertype = 143 AND e.fieldno = 50 \r\n                                   JOIN PrimeMasterDetails f ON a.compcode = f.compcode AND a.OurGstCode = f.mastercode AND f.mastertype = 143 AND f.fieldno = 60\r\n                                   JOIN PrimeMasterDetails g ON a.compcode = g.compcode AND a.OurGstCode = g.mastercode AND g.mastertype = 143 AND g.fieldno = 70 \r\n                                   JOIN PrimeMasterDetails h ON a.compcode = h.compcode AND a.OurGstCode = h.mastercode AND h.mastertype = 143 AND h.fieldno = 80\r\n                                   JOIN PrimeMasterDetails i ON a.compcode = i.compcode AND a.OurGstCode = i.mastercode AND i.mastertype = 143 AND i.fieldno = 90\r\n                                   JOIN PrimeMasterDetails j ON a.compcode = j.compcode AND a.OurGstCode = j.mastercode AND j.mastertype = 143 AND j.fieldno = 10   \r\n                                   JOIN PrimeMasterDetails k ON a.compcode = k.compcode AND a.OurGstCode = k.mastercode AND k.mastertype = 143 AND k.fieldno = 20\r\n                                   WHERE a.compcode = @CompCode AND a.owncode = @OwnCode;";
                 if (isDebugModeEnableForOwrInfo == "Y")
                 {
                     MessageBox.Show("Str:" + str);

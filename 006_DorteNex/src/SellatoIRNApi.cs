@@ -662,7 +662,6 @@ namespace DorteNex
             string Result = "";
             string ErrorCode = "";
             string ErrorMessage = "";
-            _Json_string = GetCancelIRNJson(connectionString, OWNCODE);
             getApiSetiingDetail(connectionString);
             getOurInfo(connectionString, OWNCODE);
             //2.token generate if expire
@@ -691,6 +690,7 @@ namespace DorteNex
                     _SqlConnection.Close();
 
                 }
+                _Json_string = GetCancelIRNJson(connectionString, OWNCODE);
                 System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3;
                 System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(EndPoint + InCancelUrl);
@@ -1632,7 +1632,7 @@ namespace DorteNex
                     tot_sgst = tot_sgst + _SqlReader_Item.GetDecimal("sgst");
                     tot_igst = tot_igst + _SqlReader_Item.GetDecimal("igst");
                     tot_CessAmt = tot_CessAmt + _SqlReader_Item.GetDecimal("CessAmt");
-                    tot_bill_amt = _SqlReader_Item.GetDecimal("NetAmount");
+                    tot_bill_amt = DocumentTypeCode == 18 ? tot_bill_amt + _SqlReader_Item.GetDecimal("NetAmount") : _SqlReader_Item.GetDecimal("NetAmount");
                 }
                 SqlConnection_Item.Close();
 
@@ -1768,7 +1768,7 @@ namespace DorteNex
                 }
 
 
-                RawCancelJsonstr = "{\"Irn\":'" + IRN + "',\"Distance\": 0,\"TransMode\": \"1\",\"TransId\": \"12AWGPV7107B1Z1\",\"TransName\": \"trans name\",\"TrnDocDt\": \"05/08/2020\",\"TrnDocNo\": \"TRAN/DOC/11\",\"VehNo\": \"KA12ER1234\",\"VehType\": \"R\"}";
+                RawCancelJsonstr = "{\"Irn\":\"" + IRN + "\",\"Distance\": 0,\"TransMode\": \"1\",\"TransId\": \"12AWGPV7107B1Z1\",\"TransName\": \"trans name\",\"TrnDocDt\": \"05/08/2020\",\"TrnDocNo\": \"TRAN/DOC/11\",\"VehNo\": \"KA12ER1234\",\"VehType\": \"R\"}";
                 var EncrySAPIp = EncryptBySymmetricKey(RawCancelJsonstr, usedDecrypt);
 
                 _Json_string = "{\"Data\":\"" + EncrySAPIp + "\"}";

@@ -116,7 +116,7 @@ namespace FrontEnd.Tests
             // The e-way bill request for the IRN travels encrypted with the session key.
             string sek = Row("SELECT ApiKey2 FROM APISettings WHERE owncode = 61")[0];
             string request = IRNApi.GetEwaybillIRNJson(Db, 1001, row[0]);
-            Assert.StartsWith("{\"Irn\":'" + row[0] + "'", IRNApi.DecryptBySymmetricKeyjson(request.Substring(9, request.Length - 11), sek));
+            Assert.StartsWith("{\"Irn\":\"" + row[0] + "\",", IRNApi.DecryptBySymmetricKeyjson(request.Substring(9, request.Length - 11), sek));
             Assert.Equal("pass", IRNApi.EwayBillAPI(Db, 1001, "{\"Irn\":\"" + row[0] + "\",\"Distance\":350,\"TransMode\":\"1\",\"VehNo\":\"MH12AB1234\"}"));
             Assert.StartsWith("{\"EwbNo\":331000000001,", Row("SELECT ResponseJson FROM APIRequestTable WHERE ApiModule = 'Eway bill'")[0]);
 
@@ -171,6 +171,9 @@ namespace FrontEnd.Tests
             Assert.Equal("2", Row("SELECT StatusFlag FROM EWayBillDetails")[0]);
             Assert.Equal("Failed", EwayBillGSTHero.CancelEWBGstHero(Db, "1001", cancel, "1"));
             Assert.Contains("'errorCodes':315", Row("SELECT alert FROM EWayBillDetails")[0]);
+            // The logins are kept in the history without their passwords.
+            Assert.Contains("&password=*****&", Row("SELECT ResponseJson FROM APIRequestTable WHERE ApiModule = 'GstHero Auth Api'")[0]);
+            Assert.Null(Row("SELECT * FROM APIRequestTable WHERE CONCAT_WS(' ', RequestJson, ResponseJson, Response, Exception) LIKE '%Hero@123%' OR CONCAT_WS(' ', RequestJson, ResponseJson, Response, Exception) LIKE '%Ewb@123%'"));
         }
 
         [Fact]
@@ -180,6 +183,9 @@ namespace FrontEnd.Tests
             string irn = server.Handler<SellatoIrn>().Gst.Invoices.Single().Irn;
             Assert.Equal(irn, Row("SELECT IRN FROM EInvoiceTable WHERE DOCUMENTOWNCODE = 1001 AND INVOICEACTION = 1")[0]);
             Assert.Equal("Duplicate IRN Data Updated", Quiet(() => SellatoIRNApi.GenerateSellatoIRNAPI(Db, "1001")));
+            // The GSP's session has run out: the cancel logs in again and sends the new token and key.
+            server.Handler<SellatoIrn>().Gst.Sessions.Clear();
+            Sql("UPDATE APISettings SET TokenExpiryDate = '2000-01-01 00:00:00' WHERE owncode = 51");
             Assert.Equal("Success", Quiet(() => SellatoIRNApi.CancelSellatoIRNAPI(Db, "1001")));
             Assert.Equal("CNL", server.Handler<SellatoIrn>().Gst.Invoices.Single().Status);
         }
@@ -188,10 +194,26 @@ namespace FrontEnd.Tests
         public void InsightGeneratesAndCancelsThroughItsOwnMasters()
         {
             Sql("UPDATE APISettings SET EndPoint = '" + server.BaseUrl + "/insight', HeaderKey5 = 'Bearer acme-insight', HeaderKey6 = 'insight-xkey' WHERE owncode = 51");
+            // A second registration of the company, with another API user: the document's own one logs in.
+            Sql("INSERT INTO PrimeMasterDetails (compcode, mastertype, mastercode, FieldNo, FieldValue) SELECT compcode, mastertype, 12, FieldNo, IF(FieldNo = 60, 'other_api', FieldValue) FROM PrimeMasterDetails WHERE mastertype = 143 AND mastercode = 11");
             Assert.Equal("Success", Quiet(() => InsightIRNAPI.GenerateInsightIRNAPI(Db, "1003", "1")));
             Assert.Contains("\"No\":\"SI103\"", Row("SELECT USEDREQUESTSTRING FROM EInvoiceTable WHERE DOCUMENTOWNCODE = 1003 AND INVOICEACTION = 1")[0]);
+            // Its session runs out before the cancel, as Sellato's does above.
+            server.Handler<InsightIrn>().Gst.Sessions.Clear();
+            Sql("UPDATE APISettings SET TokenExpiryDate = '2000-01-01 00:00:00' WHERE owncode = 51");
             Assert.Equal("Success", Quiet(() => InsightIRNAPI.CancelInsightIRNAPI(Db, "1003", "1")));
             Assert.Equal("CNL", server.Handler<InsightIrn>().Gst.Invoices.Single().Status);
+
+            // A GST form (18) of two lines: the invoice total is the sum of their totals.
+            Sql("INSERT INTO DocumentMainTable (compcode, owncode, DocumentTypeCode, series, docno, docdate, nepalidate, PersonCode, OurGstCode, PartyGstCode, netamount) VALUES (1, 1005, 18, 'GF', '105', DATEDIFF(CURDATE(), '1800-12-28'), '', 501, 11, 21, 0)");
+            Sql("INSERT INTO AccountsTable (compcode, owncode, documentowncode, GSTApplicable, Amount) VALUES (1, 71, 1005, 1, 1030), (1, 72, 1005, 1, 2060)");
+            Sql("INSERT INTO UpdateGSTFormTable (compcode, accountowncode, TransactionTypeCode, PartyAccCode, PartyGstCode, OurGstCode, HSNCode, UQCCode, UQCqty, Taxableamount, TotalAmount, cgstper, sgstper, cgstamount, sgstamount) "
+                + "VALUES (1, 71, 1, 801, 21, 11, 1, 1, 1, 1000, 1030, 1.5, 1.5, 15, 15), (1, 72, 1, 801, 21, 11, 1, 1, 1, 2000, 2060, 1.5, 1.5, 30, 30)");
+            Sql("INSERT INTO PrimeMasters (compcode, mastertype, mastercode, Description) VALUES (1, 6, 801, 'Bhavya Traders')");
+            Sql("INSERT INTO PrimeMasterDetails (compcode, mastertype, mastercode, FieldNo, FieldValue) VALUES (1, 6, 801, 360, '9800000001')");
+            Sql("INSERT INTO SecondaryMasterDetails (compcode, mastertype, mastercode, FieldNo, FieldValue) VALUES (1, 145, 21, 20, '27'), (1, 145, 21, 50, '27AABCB5678B1ZS')");
+            Assert.Equal("Success", Quiet(() => InsightIRNAPI.GenerateInsightIRNAPI(Db, "1005", "1")));
+            Assert.Contains("\"TotInvVal\":3090.00", Row("SELECT USEDREQUESTSTRING FROM EInvoiceTable WHERE DOCUMENTOWNCODE = 1005 AND INVOICEACTION = 1")[0]);
         }
 
         [Fact]
