@@ -56,7 +56,9 @@ namespace RenbeVo
 					strFlgTmp = "N";
 				}
 				
-				strFlgTmp = "E";
+				if (Microsoft.VisualBasic.CompilerServices.Operators.CompareString(strFlgTmp, "", false) == 0) {
+					strFlgTmp = "E";
+				}
 				
 				// Ports 1 to lngPortNum are tried in order. An out-of-range count overflows and is
 				// caught, giving false.

@@ -47,6 +47,28 @@ namespace FrontEnd.Tests
             Assert.Equal(tags, toClarion);
         }
 
+        // Records the parity each connect asks for; the reader answers on port 1.
+        class ParityReader : iTEK22AF_VB6.ClsiTEKRCM
+        {
+            public readonly List<string> Parities = new List<string>();
+            public bool ConnectSerial(short PortNo, string BaudRate, string Parity, int DataBits, int StopBits, ref string strErr) { Parities.Add(Parity); return PortNo == 1; }
+            public bool Inventory(ref Array Matrix, ref string strErr) => false;
+        }
+
+        [Fact]
+        public void ConnectsWithTheParityTheFlagNames()
+        {
+            foreach (var flag in new[] { new[] { "8O1", "O" }, new[] { "8N1", "N" }, new[] { "8E1", "E" } })
+            {
+                var reader = new NorriVioClass();
+                var device = new ParityReader();
+                typeof(NorriVioClass).GetField("usbRFID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(reader, device);
+                using (CloseMessageBoxes())
+                    Assert.True(reader.InitializeRFID("iTEK", 4, 9600, flag[0]));
+                Assert.Equal(new[] { flag[1] }, device.Parities);
+            }
+        }
+
         [Fact]
         public void WithoutAReaderNothingConnectsAndNoTagsComeBack()
         {
