@@ -213,6 +213,22 @@ namespace FrontEnd.Tests
             Assert.Equal(1, galleDor.getPolicy());
             Assert.Equal("8.000Unknown OID 'OID999999'", galleDor.ReturnString.Trim());
 
+            // An image upload the server refuses (an empty picture) stops before the policy.
+            string emptyImage = Path.GetTempFileName();
+            try
+            {
+                galleDor.OrnamentImagePath = emptyImage;
+                Assert.Equal(1, galleDor.GalleDorSendOrnamentDetails());
+                Assert.Equal("0 OID000002 ", galleDor.RetVal + " " + galleDor.oid + " " + galleDor.policy);
+                Assert.Contains("No image file in the request", galleDor.ReturnString);
+                Assert.Null(server.Handler<OLockerApi>().Ornaments[1].Policy);
+            }
+            finally
+            {
+                galleDor.OrnamentImagePath = "";
+                File.Delete(emptyImage);
+            }
+
             // A server that cannot be reached is a failure, not a success.
             galleDor.GalleDorBaseURL = "http://127.0.0.1:1";
             Shown(() => Assert.Equal(1, galleDor.GalleDorSendOrnamentDetails()));

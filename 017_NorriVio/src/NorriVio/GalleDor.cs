@@ -236,6 +236,9 @@ namespace NorriVio {
             response.Close();
             IDictionary<string, object> getImage_dict_temp = (IDictionary<string, object>)js.DeserializeObject(data);
             ReturnString = ReturnString.Trim() + data.ToString()+"\r\n";
+            if (string.Compare(getImage_dict_temp["result"].ToString(),"0")!=0) {
+                return 1;
+            }
             return 0; }
 
         public int getPolicy() {
