@@ -76,7 +76,8 @@ namespace Fensanix
         public bool startScan()
         {
             if(!client.IsConnected)
-                connect();
+                if(!connect())
+                    return false;
 
             // Tag reports are delivered through handleData, which passes them to this instance's
             // listeners.
@@ -171,7 +172,7 @@ namespace Fensanix
 
 		public int getInventoryStatus()
 		{
-			return this.getInventoryStatus();
+			return this.scanning ? 1 : 0;
 		}
 
         public String getVirtualReaderState()
