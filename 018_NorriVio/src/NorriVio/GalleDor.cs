@@ -283,11 +283,15 @@ namespace NorriVio
                         System.Net.WebResponse resp = request.GetResponse();
                         StreamReader sr = new StreamReader(resp.GetResponseStream());
                         string rss_items = sr.ReadToEnd();
-                        // Once a response arrives this method returns 0 whatever it says. The raw
-                        // response text is appended to ReturnString.
+                        // The raw response text is appended to ReturnString; a result other than
+                        // "0" is a refusal.
                         IDictionary<string, object> attributes = (IDictionary<string, object>)ser.DeserializeObject(rss_items);
                         
                         ReturnString = ReturnString.Trim() + rss_items.ToString() + "\r\n";
+                        if (string.Compare(attributes["result"].ToString(), "0") != 0)
+                        {
+                            return 1;
+                        }
               
           return 0;
          }
