@@ -128,8 +128,8 @@ namespace Infinity_App_Scanner
             {
                 return;
             }
-            // Delete removes the rows whose owncode is the code the one-argument constructor holds.
-            if (new Scan_Document(owncode).Delete())
+            // Delete removes the rows whose owncode is the chosen page's Owncode.
+            if (new Scan_Document(DocumentOwnCode) { Owncode = owncode }.Delete())
             {
                 NewPage();
                 FillDocumentList();

@@ -271,20 +271,20 @@ namespace Infinity_App_Scanner
         }
 
         /// <summary>
-        /// Deletes by DocumentOwnCode from both the main and the image database. Any failure shows
-        /// the message and returns false.
+        /// Deletes by Owncode from both the main and the image database. Any failure shows the
+        /// message and returns false.
         /// </summary>
         public bool Delete()
         {
            
             try
             {
-                MySQL_Helper.ExecuteNonQuery("Delete from ScanDocuments where owncode ="+DocumentOwnCode);
+                MySQL_Helper.ExecuteNonQuery("Delete from ScanDocuments where owncode ="+Owncode);
                 if (GlobalData.ImageDataConn.State != ConnectionState.Open)
                 {
                     GlobalData.ImageDataConn.Open();
                 }
-                MySQL_Helper.ExecuteNonQuery(GlobalData.ImageDataConn, CommandType.Text, "Delete from ScanDocuments where owncode =" + DocumentOwnCode, new MySqlParameter[0]);
+                MySQL_Helper.ExecuteNonQuery(GlobalData.ImageDataConn, CommandType.Text, "Delete from ScanDocuments where owncode =" + Owncode, new MySqlParameter[0]);
             }
             catch (Exception Ex)
             {

@@ -234,6 +234,13 @@ namespace FrontEnd.Tests
             Assert.Empty(shown);
             Assert.Equal(new[] { "page one" }, Grid(form).Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Description"].Value));
             Assert.Equal("page one", Sql("Images", "select group_concat(description) from ScanDocuments where documentowncode=" + doc));
+
+            // A page loaded with its document's code deletes itself, not the row numbered like the document.
+            int own = Convert.ToInt32(Sql("infinity", "select owncode from ScanDocuments where documentowncode=" + doc));
+            Assert.True(Quiet(() => new Scan_Document(own, "", doc, Find<AxAcroPDF>(form, "axAcroPDF1")).Delete()));
+            Assert.Empty(shown);
+            foreach (string db in new[] { "infinity", "Images" })
+                Assert.Equal(0L, Sql(db, "select count(*) from ScanDocuments where documentowncode=" + doc));
         }
 
         [Fact]
