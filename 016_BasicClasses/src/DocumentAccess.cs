@@ -85,6 +85,7 @@ namespace BasicClasses
         /// </summary>
         public DocumentAccess(int PDocumentMaster)
         {
+            MySqlDataReader SQLReader = null;
             try
             {
                 // The column order here is fixed by the GetChar indexes below: Insert 0, Change 1,
@@ -97,7 +98,7 @@ namespace BasicClasses
                                 + "MasterType =2 And  DocumentMasterCode ="
                                 + PDocumentMaster
                                 + "";
-                MySqlDataReader SQLReader = MySQL_Helper.ExecuteReader(strSQL);
+                SQLReader = MySQL_Helper.ExecuteReader(strSQL);
                 _DocumentMasterCode = PDocumentMaster;
                 // When several rows match, the last row read sets the rights.
                 while (SQLReader.Read())
@@ -113,11 +114,17 @@ namespace BasicClasses
                     _AllowView = true;
 
                 }
-                SQLReader.Close();
             }
             catch (Exception ex)
             {
                 MessageBox.Show("Getting DocumentAccess Information:" + ex.Message.ToString());
+            }
+            finally
+            {
+                if (SQLReader != null)
+                {
+                    SQLReader.Close();
+                }
             }
 
         }

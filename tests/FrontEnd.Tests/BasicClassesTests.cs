@@ -113,6 +113,29 @@ namespace FrontEnd.Tests
                 var none = new MasterAccess(999);
                 Assert.False(none.AllowView);
             });
+
+            // A right left empty stops that load in its message box; the reader is closed all the same, so the next load reads.
+            MySQL_Helper.ExecuteNonQuery("insert into DocumentMasterAccessTable values (901, 1, 911, 'Y', null, 'Y', 'N', 'N'), (901, 2, 921, 'N', null, 'y', 'Y', 'Y')");
+            MasterAccess masterAfter = null;
+            DocumentAccess documentAfter = null;
+            try
+            {
+                var shown = MessageBoxes.Answer(DialogResult.OK, () =>
+                {
+                    new MasterAccess(911);
+                    masterAfter = new MasterAccess(910);
+                    new DocumentAccess(921);
+                    documentAfter = new DocumentAccess(920);
+                });
+                Assert.Equal(new[] { "Getting MasterAccess Information:", "Getting DocumentAccess Information:" }, shown.Select(text => text.Substring(0, text.IndexOf(':') + 1)));
+                Assert.Equal(new[] { true, false, true, true }, Rights(masterAfter.AllowInsert, masterAfter.AllowChange, masterAfter.AllowDelete, masterAfter.AllowView));
+                Assert.Equal(new[] { false, true, true, true }, Rights(documentAfter.AllowInsert, documentAfter.AllowChange, documentAfter.AllowView, documentAfter.AllowCancel));
+            }
+            finally
+            {
+                // A reader left open holds the shared connection; Dispose cleans up on a fresh one.
+                RalleTorTests.Connect();
+            }
         }
     }
 }
