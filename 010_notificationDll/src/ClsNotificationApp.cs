@@ -625,10 +625,7 @@ namespace notificationDll
                                 }
                                 catch (Exception ex)
                                 {
-                                    if ((errors ?? "") != "")
-                                    {
-                                        errors = errors + "Error In Send-Text:" + MobileDetailRow["MobileNo"].ToString() + "-" + ex.Message + "\r\n";
-                                    }
+                                    errors = errors + "Error In Send-Text:" + MobileDetailRow["MobileNo"].ToString() + "-" + ex.Message + "\r\n";
                                 }
                             }
                         }

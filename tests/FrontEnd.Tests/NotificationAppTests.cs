@@ -109,6 +109,26 @@ namespace FrontEnd.Tests
         }
 
         [Fact]
+        public void ARowWhoseTextFailsAfterItsFilesIsNotMarkedSuccess()
+        {
+            var app = App(smsAllowed: false);
+            var bar = new ProgressBar();
+            var label = new Label();
+            var select = new DataTable();
+            select.Columns.Add("Select", typeof(bool));
+            select.Columns.Add("MobileNo");
+            select.Columns.Add("Status");
+            select.Rows.Add(true, "9800000006");
+            var files = new DataTable();
+            files.Columns.Add("FileNameWithPath");
+            files.Rows.Add(file);
+            Messages.Credits = 1;
+            app.SendFile(ref select, files, ref bar, ref label, "Hi", "91", 0);
+            Assert.Equal(new[] { "success", "error" }, Messages.Sent.Select(m => m.Status));
+            Assert.StartsWith("Error In Send-Text:9800000006-", select.Rows[0]["Status"].ToString());
+        }
+
+        [Fact]
         public void SendFileWithTextAddsTheTextOnlyForDocuments()
         {
             string errors = null;
