@@ -681,6 +681,7 @@ namespace notificationDll
                     }
                     catch (Exception ex)
                     {
+                        throw;
                     }
                     return ApiResult;
                 }
@@ -756,6 +757,7 @@ namespace notificationDll
                             }
                             catch (Exception ex)
                             {
+                                f_ErrorData = f_ErrorData + Mobile_No + " : " + ex.Message + "\r\n";
                             }
                         }
                         else
@@ -845,6 +847,7 @@ namespace notificationDll
                             }
                             catch (Exception ex)
                             {
+                                f_ErrorData = f_ErrorData + row["MobileNo"].ToString() + " : " + ex.Message + "\r\n";
                             }
                         }
                         else

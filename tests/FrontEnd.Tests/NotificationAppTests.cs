@@ -145,6 +145,28 @@ namespace FrontEnd.Tests
         }
 
         [Fact]
+        public void SendFileWithTextReportsATextThatFailsAfterTheDocument()
+        {
+            var app = App(smsAllowed: false);
+            string errors = null;
+            var bar = new ProgressBar();
+            var label = new Label();
+            Messages.Credits = 1;
+            Assert.Contains("Insufficient balance", Assert.Throws<Exception>(() => app.SendFileWithText("919800000001", file, "Your bill")).Message);
+            Messages.Credits = 1;
+            Assert.False(app.SendFileWithText(new[] { "919800000002" }, file, "Your bill", ref bar, ref label, ref errors));
+            Assert.StartsWith("919800000002 : ", errors);
+            var messages = new DataTable();
+            messages.Columns.Add("MobileNo");
+            messages.Columns.Add("Message");
+            messages.Rows.Add("919800000003", "Your bill");
+            Messages.Credits = 1;
+            Assert.False(app.SendFileWithText(messages, file, ref bar, ref label, ref errors));
+            Assert.StartsWith("919800000003 : ", errors);
+            Assert.Equal(new[] { "success", "error", "success", "error", "success", "error" }, Messages.Sent.Select(m => m.Status));
+        }
+
+        [Fact]
         public void SendLocationAndSendContactPassTheirFields()
         {
             var app = App();
