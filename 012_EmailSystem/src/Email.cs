@@ -142,28 +142,33 @@ namespace Email_System
             {
                 Console.WriteLine("You must type from and to e-mail addresses\n" + e.Message);
                 Environment.ExitCode = 1;
+                throw;
             }
             catch (FormatException fe)
             {
                 Console.WriteLine("You must provide valid from and to e-mail addresses\n"
                                         + fe.Message, "Invalid input");
                 Environment.ExitCode = 1;
+                throw;
             }
             catch (InvalidOperationException ioe)
             {
                 Console.WriteLine(ioe.Message);
                 Environment.ExitCode = 1;
+                throw;
             }
             catch (SmtpFailedRecipientException sfre)
             {
                 Console.WriteLine("Failed Recipient " + sfre.Message);
                 Environment.ExitCode = 1;
+                throw;
             }
             catch (SmtpException se)
             {
                 Exception baseException = se.GetBaseException();
                 Console.WriteLine("Could not send message: Problem sending message\n" + se.Message);
                 Environment.ExitCode = 1;
+                throw;
             }
             return "";
         }

@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
+using System.Windows.Forms;
 using Email_System;
 using Xunit;
 
@@ -96,10 +97,13 @@ namespace FrontEnd.Tests
             Assert.Equal(0, Environment.ExitCode);
             File.Delete(Directory.GetFiles(smtp.MailDir).Single());
 
-            Assert.Empty(Send("", ""));
+            string[] sent = null;
+            Assert.StartsWith("503 Error: need RCPT command", Assert.Single(MessageBoxes.Answer(DialogResult.OK, () => sent = Send("", ""))));
+            Assert.Empty(sent);
             Assert.Equal(1, Environment.ExitCode);
             Environment.ExitCode = 0;
-            Assert.Empty(Send("a@example.com", "", "wrong"));
+            Assert.StartsWith("535 5.7.8 Authentication credentials invalid", Assert.Single(MessageBoxes.Answer(DialogResult.OK, () => sent = Send("a@example.com", "", "wrong"))));
+            Assert.Empty(sent);
             Assert.Equal(1, Environment.ExitCode);
             Environment.ExitCode = 0;
         }
