@@ -30,13 +30,13 @@ namespace SignatureApp
         System.Windows.Media.SolidColorBrush m_brushBack;
         public string MdiHandle;
         /// <summary>
-        /// These buffers are replaced wholesale by GetISFbytes after a save, and reset to fresh
-        /// 10000-byte arrays when a canvas is cleared. The initial size is only a placeholder
-        /// length.
+        /// These buffers are replaced wholesale by GetISFbytes after a save, and reset when a
+        /// canvas is cleared. An ISF buffer with no ink stays empty, so a blank canvas is stored
+        /// as no bytes and loads back empty; the JPEG sizes are only a placeholder length.
         /// </summary>
-        private byte[] ISFbytesA = new byte[10000];
+        private byte[] ISFbytesA = new byte[0];
         private byte[] JPEGbytesA = new byte[10000];
-        private byte[] ISFbytesB = new byte[10000];
+        private byte[] ISFbytesB = new byte[0];
         private byte[] JPEGbytesB = new byte[10000];
 
         public int CreationDate;
@@ -313,12 +313,12 @@ namespace SignatureApp
                     {
                         // Resetting the buffers drops the cleared signature's bytes, so a later
                         // save does not write them again.
-                        ISFbytesA = new byte[10000];
+                        ISFbytesA = new byte[0];
                         JPEGbytesA = new byte[10000];
                     }
                     else
                     {
-                        ISFbytesB = new byte[10000];
+                        ISFbytesB = new byte[0];
                         JPEGbytesB = new byte[10000];
                     }
 
@@ -371,6 +371,8 @@ namespace SignatureApp
                     ShowImageOnCanvas((byte[])dr[ISFImageColumnNameB], ic2);
                     txt_PersonName_A.Text = dr["PersonNameA"].ToString();
                     txt_PersonName_B.Text = dr["PersonNameB"].ToString();
+                    // The stored names are not an edit.
+                    isLastSaved = true;
                     //
                     lbl_CreatedBy.Text = dr["CreateUserName"].ToString();
                     lbl_createdOn.Text = dr["CreationDate"].ToString();
@@ -433,6 +435,8 @@ namespace SignatureApp
         {
             if (!isLastSaved && ViewOnlyFlag==0)
             {
+                // The button's Cancel result would close the form after this handler; only the save closes it.
+                this.DialogResult = System.Windows.Forms.DialogResult.None;
                 SaveButton_Click(SaveButton, new System.EventArgs());
             }
             else
@@ -1130,6 +1134,7 @@ namespace SignatureApp
             this.txt_PersonName_A.Name = "txt_PersonName_A";
             this.txt_PersonName_A.Size = new System.Drawing.Size(250, 22);
             this.txt_PersonName_A.TabIndex = 1;
+            this.txt_PersonName_A.TextChanged += new System.EventHandler(this.txt_PersonName_TextChanged);
             // 
             // lbl_PersonName_A
             // 
@@ -1187,6 +1192,7 @@ namespace SignatureApp
             this.txt_PersonName_B.Name = "txt_PersonName_B";
             this.txt_PersonName_B.Size = new System.Drawing.Size(250, 22);
             this.txt_PersonName_B.TabIndex = 5;
+            this.txt_PersonName_B.TextChanged += new System.EventHandler(this.txt_PersonName_TextChanged);
             // 
             // lbl_PersonName_B
             // 

@@ -7,7 +7,8 @@ using System.Windows.Forms;
 namespace RalleTor
 {
     /// <summary>
-    /// PictureBox whose right-click menu offers saving the current image to a file.
+    /// PictureBox whose right-click menu offers saving the current image to a file. The control
+    /// shows its ContextMenu itself on a right-click.
     /// </summary>
     public class MyPictureBox : PictureBox
     {
@@ -76,16 +77,6 @@ namespace RalleTor
                 }
                 if (Image != null) Image.Save(saveFile.FileName, SaveFormat);
             }
-        }
-
-        protected override void OnMouseClick(MouseEventArgs e)
-        {
-            if (e.Button == MouseButtons.Right)
-            {
-                // The point is relative to this control, so the menu opens at the cursor.
-                this.ContextMenu.Show(this, new Point(e.X, e.Y));
-            }
-            base.OnMouseClick(e);
         }
     }
 }
