@@ -25,9 +25,9 @@ namespace SerialPortProjectClassLib {
         /// <param name="debugFlag"> Debug Flag, 1 to log each step</param>
         /// <returns> return string data</returns>
         public static string ReadValueFromPort2(string portName, int buadRate, string paritybit, int dataBit, string stopBit, int debugFlag) {
+            var port = new SerialPort();
             try {
                 var strreadData = string.Empty;
-                var port = new SerialPort();
                 if (debugFlag == 1) {
                     // Stop bit value is appended without a separator after the data bits.
                     logger.Info("ReadValueFromPort2 Port: " + portName.Trim() + " , Baud: " + buadRate.ToString().Trim() + " , ParityBit: " + paritybit.Trim() + " , DataBit: " + dataBit.ToString().Trim() +
@@ -57,8 +57,9 @@ namespace SerialPortProjectClassLib {
                 port.DiscardInBuffer();
                 // Give the device 200 ms to start sending fresh data after the buffer is cleared.
                 System.Threading.Thread.Sleep(200);
-                // ReadLine blocks until the port's NewLine arrives; ReadTimeout is never set here,
-                // so if the device sends no line terminator this call can wait indefinitely.
+                // ReadLine waits for the port's NewLine for up to 10 seconds, as the DorteNex read
+                // does; a device that sends no line terminator ends in the error dialog.
+                port.ReadTimeout = 10000;
                 strreadData = port.ReadLine();
                 if (debugFlag == 1) {
                     logger.Info("ReadValueFromPort2 Data Read From Port " + strreadData.Trim());
@@ -71,6 +72,7 @@ namespace SerialPortProjectClassLib {
 
                 return strreadData;
             } catch (Exception ex) {
+                port.Close();
                 MessageBox.Show("Exception : " + ex.Message);
             }
 

@@ -290,6 +290,8 @@ namespace notificationDll
                 }
 
                 var resBytes = (byte[])Interaction.CallByName(WebClient_I, "UploadFile", CallType.Method, ApiPOSTString_SendFile, f_FileFullPath);
+                // The recipient query is for this upload alone; later calls build their own.
+                WebClient_I.QueryString.Clear();
                 ApiResult = new UTF8Encoding().GetString(resBytes);
                 ApiResult = Strings.Replace(ApiResult, "\"", "", 1, -1, CompareMethod.Binary);
                 if (Strings.InStr(ApiResult, "status:success", CompareMethod.Text) > 0)
@@ -303,6 +305,7 @@ namespace notificationDll
             }
             catch (Exception ex)
             {
+                WebClient_I.QueryString.Clear();
                 if (Operators.CompareString(ex.Message, "The remote server returned an error: (400) Bad Request.", false) == 0 && Send_SMS(ref SMSApiResult, f_MobileNo, "", f_FileFullPath))
                 {
                     return SMSApiResult;
@@ -666,6 +669,8 @@ namespace notificationDll
                 WebClient_I.QueryString = V;
 
                 var resBytes = (byte[])Interaction.CallByName(WebClient_I, "UploadFile", CallType.Method, ApiPOSTString_SendFileWithText, f_FileFullPath);
+                // The recipient query is for this upload alone; later calls build their own.
+                WebClient_I.QueryString.Clear();
                 ApiResult = new UTF8Encoding().GetString(resBytes);
                 ApiResult = Strings.Replace(ApiResult, "\"", "", 1, -1, CompareMethod.Binary);
                 if (Strings.InStr(ApiResult, "status:success", CompareMethod.Text) > 0)
@@ -692,6 +697,7 @@ namespace notificationDll
             }
             catch (Exception ex)
             {
+                WebClient_I.QueryString.Clear();
                 if (Operators.CompareString(ex.Message, "The remote server returned an error: (400) Bad Request.", false) == 0 && Send_SMS(ref SMSApiResult, f_MobileNo, f_Message, f_FileFullPath))
                 {
                     return SMSApiResult;

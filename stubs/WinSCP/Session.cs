@@ -1,6 +1,7 @@
 // Stand-in for the WinSCP .NET assembly (namespace WinSCP) that FtpUploadDownloader's FtpOperations
-// uses: only the members it calls. The real work is handed on to FluentFTP; FTP only (an Sftp
-// session is refused). Remote paths are relative to the login folder, as the callers give them.
+// uses: only the members it calls. The real work is handed on to FluentFTP: FTP, or FTP over TLS
+// (explicit) with the server's certificate checked. Remote paths are relative to the login folder,
+// as the callers give them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,7 +9,9 @@ using FluentFTP;
 
 namespace WinSCP
 {
-    public enum Protocol { Sftp, Ftp }
+    public enum Protocol { Ftp }
+
+    public enum FtpSecure { None, Explicit }
 
     public enum TransferMode { Binary }
 
@@ -19,7 +22,7 @@ namespace WinSCP
         public int PortNumber { get; set; }
         public string UserName { get; set; }
         public string Password { get; set; }
-        public bool GiveUpSecurityAndAcceptAnySshHostKey { get; set; }
+        public FtpSecure FtpSecure { get; set; }
     }
 
     public class TransferOptions
@@ -56,9 +59,9 @@ namespace WinSCP
 
         public void Open(SessionOptions options)
         {
-            if (options.Protocol != Protocol.Ftp)
-                throw new NotSupportedException("Only FTP sessions are handed on (to FluentFTP) by this stand-in.");
             client = new FtpClient(options.HostName, options.UserName, options.Password, options.PortNumber);
+            if (options.FtpSecure == FtpSecure.Explicit)
+                client.Config.EncryptionMode = FtpEncryptionMode.Explicit;
             client.Connect();
         }
 

@@ -347,25 +347,30 @@ namespace FrontEnd.Tests
                 for (int i = 0; i < 50 && !File.Exists(device); i++)
                     Thread.Sleep(100);
                 scale = Process.Start(new ProcessStartInfo("/usr/bin/python3", RepoFile("stubs/SerialDevice/scale.py") + " " + device + " 12.345") { UseShellExecute = false });
-                Func<string, string> read = name =>
+                Func<string, string, string> read = (reader, name) =>
                 {
-                    var start = new ProcessStartInfo("mono", RepoFile("examples/HostCall/bin/Debug/net48/HostCall.exe") + " " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DorteNex.dll")
-                        + " DorteNex.SerialCommunication ReadValueFromPort2 " + name + " 9600 None 8 One 0") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
+                    var start = new ProcessStartInfo("mono", RepoFile("examples/HostCall/bin/Debug/net48/HostCall.exe") + " " + reader
+                        + " ReadValueFromPort2 " + name + " 9600 None 8 One 0") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
                     start.EnvironmentVariables["LD_PRELOAD"] = shim;
                     start.EnvironmentVariables["HOSTCALL_SECONDS"] = "1";
                     using (Process host = Process.Start(start))
                     {
-                        string output = host.StandardOutput.ReadToEnd();
-                        host.WaitForExit();
-                        return output;
+                        if (!host.WaitForExit(30000))
+                            host.Kill();
+                        return host.StandardOutput.ReadToEnd();
                     }
                 };
-                Assert.Contains("ST,GS,    12.345 kg\r\n", read(port));
-                Assert.EndsWith("return: Error\n", read(port + "-missing"));
+                string dorteNex = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DorteNex.dll") + " DorteNex.SerialCommunication";
+                Assert.Contains("ST,GS,    12.345 kg\r\n", read(dorteNex, port));
+                Assert.EndsWith("return: Error\n", read(dorteNex, port + "-missing"));
+                // 007's line read gives up on a scale that has gone quiet.
+                scale.Kill();
+                scale.WaitForExit();
+                Assert.EndsWith("return: Error\n", read(RepoFile("007_SerialPortProjectClassLib/bin/Debug/net48/SerialPortProjectClassLib.dll") + " SerialPortProjectClassLib.readfromport", port));
             }
             finally
             {
-                scale?.Kill();
+                if (scale?.HasExited == false) scale.Kill();
                 socat.Kill();
             }
         }

@@ -213,12 +213,12 @@ namespace FtpUploadDownloader
                         // Session options
                         SessionOptions sessionOptions = new SessionOptions
                         {
-                            Protocol = (UseSSL) ? Protocol.Sftp : Protocol.Ftp,
+                            Protocol = Protocol.Ftp,
                             HostName = FtpServerIp,
                             UserName = FtpServerUsername,
                             Password = FtpServerPassword,
                             PortNumber = Convert.ToInt16(Port),
-                            GiveUpSecurityAndAcceptAnySshHostKey = (UseSSL)
+                            FtpSecure = (UseSSL) ? FtpSecure.Explicit : FtpSecure.None
                         };
 
                         // Session
@@ -368,12 +368,12 @@ namespace FtpUploadDownloader
                     // Session options
                     SessionOptions sessionOptions = new SessionOptions
                     {
-                        Protocol = (UseSSL) ? Protocol.Sftp : Protocol.Ftp,
+                        Protocol = Protocol.Ftp,
                         HostName = FtpServerIp,
                         UserName = FtpServerUsername,
                         Password = FtpServerPassword,
                         PortNumber = Convert.ToInt16(Port),
-                        GiveUpSecurityAndAcceptAnySshHostKey = (UseSSL)
+                        FtpSecure = (UseSSL) ? FtpSecure.Explicit : FtpSecure.None
                     };
 
                     // Session
@@ -437,12 +437,12 @@ namespace FtpUploadDownloader
                     // Session options
                     SessionOptions sessionOptions = new SessionOptions
                     {
-                        Protocol = (UseSSL) ? Protocol.Sftp : Protocol.Ftp,
+                        Protocol = Protocol.Ftp,
                         HostName = FtpServerIp,
                         UserName = FtpServerUsername,
                         Password = FtpServerPassword,
                         PortNumber = Convert.ToInt16(Port),
-                        GiveUpSecurityAndAcceptAnySshHostKey = (UseSSL)
+                        FtpSecure = (UseSSL) ? FtpSecure.Explicit : FtpSecure.None
                     };
 
                     // Session
@@ -575,12 +575,12 @@ namespace FtpUploadDownloader
                     // Session options
                     SessionOptions sessionOptions = new SessionOptions
                     {
-                        Protocol = (UseSSL) ? Protocol.Sftp : Protocol.Ftp,
+                        Protocol = Protocol.Ftp,
                         HostName = FtpServerIp,
                         UserName = FtpServerUsername,
                         Password = FtpServerPassword,
                         PortNumber = Convert.ToInt16(Port),
-                        GiveUpSecurityAndAcceptAnySshHostKey = (UseSSL)
+                        FtpSecure = (UseSSL) ? FtpSecure.Explicit : FtpSecure.None
                     };
 
                     // Session
@@ -646,12 +646,12 @@ namespace FtpUploadDownloader
                     // Session options
                     SessionOptions sessionOptions = new SessionOptions
                     {
-                        Protocol = (UseSSL) ? Protocol.Sftp : Protocol.Ftp,
+                        Protocol = Protocol.Ftp,
                         HostName = FtpServerIp,
                         UserName = FtpServerUsername,
                         Password = FtpServerPassword,
                         PortNumber = Convert.ToInt16(Port),
-                        GiveUpSecurityAndAcceptAnySshHostKey = (UseSSL)
+                        FtpSecure = (UseSSL) ? FtpSecure.Explicit : FtpSecure.None
                     };
 
                     // Session
@@ -712,12 +712,12 @@ namespace FtpUploadDownloader
                     // Session options
                     SessionOptions sessionOptions = new SessionOptions
                     {
-                        Protocol = (UseSSL) ? Protocol.Sftp : Protocol.Ftp,
+                        Protocol = Protocol.Ftp,
                         HostName = FtpServerIp,
                         UserName = FtpServerUsername,
                         Password = FtpServerPassword,
                         PortNumber = Convert.ToInt16(Port),
-                        GiveUpSecurityAndAcceptAnySshHostKey = (UseSSL)
+                        FtpSecure = (UseSSL) ? FtpSecure.Explicit : FtpSecure.None
                     };
 
 
@@ -853,12 +853,12 @@ namespace FtpUploadDownloader
                     // Session options
                     SessionOptions sessionOptions = new SessionOptions
                     {
-                        Protocol = (UseSSL) ? Protocol.Sftp : Protocol.Ftp,
+                        Protocol = Protocol.Ftp,
                         HostName = FtpServerIp,
                         UserName = FtpServerUsername,
                         Password = FtpServerPassword,
                         PortNumber = Convert.ToInt16(Port),
-                        GiveUpSecurityAndAcceptAnySshHostKey = (UseSSL)
+                        FtpSecure = (UseSSL) ? FtpSecure.Explicit : FtpSecure.None
                     };
 
                     // Session
@@ -909,12 +909,12 @@ namespace FtpUploadDownloader
                     // Session options
                     SessionOptions sessionOptions = new SessionOptions
                     {
-                        Protocol = (UseSSL) ? Protocol.Sftp : Protocol.Ftp,
+                        Protocol = Protocol.Ftp,
                         HostName = FtpServerIp,
                         UserName = FtpServerUsername,
                         Password = FtpServerPassword,
                         PortNumber = Convert.ToInt16(Port),
-                        GiveUpSecurityAndAcceptAnySshHostKey = (UseSSL)
+                        FtpSecure = (UseSSL) ? FtpSecure.Explicit : FtpSecure.None
                     };
 
                     // Session
