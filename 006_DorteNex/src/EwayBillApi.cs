@@ -664,7 +664,7 @@ namespace DorteNex
 
             StoreApiHistory StoreApiHistoryobj = new StoreApiHistory();
             StoreApiHistoryobj.storeApiRequest(CompCode, connectionString, ewayjsonString, Decresult, result, "", "Eway bill");
-            return "pass";
+            return Decresult != "" ? "pass" : "Failed";
         }
 
         public static void GetBuyerDetail(string connectionString, string Gstin)

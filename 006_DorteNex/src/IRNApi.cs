@@ -481,7 +481,6 @@ namespace DorteNex
             string ResMessage = "";
             string adderr = "";
             CompCode = "1";
-            string canceljson = CancelEwayBillJson(connectionString, OWNCODE);
             getApiSetiingDetail(connectionString);
             getOurInfo(connectionString, OWNCODE);
 
@@ -493,6 +492,7 @@ namespace DorteNex
             {
                 AuthenticationAPI(connectionString, OWNCODE);
             }
+            string canceljson = CancelEwayBillJson(connectionString, OWNCODE);
             try
             {
                 string datestr = "SELECT ApiKey4,ApiKey2,ApiKey3 FROM APISettings WHERE owncode=61;";
@@ -654,7 +654,7 @@ namespace DorteNex
             StoreApiHistory Stapihistory = new StoreApiHistory();
             Stapihistory.storeApiRequest(CompCode, connectionString, ewayjsonString, responseraw, response, "", "Eway bill");
 
-            return "pass";
+            return responseraw != "" ? "pass" : "Failed";
         }
 
         public static void GetBuyerDetail(string connectionString, string Gstin)
@@ -959,7 +959,7 @@ namespace DorteNex
                       gstrefmobile = (",\"Ph\":\"" + MyReader2.GetString("CustomerMobile") + "\"");
                     }
                     GetBuyerDetail(connectionString, MyReader2.GetString("PartyGstin"));
-                    buyerLegalName = MyReader2.GetString("CustomerName");
+                    buyerLegalName = System.Web.HttpUtility.JavaScriptStringEncode(MyReader2.GetString("CustomerName"));
 
                 }
                 conn3.Close();

@@ -707,7 +707,7 @@ namespace DorteNex
             store.storeApiRequest(CompCode, connectionString, ewayjsonString, ewayresponsedecode,
                 responce, "", "Eway bill");
 
-            return "pass";
+            return ewayresponsedecode != "" ? "pass" : "Failed";
         }
 
         public static int GetBuyerDetail(string connectionString, string InfoGstin)
@@ -1022,12 +1022,12 @@ namespace DorteNex
                     }
                     else
                     {
-                        docType = "Inv";
+                        docType = "INV";
                     }
                     docNo = dr.GetString("docno");
                     docDate = dr.GetString("dt");
                     fromGstin = SellerGstin;
-                    fromTrdName = dr.GetString("OurNAme");
+                    fromTrdName = System.Web.HttpUtility.JavaScriptStringEncode(dr.GetString("OurNAme"));
                     fromAddr1 = SellerTrdNm;
                     fromAddr2 = SellerAddr1;
                     fromPlace = SellerLoc;
@@ -1045,7 +1045,7 @@ namespace DorteNex
                         ResponceString = "0";
                         return ResponceString;
                     }
-                    buyerLegalName = dr.GetString("CustomerName");
+                    buyerLegalName = System.Web.HttpUtility.JavaScriptStringEncode(dr.GetString("CustomerName"));
                 }
                 con.Close();
             }
@@ -1082,7 +1082,7 @@ namespace DorteNex
                 while (Itemdr.Read())
                 {
                     itemcount++;
-                    productDesc = Itemdr.GetString("ProName");
+                    productDesc = System.Web.HttpUtility.JavaScriptStringEncode(Itemdr.GetString("ProName"));
                     isService = Itemdr.GetString("IsService");
                     hsnCode = Itemdr.GetString("HsnCode");
                     quantity = String.Format("{0:0.00}", Itemdr.GetDecimal("qty"));

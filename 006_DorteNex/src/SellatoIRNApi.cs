@@ -1474,7 +1474,7 @@ namespace DorteNex
                     SelleGstin = SellerGstin;
                     if (SellerLglNm == "")
                     {
-                        LegalName = _SqlReader.GetString("OurNAme");
+                        LegalName = System.Web.HttpUtility.JavaScriptStringEncode(_SqlReader.GetString("OurNAme"));
                     }
                     else
                     {
@@ -1509,7 +1509,7 @@ namespace DorteNex
                     }
                     if (buyerLegalName == "")
                     {
-                        buyerLegalName = _SqlReader.GetString("CustomerName");
+                        buyerLegalName = System.Web.HttpUtility.JavaScriptStringEncode(_SqlReader.GetString("CustomerName"));
                     }
                     if ((buyerLocalAddFlag == "1") ||(BuyerLocalAdd == "Y"))
                     {
@@ -1572,7 +1572,7 @@ namespace DorteNex
                 {
                     allEinvoiceAction = allEinvoiceAction + 1;
 
-                    ProName = _SqlReader_Item.GetString("ProName");
+                    ProName = System.Web.HttpUtility.JavaScriptStringEncode(_SqlReader_Item.GetString("ProName"));
                     IsService = _SqlReader_Item.GetString("IsService"); // Condition
 
                     hsncode = _SqlReader_Item.GetString("HsnCode");

@@ -99,6 +99,8 @@ namespace FrontEnd.Tests
         [Fact]
         public void IrnIsGeneratedFromTheInvoiceRowsThenGivesAnEwayBillAndIsCancelled()
         {
+            // A quote in the customer's name travels escaped.
+            Sql("UPDATE PrimeMasterDetails SET FieldValue = 'BHAVYA \"GOLD\" TRADERS' WHERE mastertype = 7 AND mastercode = 501 AND FieldNo = 10");
             Sql("UPDATE APISettings SET ApiKey4 = '" + server.Handler<EInvoiceIrp>().Gst.PublicKey + "' WHERE owncode = 61");
             Assert.Equal("Success", Quiet(() => IRNApi.GenerateIRNAPI(Db, "1001")));
             var row = Row("SELECT IRN, ACKNO, SIGNEDQRCODE, USEDREQUESTSTRING FROM EInvoiceTable WHERE DOCUMENTOWNCODE = 1001 AND INVOICEACTION = 1");
@@ -108,6 +110,7 @@ namespace FrontEnd.Tests
             // The invoice total is the document's net amount.
             Assert.Contains("\"TotInvVal\":10300.00", row[3]);
             Assert.Contains("\"AssVal\":10000.00,\"CgstVal\":150.00,\"SgstVal\":150.00", row[3]);
+            Assert.Contains("\"LglNm\":\"BHAVYA \\\"GOLD\\\" TRADERS\"", row[3]);
 
             string qr = Path.Combine(folder, "qr.jpg");
             Assert.Equal("0", IRNApi.GenerateQrCode(row[2], qr));
@@ -119,8 +122,13 @@ namespace FrontEnd.Tests
             Assert.StartsWith("{\"Irn\":\"" + row[0] + "\",", IRNApi.DecryptBySymmetricKeyjson(request.Substring(9, request.Length - 11), sek));
             Assert.Equal("pass", IRNApi.EwayBillAPI(Db, 1001, "{\"Irn\":\"" + row[0] + "\",\"Distance\":350,\"TransMode\":\"1\",\"VehNo\":\"MH12AB1234\"}"));
             Assert.StartsWith("{\"EwbNo\":331000000001,", Row("SELECT ResponseJson FROM APIRequestTable WHERE ApiModule = 'Eway bill'")[0]);
+            Assert.Equal("Failed", IRNApi.EwayBillAPI(Db, 1001, "{\"Irn\":\"" + new string('0', 64) + "\",\"Distance\":350,\"TransMode\":\"1\",\"VehNo\":\"MH12AB1234\"}"));
 
-            Assert.Equal("Success", IRNApi.CancelIRNAPI(Db, "1001"));
+            // The IRP's session has run out: the cancel logs in again (with the registration's public key) and encrypts with the new key.
+            server.Handler<EInvoiceIrp>().Gst.Sessions.Clear();
+            Sql("UPDATE APISettings SET TokenExpiryDate = '2000-01-01 00:00:00' WHERE owncode = 61");
+            Sql("UPDATE PrimeMasterDetails SET FieldValue = '" + server.Handler<EInvoiceIrp>().Gst.PublicKey + "' WHERE mastertype = 155 AND FieldNo = 80");
+            Assert.Equal("Success", Quiet(() => IRNApi.CancelIRNAPI(Db, "1001")));
             Assert.Equal(row[0], Row("SELECT IRN FROM EInvoiceTable WHERE DOCUMENTOWNCODE = 1001 AND INVOICEACTION = 2 AND CancelFlag = 2")[0]);
             Assert.Equal("Failed:Invoice is not active", IRNApi.CancelIRNAPI(Db, "1001"));
         }
@@ -179,9 +187,12 @@ namespace FrontEnd.Tests
         [Fact]
         public void SellatoGeneratesOnceThenFindsTheIrnByDocumentAndCancels()
         {
+            Sql("UPDATE PrimeMasters SET Description = 'Gold ring \"22K\"' WHERE mastertype = 5 AND mastercode = 601");
             Assert.Equal("Success", Quiet(() => SellatoIRNApi.GenerateSellatoIRNAPI(Db, "1001")));
             string irn = server.Handler<SellatoIrn>().Gst.Invoices.Single().Irn;
             Assert.Equal(irn, Row("SELECT IRN FROM EInvoiceTable WHERE DOCUMENTOWNCODE = 1001 AND INVOICEACTION = 1")[0]);
+            // A quote in the product's name travels escaped.
+            Assert.Contains("\"PrdDesc\":\"Gold ring \\\"22K\\\"\"", Row("SELECT USEDREQUESTSTRING FROM EInvoiceTable WHERE DOCUMENTOWNCODE = 1001 AND INVOICEACTION = 1")[0]);
             Assert.Equal("Duplicate IRN Data Updated", Quiet(() => SellatoIRNApi.GenerateSellatoIRNAPI(Db, "1001")));
             // The GSP's session has run out: the cancel logs in again and sends the new token and key.
             server.Handler<SellatoIrn>().Gst.Sessions.Clear();
@@ -203,17 +214,23 @@ namespace FrontEnd.Tests
             Sql("UPDATE APISettings SET TokenExpiryDate = '2000-01-01 00:00:00' WHERE owncode = 51");
             Assert.Equal("Success", Quiet(() => InsightIRNAPI.CancelInsightIRNAPI(Db, "1003", "1")));
             Assert.Equal("CNL", server.Handler<InsightIrn>().Gst.Invoices.Single().Status);
+            // An e-way bill the portal refuses is reported as failed.
+            Assert.Equal("Failed", InsightIRNAPI.EwayBillAPI(Db, 1003, "{\"Irn\":\"" + new string('0', 64) + "\",\"Distance\":350}"));
 
             // A GST form (18) of two lines: the invoice total is the sum of their totals.
             Sql("INSERT INTO DocumentMainTable (compcode, owncode, DocumentTypeCode, series, docno, docdate, nepalidate, PersonCode, OurGstCode, PartyGstCode, netamount) VALUES (1, 1005, 18, 'GF', '105', DATEDIFF(CURDATE(), '1800-12-28'), '', 501, 11, 21, 0)");
             Sql("INSERT INTO AccountsTable (compcode, owncode, documentowncode, GSTApplicable, Amount) VALUES (1, 71, 1005, 1, 1030), (1, 72, 1005, 1, 2060)");
             Sql("INSERT INTO UpdateGSTFormTable (compcode, accountowncode, TransactionTypeCode, PartyAccCode, PartyGstCode, OurGstCode, HSNCode, UQCCode, UQCqty, Taxableamount, TotalAmount, cgstper, sgstper, cgstamount, sgstamount) "
                 + "VALUES (1, 71, 1, 801, 21, 11, 1, 1, 1, 1000, 1030, 1.5, 1.5, 15, 15), (1, 72, 1, 801, 21, 11, 1, 1, 1, 2000, 2060, 1.5, 1.5, 30, 30)");
-            Sql("INSERT INTO PrimeMasters (compcode, mastertype, mastercode, Description) VALUES (1, 6, 801, 'Bhavya Traders')");
+            Sql("INSERT INTO PrimeMasters (compcode, mastertype, mastercode, Description) VALUES (1, 6, 801, 'Bhavya \"Gold\" Traders')");
             Sql("INSERT INTO PrimeMasterDetails (compcode, mastertype, mastercode, FieldNo, FieldValue) VALUES (1, 6, 801, 360, '9800000001')");
             Sql("INSERT INTO SecondaryMasterDetails (compcode, mastertype, mastercode, FieldNo, FieldValue) VALUES (1, 145, 21, 20, '27'), (1, 145, 21, 50, '27AABCB5678B1ZS')");
             Assert.Equal("Success", Quiet(() => InsightIRNAPI.GenerateInsightIRNAPI(Db, "1005", "1")));
-            Assert.Contains("\"TotInvVal\":3090.00", Row("SELECT USEDREQUESTSTRING FROM EInvoiceTable WHERE DOCUMENTOWNCODE = 1005 AND INVOICEACTION = 1")[0]);
+            string form = Row("SELECT USEDREQUESTSTRING FROM EInvoiceTable WHERE DOCUMENTOWNCODE = 1005 AND INVOICEACTION = 1")[0];
+            Assert.Contains("\"TotInvVal\":3090.00", form);
+            // Its document type is the portal's upper-case code, and the party's quoted name travels escaped.
+            Assert.Contains("\"Typ\":\"INV\"", form);
+            Assert.Contains("\"LglNm\":\"Bhavya \\\"Gold\\\" Traders\"", form);
         }
 
         [Fact]
