@@ -488,7 +488,6 @@ namespace DorteNex
             Int64 OWNCODE = Int64.Parse(OWNCODEstr);
 
             CompCode = "1";
-            string RawCancelJson = CancelEwayBillJson(connectionString, OWNCODE);
 
             getApiSetiingDetail(connectionString);
             getOurInfo(connectionString, OWNCODE);
@@ -501,6 +500,7 @@ namespace DorteNex
 
                 string getauto = AuthenticationAPI(connectionString, OWNCODE);
             }
+            string RawCancelJson = CancelEwayBillJson(connectionString, OWNCODE);
             string result = "";
             string status = "";
             string DecrResult = "";

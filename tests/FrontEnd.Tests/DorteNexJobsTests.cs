@@ -159,7 +159,11 @@ namespace FrontEnd.Tests
             Assert.Contains("\"productDesc\":\"Gold ring 22K\",\"hsnCode\":711319,\"quantity\":10", row[3]);
             Assert.Contains("\"productDesc\":\"Silver chain\",\"hsnCode\":711319,\"quantity\":50", row[3]);
 
-            Assert.Equal("Success", EwayBillApi.CancelEwayBillAPI(Db, "1004"));
+            // The session has run out before the cancel, as the IRP's does above.
+            server.Handler<EwayBillNic>().Gst.Sessions.Clear();
+            Sql("UPDATE APISettings SET TokenExpiryDate = '2000-01-01 00:00:00' WHERE owncode = 51");
+            Sql("UPDATE PrimeMasterDetails SET FieldValue = '" + server.Handler<EwayBillNic>().Gst.PublicKey + "' WHERE mastertype IN (143, 155) AND FieldNo = 80");
+            Assert.Equal("Success", Quiet(() => EwayBillApi.CancelEwayBillAPI(Db, "1004")));
             Assert.Equal("CNL", server.Handler<EwayBillNic>().Gst.EwayBills.Single().Status);
             Assert.Equal("331000000001", Row("SELECT IRN FROM EInvoiceTable WHERE DOCUMENTOWNCODE = 1004 AND INVOICEACTION = 2 AND CancelFlag = 2")[0]);
             Assert.Equal("Failed:E-way bill 331000000001 can no longer be cancelled", EwayBillApi.CancelEwayBillAPI(Db, "1004"));
