@@ -18,15 +18,19 @@ namespace FrontEnd.Tests
         public int Port;
         readonly Process process;
 
-        public LocalFtpServer()
+        public LocalFtpServer() : this("-m pyftpdlib -i 127.0.0.1 -p {0} -w -u ftpuser -P secret -d {1}")
+        {
+        }
+
+        /// <summary>Starts python3 with these arguments, {0} being the port and {1} the folder.</summary>
+        internal LocalFtpServer(string arguments)
         {
             Directory.CreateDirectory(Root);
             // FtpOperations reads the port with Convert.ToInt16, so it must stay below 32768.
             for (Port = new Random().Next(20000, 32000); ; Port++)
                 try { var probe = new TcpListener(IPAddress.Loopback, Port); probe.Start(); probe.Stop(); break; }
                 catch (SocketException) { }
-            process = Process.Start(new ProcessStartInfo("/usr/bin/python3",
-                "-m pyftpdlib -i 127.0.0.1 -p " + Port + " -w -u ftpuser -P secret -d " + Root)
+            process = Process.Start(new ProcessStartInfo("/usr/bin/python3", string.Format(arguments, Port, Root))
             { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
             process.ErrorDataReceived += (s, e) => { };
             process.BeginErrorReadLine();
@@ -163,34 +167,22 @@ namespace FrontEnd.Tests
         public void UseSslUploadsForImageOverFtpWithTls()
         {
             // An FTP server that takes only TLS logins, and a certificate the host's own (Mono) store trusts.
-            string dir = Path.Combine(local, "tls"), trust = Path.Combine(dir, ".mono/new-certs/Trust"), root = Path.Combine(dir, "root");
+            string dir = Path.Combine(local, "tls"), trust = Path.Combine(dir, ".mono/new-certs/Trust");
             Directory.CreateDirectory(trust);
-            Directory.CreateDirectory(root);
             Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 1 -subj /CN=127.0.0.1 -addext subjectAltName=IP:127.0.0.1 -keyout " + dir + "/key.pem -out " + dir + "/cert.pem");
             File.Copy(dir + "/cert.pem", Path.Combine(trust, Run("openssl", "x509 -noout -subject_hash -in " + dir + "/cert.pem").Trim() + ".0"));
-            int port = server.Port + 1;
-            for (; ; port++)
-                try { var probe = new TcpListener(IPAddress.Loopback, port); probe.Start(); probe.Stop(); break; }
-                catch (SocketException) { }
-            Process tls = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-c \"import sys; from pyftpdlib import authorizers, handlers, servers; a = authorizers.DummyAuthorizer(); "
+            using (var tls = new LocalFtpServer("-c \"import sys; from pyftpdlib import authorizers, handlers, servers; a = authorizers.DummyAuthorizer(); "
                 + "a.add_user('ftpuser', 'secret', sys.argv[2], perm='elradfmw'); h = handlers.TLS_FTPHandler; h.certfile = sys.argv[3] + '/cert.pem'; h.keyfile = sys.argv[3] + '/key.pem'; "
-                + "h.authorizer = a; h.tls_control_required = h.tls_data_required = True; servers.FTPServer(('127.0.0.1', int(sys.argv[1])), h).serve_forever()\" " + port + " " + root + " " + dir) { UseShellExecute = false });
-            try
+                + "h.authorizer = a; h.tls_control_required = h.tls_data_required = True; servers.FTPServer(('127.0.0.1', int(sys.argv[1])), h).serve_forever()\" {0} {1} " + dir))
             {
                 var start = new ProcessStartInfo("mono", DorteNexHostJobsTests.RepoFile("examples/HostCall/bin/Debug/net48/HostCall.exe") + " " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FtpUploadDownloader.exe")
-                    + " FtpUploadDownloader.StartFtpUploaderDownloader UploadFileForImage FtpServerIp=127.0.0.1 Port=" + port + " FtpServerUsername=ftpuser FtpServerPassword=secret UseCredentials=true UseSSL=true "
+                    + " FtpUploadDownloader.StartFtpUploaderDownloader UploadFileForImage FtpServerIp=127.0.0.1 Port=" + tls.Port + " FtpServerUsername=ftpuser FtpServerPassword=secret UseCredentials=true UseSSL=true "
                     + LocalFile("img.png", "picture") + " day1") { UseShellExecute = false, RedirectStandardOutput = true };
                 start.EnvironmentVariables["XDG_CONFIG_HOME"] = dir;
                 start.EnvironmentVariables["HOSTCALL_SECONDS"] = "1";
-                for (int i = 0; i < 100; i++, Thread.Sleep(100))
-                    try { using (new TcpClient("127.0.0.1", port)) break; } catch (SocketException) { }
                 using (Process host = Process.Start(start))
                     Assert.Contains("return: 0", host.StandardOutput.ReadToEnd());
-                Assert.Equal("picture", File.ReadAllText(Path.Combine(root, "day1", "img.png")));
-            }
-            finally
-            {
-                tls.Kill();
+                Assert.Equal("picture", File.ReadAllText(Path.Combine(tls.Root, "day1", "img.png")));
             }
         }
     }
